@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class TutorialAnimeSwitch : MonoBehaviour
+{
+
+	[SerializeField] GameObject pcObj = null;
+	[SerializeField] GameObject phoneObj = null;
+
+	void Awake()
+	{
+		if(InterfaceManager.Instance.gameMode != GameSystem.MODE.GAME) {
+			Destroy(transform.gameObject);
+			return;
+		}
+		Destroy(pcObj);
+		phoneObj.SetActive(true);
+	}
+}
