@@ -31,7 +31,7 @@ public class ControllerTouchManager : MonoBehaviour {
 
     void moveUpdate(TouchPanel.Type type, Vector2 pos)
     {
-        if(type == TouchPanel.Type.MIN)
+        if(type == TouchPanel.Type.PUSH)
         {
             contPanel = pos;
             speedBar.setValue(pos, 0);

@@ -20,7 +20,7 @@ public class PlayerController : MonoBehaviour
     {
         if (InterfaceManager.Instance.gameMode == InterfaceManager.GameMode.JOURNEY)
         {
-            colorChangeActive = SaveDataManager.Instance.getGameData().gameProgress >= Const.GameProgress.PHASE_1_CLEAR;
+            colorChangeActive = SaveDataManager.Instance.getGameData().gameProgress >= SaveDataManager.GameProgress.FIRST_FRIEND;
         }
         else
         {
@@ -122,7 +122,7 @@ public class PlayerController : MonoBehaviour
     {
         if (PlayerUpdate.Instance.State == PlayerUpdate.STATE.NORMAL)
         {
-            if (type == TouchPanel.Type.MIN)
+            if (type == TouchPanel.Type.PUSH)
             {
                 playerJump();
 
@@ -144,7 +144,7 @@ public class PlayerController : MonoBehaviour
     {
         if(player.State == PlayerUpdate.STATE.NORMAL)
         {
-            if (type == TouchPanel.Type.MIN)
+            if (type == TouchPanel.Type.PUSH)
             {
                 player.bButton = true;
                 player.bodyColorChangeAB();

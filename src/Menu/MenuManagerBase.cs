@@ -27,6 +27,10 @@ public class MenuManagerBase : MonoBehaviour
 
 	void Awake ()
 	{
+		if (getBaseCursor () != null) {
+			cursorObj = Instantiate (getBaseCursor ()).GetComponent<BoxCursor> ();
+			cursorObj.transform.SetParent (transform, false);
+		}
 		init ();
 	}
 
@@ -168,6 +172,21 @@ public class MenuManagerBase : MonoBehaviour
 
 	public void cursor (int o, bool anime, bool sound)
 	{
+		if (moved || o < 0 || o >= menus.Length) {
+			return;
+		}
+		moved = true;
+		if (nowIndex < menus.Length && menus [nowIndex] != null) {
+			menus [nowIndex].setChoose (false);
+		}
+		nowIndex = o;
+		menus [o].setChoose (true);
+		if (cursorObj != null) {
+			cursorObj.setForcus (menus [o].GetComponent<RectTransform> (), anime);
+		}
+		if (sound) {
+			SoundManager.Instance.play (SoundLibrary.SE.cursor);
+		}
 	}
 
 	public void setNowIndex (int n)

@@ -132,7 +132,7 @@ public class MainScStart : MonoBehaviour
         eraseWorld();
 
         //スピードラン用のワールドならステータス表示用シーンを読み込む
-        if (nextWorld == WorldObject.World.SpeedRun)
+        if (nextWorld == WorldObject.World.SpeedRunRoom)
         {
             SceneManager.LoadScene("StageStatusScene", LoadSceneMode.Additive);             //ステータス表示用シーンを絡ませる
         }
@@ -406,7 +406,7 @@ public class MainScStart : MonoBehaviour
 
         if (TutorialManager.Instance != null)
         {
-            TutorialManager.Instance.play(TutorialManager.Index.Exit);
+            TutorialManager.Instance.play(TutorialManager.Index.Exit, 0);
         }
 
 

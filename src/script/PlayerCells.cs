@@ -44,7 +44,7 @@ public class PlayerCells : LineRunner
         setRideObj(in_circle);
 
         circlePos.Set(rideObj.VertexMax * (rect / 360), 0);
-        transform.localPosition = this.getLinePos();
+        transform.localPosition = this.getLinePos(false);
 
         transform.eulerAngles = new Vector3(0, 0, rect);
 
@@ -89,7 +89,7 @@ public class PlayerCells : LineRunner
     private void updateFlying()
     {
         circlePos.y += 25;
-        transform.localPosition = this.getLinePos();
+        transform.localPosition = this.getLinePos(true);
 
         limitUpdate();
     }

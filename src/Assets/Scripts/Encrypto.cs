@@ -58,7 +58,8 @@ public class EncryptSave {
         //復号化
         var cryptStream = new MemoryStream(cryptBytes);
         var decryptStream = new CryptoStream(cryptStream, decryptor, CryptoStreamMode.Read);
-        decryptStream.Read(bytes, 0, bytes.Length);
+        int readTotal = 0, readNow;
+        while ((readNow = decryptStream.Read(bytes, readTotal, bytes.Length - readTotal)) > 0) readTotal += readNow;
 
         //復号化したbyte配列をstring型配列に戻してUTF8変換した上でreturn
         return System.Text.Encoding.UTF8.GetString(bytes);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
 using Newtonsoft.Json;
+using GameMode = InterfaceManager.GameMode;
 
 /// <summary>
 /// セーブデータ関係。書き置き、書き込み色々。シングルトン

@@ -35,5 +35,9 @@ public class SoundLibrary : MonoBehaviour {
 		black_portal, //黒ポータルのエネルギー溜めた時に流れる音
 		ending_portal,//エンドゲートに入った時に流れる音
 		jingle_piece_get,//ジングルピースゲットの項目に差し込んでます。
+		jumpBody,     //空中ジャンプ
+		jumpCircle,   //円からのジャンプ
+		s_doremi,     //スピードランSランク
+		stage_clear,  //スピードラン結果
 	}
 }

@@ -35,7 +35,7 @@ public class TitleStoryMenu : MenuManagerBase
     //ゲームスタート可能かをみる
     private void clearCheck()
     {
-        firstGame = SaveDataManager.Instance.getGameData().gameProgress < 1;//ゲームの進行状況を確認
+        firstGame = SaveDataManager.Instance.getGameData().gameProgress < SaveDataManager.GameProgress.PROLOGUE;//ゲームの進行状況を確認
         if (firstGame)//初めてならNEW GAMEを通さずゲームスタート
         {
             menus[0].gameObject.SetActive(false);//CONTINUEを消す

@@ -37,7 +37,7 @@ public class TutoCharaGet : MonoBehaviour
             return;
         }
 
-        if(InterfaceManager.Instance.gameMode != GameSystem.MODE.GAME) {
+        if(InterfaceManager.Instance.gameMode != InterfaceManager.GameMode.Story) {
             this.enabled = false;
             return;
         }

@@ -24,7 +24,7 @@ public class TutorialAnimeJump : MonoBehaviour
     void Update()
     {
         if(ControllerTouchManager.Instance == null) return;
-        if(ControllerTouchManager.Instance.changeColorPanel.getState() == TouchPanel.Type.TOUCH) {
+        if(ControllerTouchManager.Instance.changeColorPanel.getState() == TouchPanel.Type.PUSH) {
             rightUpPlate.enabled = true;
             dush1 = true;
             rightPush.color = Color.yellow;

@@ -19,7 +19,7 @@ public class TutorialAnimePhone1 : MonoBehaviour
 	{
         if(ControllerTouchManager.Instance == null) return;
         updateMove();
-        if(ControllerTouchManager.Instance.jumpPanel.getState() == TouchPanel.Type.TOUCH) {
+        if(ControllerTouchManager.Instance.jumpPanel.getState() == TouchPanel.Type.PUSH) {
             plateRight.enabled = true;
         }else if(plateRight.enabled && ControllerTouchManager.Instance.jumpPanel.getState() == TouchPanel.Type.RELEASE) {
             plateRight.enabled = false;
@@ -27,7 +27,7 @@ public class TutorialAnimePhone1 : MonoBehaviour
 	}
 	void updateMove ()
 	{
-        if(ControllerTouchManager.Instance.movePanel.getState() == TouchPanel.Type.TOUCH) {
+        if(ControllerTouchManager.Instance.movePanel.getState() == TouchPanel.Type.PUSH) {
             plateLeft.enabled = true;
         }else if(plateLeft.enabled && ControllerTouchManager.Instance.movePanel.getState() == TouchPanel.Type.RELEASE) {
             plateLeft.enabled = false;

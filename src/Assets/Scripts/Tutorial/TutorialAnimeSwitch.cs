@@ -8,7 +8,7 @@ public class TutorialAnimeSwitch : MonoBehaviour
 
 	void Awake()
 	{
-		if(InterfaceManager.Instance.gameMode != GameSystem.MODE.GAME) {
+		if(InterfaceManager.Instance.gameMode != InterfaceManager.GameMode.Story) {
 			Destroy(transform.gameObject);
 			return;
 		}

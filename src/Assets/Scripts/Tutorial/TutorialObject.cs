@@ -22,7 +22,7 @@ public class TutorialObject : MonoBehaviour
 
 	void Start()
 	{
-		if(InterfaceManager.Instance.gameMode != GameSystem.MODE.GAME) {
+		if(InterfaceManager.Instance.gameMode != InterfaceManager.GameMode.Story) {
 			gameObject.SetActive (false);
 			return;
 		}

@@ -13,6 +13,7 @@ public class WorldObject : MonoBehaviour
         Purple = 6,
         Black = 7,
         RoadToEnd = 8,
+        SpeedRunRoom = 10,
         DebugArea = 9
     }
 
