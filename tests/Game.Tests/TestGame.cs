@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,17 +31,14 @@ public static class TestGame
         foreach (Type t in typeof(SaveDataManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (f.FieldType == t && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+                else if (f.GetValue(null) is IDictionary cache && f.FieldType.GetGenericArguments().Any(a => typeof(Object).IsAssignableFrom(a))) cache.Clear();
     }
 
     /// <summary>Sets a serialized field as the inspector would.</summary>
     public static T Set<T>(this T target, string field, object value)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return target; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        BootScenes.Set(target, field, value);
+        return target;
     }
 
     public static void Press(KeyCode key) { Input.SetKey(key, true); EngineLoop.Step(); Input.SetKey(key, false); }
