@@ -56,6 +56,7 @@ public class WorldObject : MonoBehaviour
 
 
         gameObject.SetActive(true);
+        checkPoints = checkPointsTable.GetComponentsInChildren<GimicCheckPoint>();
 
         loadCheckPoint();
 
