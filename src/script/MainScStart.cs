@@ -79,6 +79,7 @@ public class MainScStart : MonoBehaviour
 
         SceneManager.LoadScene("PlayerControllerScene", LoadSceneMode.Additive);        //プレイヤー操作用シーンをメインに絡ませる
         SceneManager.LoadScene("PhonePauseButtonScene", LoadSceneMode.Additive);        //ポーズ用ボタンをメインに絡ませる
+        SceneManager.LoadScene("TutorialScene", LoadSceneMode.Additive);                //チュートリアル用シーンをメインに絡ませる
 
 
     }

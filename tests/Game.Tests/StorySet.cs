@@ -16,6 +16,22 @@ public static class StorySet
         Register();
     }
 
+    /// <summary>A fresh game in play in world w (build adds to the world), with the story scenes.</summary>
+    public static PlayerUpdate Play(WorldObject.World w, Action<Transform> build)
+    {
+        TestGame.Fresh();
+        BootScenes.Register();
+        Register();
+        new GameObject("TalkingManager").AddComponent<TalkingManager>();
+        var player = PlaySet.Start(w, -1, build);
+        player.gameObject.tag = "Player";   // as the player prefab is tagged
+        return player;
+    }
+
+    /// <summary>The player enters the trigger of the live world object named name.</summary>
+    public static void Enter<T>(string name) where T : Component =>
+        EngineLoop.Send(PlaySet.Live<T>(name).gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+
     public static string Bgm() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM").cueName;
     public static string Se() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE").cueName;
 

@@ -88,29 +88,24 @@ public class StoryTests
     [Fact]
     public void ATutorialTriggerOpensItsPanelWhoseHintsFollowTheKeysAndExitClosesIt()
     {
-        StorySet.Boot();
-        SceneManager.LoadScene("TutorialScene", LoadSceneMode.Additive);
-        EngineLoop.Step();
-        var triggers = new GameObject("Triggers");
-        triggers.SetActive(false);
-        foreach (var index in new[] { TutorialManager.Index.Run, TutorialManager.Index.Jump, TutorialManager.Index.Exit })
-            StorySet.Part<TutorialObject>(triggers, index.ToString()).Set("index", index);
-        triggers.SetActive(true);
-        EngineLoop.Step();
-        var player = StorySet.PlayerBody();
+        StorySet.Play(WorldObject.World.Blue, world =>
+        {
+            foreach (var index in new[] { TutorialManager.Index.Run, TutorialManager.Index.Jump, TutorialManager.Index.Exit })
+                StorySet.Part<TutorialObject>(world.gameObject, index.ToString()).Set("index", index);
+        });
         var panel = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeDush>();
         var box = panel.transform.GetChild(0).gameObject;
 
-        EngineLoop.Send(triggers.transform.GetChild(0).gameObject, "OnTriggerEnter2D", player);
+        StorySet.Enter<TutorialObject>("Run");
         Assert.True(box.activeSelf);
         Input.SetAxis("Vertical", 1);
         TestGame.Press(KeyCode.Z);
         var hints = panel.GetComponentsInChildren<UnityEngine.UI.Text>();
         Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, System.Array.ConvertAll(hints, t => t.color));
 
-        EngineLoop.Send(triggers.transform.GetChild(1).gameObject, "OnTriggerEnter2D", player);
+        StorySet.Enter<TutorialObject>("Jump");
         Assert.False(box.activeSelf);
-        EngineLoop.Send(triggers.transform.GetChild(2).gameObject, "OnTriggerEnter2D", player);
+        StorySet.Enter<TutorialObject>("Exit");
         var anime = TutorialManager.Instance.GetComponentInChildren<Animator>();
         Assert.Equal(new[] { "open", "resume", "close" }, anime.triggers);
         EngineLoop.Run(62);
