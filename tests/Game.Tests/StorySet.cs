@@ -28,14 +28,18 @@ public static class StorySet
         return player;
     }
 
-    /// <summary>The player enters the trigger of the live world object named name.</summary>
-    public static void Enter<T>(string name) where T : Component =>
-        EngineLoop.Send(PlaySet.Live<T>(name).gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+    /// <summary>The player enters the trigger.</summary>
+    public static void Enter(Component trigger) =>
+        EngineLoop.Send(trigger.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
 
     public static string Bgm() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM").cueName;
     public static string Se() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE").cueName;
 
     public static string[] Pages(string text) => text.Split(new[] { "<br>" + Environment.NewLine }, StringSplitOptions.None);
+
+    /// <summary>An NPC (a sign calling the NPC prefab) in the world being built.</summary>
+    public static void Npc(string name, bool forced, params string[] handles) =>
+        Part<SignBoardCall>(PlaySet.World.gameObject, name).Set("npc", PrefabCacheManager.NPC.Dreal).Set("handle", handles).Set("forcedConv", forced);
 
     /// <summary>The texts of the two talk bubbles.</summary>
     public static string[] Bubbles() => Array.ConvertAll(TalkingManagerInterface.Instance.GetComponentsInChildren<Text>(), t => t.text);
@@ -67,6 +71,7 @@ public static class StorySet
             root.GetComponent<TutorialManager>().Set("objects", new TutorialAnime[] { run, Panel<TutorialAnime>(root, "Jump") });
             root.SetActive(true);
         });
+        Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
         Prefab("prefabs/Gimic/RainbowPiece", go => go.AddComponent<RainbowPiece>().Set("thisObject", Part<Image>(go, "Piece").gameObject));
     }
 

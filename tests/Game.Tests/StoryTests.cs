@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -96,20 +97,54 @@ public class StoryTests
         var panel = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeDush>();
         var box = panel.transform.GetChild(0).gameObject;
 
-        StorySet.Enter<TutorialObject>("Run");
+        StorySet.Enter(PlaySet.Live<TutorialObject>("Run"));
         Assert.True(box.activeSelf);
         Input.SetAxis("Vertical", 1);
         TestGame.Press(KeyCode.Z);
         var hints = panel.GetComponentsInChildren<UnityEngine.UI.Text>();
         Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, System.Array.ConvertAll(hints, t => t.color));
 
-        StorySet.Enter<TutorialObject>("Jump");
+        StorySet.Enter(PlaySet.Live<TutorialObject>("Jump"));
         Assert.False(box.activeSelf);
-        StorySet.Enter<TutorialObject>("Exit");
+        StorySet.Enter(PlaySet.Live<TutorialObject>("Exit"));
         var anime = TutorialManager.Instance.GetComponentInChildren<Animator>();
         Assert.Equal(new[] { "open", "resume", "close" }, anime.triggers);
         EngineLoop.Run(62);
         Assert.False(SceneManager.IsLoaded("TutorialScene"));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void AnNpcShowsTheXPromptAndXPlaysItsNextTalkHoldingThePlayerAndAForcedTalkStartsAtOnce()
+    {
+        var player = StorySet.Play(WorldObject.World.Blue, world =>
+        {
+            StorySet.Npc("Dreal", false, "Dreal1", "Dreal2");
+            StorySet.Npc("Stone", true, "History1");
+            StorySet.Part<SighBoardEnd>(world.gameObject, "LastWords");
+        });
+        Assert.False(MainScStart.Instance.WorldObject.transform.Cast<Transform>().Single(t => t.name == "LastWords").gameObject.activeSelf);
+        var prompt = XButtonManager.Instance.GetComponentInChildren<UnityEngine.UI.Text>();
+        var talking = LanguageManager.Instance.getTalkingArray();
+        StorySet.Enter(PlaySet.Live<SignBoardCall>("Dreal").GetComponentInChildren<TalkingLauncher>());
+        Assert.Equal("Talk", prompt.text);
+
+        foreach (string handle in new[] { "Dreal1", "Dreal2" })
+        {
+            TestGame.Press(KeyCode.C);
+            EngineLoop.Run(25);
+            string[] pages = StorySet.Pages(talking[handle]);
+            Assert.Contains(pages[0], StorySet.Bubbles());
+            Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
+            for (int i = 0; i < pages.Length; i++) { TestGame.Press(KeyCode.Z); EngineLoop.Run(15); }
+            EngineLoop.Run(20);
+            Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+            Assert.False(PauseManager.Instance.getNowPause());
+        }
+
+        StorySet.Enter(PlaySet.Live<SignBoardCall>("Stone").GetComponentInChildren<TalkingLauncher>());
+        EngineLoop.Run(25);
+        Assert.Contains(StorySet.Pages(talking["History1"])[0], StorySet.Bubbles());
         Assert.Empty(EngineLoop.errors);
     }
 }
