@@ -72,6 +72,12 @@ public static class StorySet
             root.SetActive(true);
         });
         Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
+        Prefab("prefabs/Gimic/FindingChara", go =>
+        {
+            var body = Part<Image>(go, "Body");
+            Part<Image>(go, "Heart");
+            Part<Image>(body.gameObject, "Eye").gameObject.AddComponent<PlayerTink>().Set("sprites", new[] { new Sprite(), new Sprite() });
+        });
         Prefab("prefabs/Gimic/RainbowPiece", go => go.AddComponent<RainbowPiece>().Set("thisObject", Part<Image>(go, "Piece").gameObject));
     }
 

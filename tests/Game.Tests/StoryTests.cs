@@ -147,4 +147,30 @@ public class StoryTests
         Assert.Contains(StorySet.Pages(talking["History1"])[0], StorySet.Bubbles());
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void RidingTheFirstFriendsCircleWakesItAndItJoinsWithColourChangeSaved()
+    {
+        var player = StorySet.Play(WorldObject.World.Blue, world =>
+            PlaySet.Circle("Friend", new Vector2(0, 300)).gameObject.AddComponent<TutoCharaGet>().Set("tutoMode", true));
+        var friend = PlaySet.Live<TutoCharaGet>("Friend");
+        Assert.False(player.GetComponent<PlayerController>().colorChangeActive);
+        friend.GetComponent<PolygonTable>().RideOn = true;
+        EngineLoop.Step();
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
+        var eyes = friend.GetComponentInChildren<PlayerTink>();
+        Assert.True(EngineLoop.RunUntil(() => !eyes.gameObject.activeInHierarchy, 600));   // it flies to the player and joins
+
+        EngineLoop.Run(25);
+        Assert.Equal(new[] { "", LanguageManager.Instance.getTalkingArray()["friend_get"] }, StorySet.Bubbles());
+        Assert.Equal("water_drop", StorySet.Se());
+        Assert.True(player.GetComponent<PlayerController>().colorChangeActive);
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(20);
+        Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.Equal(SaveDataManager.GameProgress.FIRST_FRIEND, SaveDataManager.Instance.getGameData().gameProgress);
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.RED, SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_B));
+    }
 }
