@@ -37,6 +37,7 @@ public class PlayerController : MonoBehaviour
 
         player = PlayerUpdate.Instance;
         iniSmartPhone();
+        if (!Application.isMobilePlatform) iniWeb();
     }
 
     public void move()

@@ -107,9 +107,11 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Settable by the host.</summary>
         public static string version { get; set; } = "1.0.0";
+        /// <summary>Settable by the host: false (a desktop) unless set.</summary>
+        public static bool isMobilePlatform { get; set; }
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Debug.Log("Application.Quit");
-        internal static void ResetAll() { systemLanguage = SystemLanguage.English; targetFrameRate = -1; version = "1.0.0"; }
+        internal static void ResetAll() { systemLanguage = SystemLanguage.English; targetFrameRate = -1; version = "1.0.0"; isMobilePlatform = false; }
     }
 
     /// <summary>Kept in PlayerPrefs.json under Application.persistentDataPath, written on each Set.</summary>

@@ -22,4 +22,38 @@ public class PlayTests
         TestGame.Restart();
         Assert.Equal("Red", SaveDataManager.Instance.getGameData().lastWorld);
     }
+
+    [Fact]
+    public void KeysRideJumpTwiceCutTheJumpBoostSwapColourAndLandOnAnotherCircle()
+    {
+        TestGame.Fresh();
+        SaveDataManager.Instance.getGameData().gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
+        var player = PlaySet.Start();
+        Input.SetAxis("Vertical", 1);
+        float x = player.circlePos.x;
+        EngineLoop.Run(10);
+        Assert.True(player.circlePos.x > x);
+
+        Input.SetKey(KeyCode.Z, true);
+        EngineLoop.Run(6);
+        Assert.Equal("jumpCircle", PlaySet.Se.cueName);
+        float up = player.V.y;
+        Input.SetKey(KeyCode.Z, false);
+        EngineLoop.Step();
+        Assert.Equal(up / 2 - 0.8f, player.V.y, 3);
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal("jumpBody", PlaySet.Se.cueName);
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal(2, player.JumpCnt);
+
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Circle1"));
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle1"), player.getRideObj());
+        Assert.Equal(0, player.JumpCnt);
+
+        Input.SetKey(KeyCode.X, true);
+        EngineLoop.Run(60);
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.COLOR_B, player.unitColor);
+        Assert.True(player.V.x > 0.9f);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
