@@ -119,10 +119,16 @@ public static class PlaySet
         .Set("baseText", Child(r.transform, "Text").AddComponent<Text>()).Set("anime", r.AddComponent<Animator>())
         .Set("plate", r.GetComponent<RectTransform>()));
 
-    static void MainScene() => Root("MainCanvas", r =>
+    /// <summary>The game camera (world units) and the world-space canvas of play (scaled 0.01: a circle of radius 50 is 0.5 wide).</summary>
+    static void MainScene()
     {
-        var camera = Child(r.transform, "GameCamera");
-        camera.AddComponent<GameCamera>().Set("mainCamera", Child(camera.transform, "Camera").AddComponent<Camera>());
+        Root("GameCamera", r => r.AddComponent<GameCamera>().Set("mainCamera", Child(r.transform, "Camera").AddComponent<Camera>()));
+        Root("MainCanvas", MainCanvas);
+    }
+
+    static void MainCanvas(GameObject r)
+    {
+        r.transform.localScale = new Vector3(0.01f, 0.01f, 1);
         r.AddComponent<PauseManager>();
         r.AddComponent<GimicResetManager>();
         r.AddComponent<EnemyActiveManager>();
@@ -151,7 +157,7 @@ public static class PlaySet
         r.AddComponent<CanvasGroup>();
         r.AddComponent<MainScStart>().Set("worldHolder", Child(r.transform, "WorldHolder").transform)
             .Set("checkHeart", heart.transform).Set("canvasGroup", r.GetComponent<CanvasGroup>()).player = update;
-    });
+    }
 
     static void PlayerControllerScene() => Root("PlayerController", r =>
     {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class PlayTests
@@ -54,6 +55,50 @@ public class PlayTests
         EngineLoop.Run(60);
         Assert.Equal(PlayerUpdate.UNIT_COLOR.COLOR_B, player.unitColor);
         Assert.True(player.V.x > 0.9f);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void ACircleOfTheWrongColourKillsAndThePlayerComesBackAtTheCheckpointWithGimmicksReset()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(build: w => PlaySet.Circle("Red", new Vector2(0, 300), color: PlayerUpdate.UNIT_COLOR.RED));
+        int resets = 0;
+        GimicResetManager.Instance.add(() => resets++);
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Red"));
+        Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
+        Assert.Equal("miss", PlaySet.Se.cueName);
+        Assert.Equal(1, SaveDataManager.Instance.getGameData().deathCount);
+
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 1200));
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
+        Assert.Equal(Vector3.one, player.transform.localScale);
+        Assert.Equal(1, resets);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void OnAPhoneTheTouchPanelsSetTheSpeedJumpAndSwapColour()
+    {
+        TestGame.Fresh();
+        Application.isMobilePlatform = true;
+        Debug.isDebugBuild = true;
+        var player = PlaySet.Start();
+        var touch = ControllerTouchManager.Instance;
+        touch.movePanel.OnPointerDown(new PointerEventData { position = new Vector2(0, 0) });
+        touch.movePanel.OnDrag(new PointerEventData { position = new Vector2(0, 25) });
+        Assert.Equal(1f, player.speedMax);
+        Assert.True(touch.speedBar.gameObject.activeSelf);
+        EngineLoop.Run(30);
+        Assert.True(player.V.x > 0.3f);
+
+        touch.jumpPanel.OnPointerDown(new PointerEventData());
+        Assert.Equal(1, player.JumpCnt);
+        touch.changeColorPanel.OnPointerDown(new PointerEventData());
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.COLOR_B, player.unitColor);
+        touch.movePanel.OnPointerUp(new PointerEventData { position = new Vector2(0, 25) });
+        Assert.Equal(0f, player.speedMax);
+        Assert.False(touch.speedBar.gameObject.activeSelf);
         Assert.Empty(EngineLoop.errors);
     }
 }
