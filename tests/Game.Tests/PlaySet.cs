@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -23,7 +21,7 @@ public static class PlaySet
     public static PlayerUpdate Start(WorldObject.World w = WorldObject.World.Blue, int startPointID = -1, Action<Transform> build = null)
     {
         InitializeManager.Init();
-        ((IDictionary)typeof(ParticleManager).GetField("particleList", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        BootScenes.Register();
         RegisterArt();
         Prefab("stages/" + w, go =>
         {
@@ -35,15 +33,13 @@ public static class PlaySet
             build?.Invoke(go.transform);
             world.Set("startDefault", table.GetComponentsInChildren<GimicCheckPoint>());
         });
-        SceneManager.Register("BackGroundScene", BackGroundScene);
-        SceneManager.Register("XButtonScene", XButtonScene);
         SceneManager.Register("MainScene", MainScene);
         SceneManager.Register("PlayerControllerScene", PlayerControllerScene);
         SceneManager.Register("PhonePauseButtonScene", () => Root("PauseButton", r => r.AddComponent<PauseButtonManager>().Set("pauseButton", r.AddComponent<Button>())));
         SceneManager.Register("FadeScene", () => Root("Fade", r => r.AddComponent<ScreenFadeInterface>().Set("image", r.AddComponent<Image>())));
         SceneManager.Register("StageBoxScene", () => Root("StageBox", r => r.AddComponent<StageBoxInterface>()
             .Set("anime", r.AddComponent<Animator>()).Set("areaNameObj", Child(r.transform, "AreaName").AddComponent<Text>())));
-        foreach (var scene in new[] { "BackGroundScene", "XButtonScene", "MainScene" }) SceneManager.LoadScene(scene, LoadSceneMode.Additive);
+        foreach (var scene in new[] { "BackGroundScene", "XButtonScene", "TouchBlockScene", "MainScene" }) SceneManager.LoadScene(scene, LoadSceneMode.Additive);
         EngineLoop.Step();
         MainScStart.Instance.changeWorld(w, startPointID);
         var player = PlayerUpdate.Instance;
@@ -80,44 +76,10 @@ public static class PlaySet
         EngineLoop.Send(PlayerUpdate.Instance.gameObject, "OnTriggerEnter2D", other.GetComponent<Collider2D>());
 
     /// <summary>The BGM and SE sources of the SoundManager (their cueName is what plays).</summary>
-    public static CriAtomSource Bgm => Field<CriAtomSource>(SoundManager.Instance, "criBGM");
-    public static CriAtomSource Se => Field<CriAtomSource>(SoundManager.Instance, "criSE");
-
-    public static T Field<T>(object target, string field)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
+    public static CriAtomSource Bgm => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
+    public static CriAtomSource Se => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
 
     // ---- scenes ----
-
-    static void BackGroundScene()
-    {
-        Root("Managers", r =>
-        {
-            var sound = Child(r.transform, "SoundManager");
-            sound.AddComponent<SoundManager>().Set("criBGM", Child(sound.transform, "BGM").AddComponent<CriAtomSource>())
-                .Set("criSE", Child(sound.transform, "SE").AddComponent<CriAtomSource>());
-            Child(r.transform, "PrefabCacheManager").AddComponent<PrefabCacheManager>();
-            Child(r.transform, "ParticleManager").AddComponent<ParticleManager>();
-            Child(r.transform, "ScreenFadeManager").AddComponent<ScreenFadeManager>();
-        });
-        Root("BackGround", r =>
-        {
-            var line = Child(r.transform, "CenterLine").AddComponent<VectorObject2D>();
-            line.vectorLine.Resize(5);
-            r.AddComponent<BackGroundManager>().Set("backHolder", Child(r.transform, "BackHolder").transform)
-                .Set("fadeMaterial", new Material()).Set("centerLine", line);
-        });
-    }
-
-    static void XButtonScene() => Root("XButton", r => r.AddComponent<XButtonManager>()
-        .Set("baseText", Child(r.transform, "Text").AddComponent<Text>()).Set("anime", r.AddComponent<Animator>())
-        .Set("plate", r.GetComponent<RectTransform>()));
 
     /// <summary>The game camera (world units) and the world-space canvas of play (scaled 0.01: a circle of radius 50 is 0.5 wide).</summary>
     static void MainScene()
@@ -171,7 +133,7 @@ public static class PlaySet
 
     // ---- art ----
 
-    /// <summary>Blank particles (an Image child, as the code colours it), the checkpoint image and the backgrounds.</summary>
+    /// <summary>Over BootScenes' blank art: particles with an Image child (as the code colours it), the checkpoint image.</summary>
     static void RegisterArt()
     {
         foreach (ParticleManager.ParticleType p in Enum.GetValues(typeof(ParticleManager.ParticleType)))
@@ -184,14 +146,6 @@ public static class PlaySet
                 go.AddComponent<ColorfulRingParticle>().Set("table", ring);
             });
         Prefab("prefabs/Gimic/CheckPoint", go => go.AddComponent<Image>());
-        foreach (BackGroundManager.TYPE t in Enum.GetValues(typeof(BackGroundManager.TYPE)))
-            Prefab("back_ground/" + t, go =>
-            {
-                go.AddComponent<Image>();
-                go.AddComponent<Mask>();
-                go.AddComponent<BackGroundNode>().Set("canvas", go.AddComponent<Canvas>()).Set("backImage", go.GetComponent<Image>())
-                    .Set("canvasGroup", go.AddComponent<CanvasGroup>());
-            });
     }
 
     static void Root(string name, Action<GameObject> build)

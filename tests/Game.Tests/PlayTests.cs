@@ -13,7 +13,7 @@ public class PlayTests
         EngineLoop.Run(2);
         Assert.Empty(EngineLoop.errors);
         Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
-        Assert.Equal("Red World", PlaySet.Field<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text);
+        Assert.Equal("Red World", BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text);
         Assert.Equal(BackGroundManager.TYPE.Fire, BackGroundManager.Instance.nowBack);
         Assert.Equal("ocean", PlaySet.Bgm.cueName);
         MainScStart.Instance.backTitle();
