@@ -8,7 +8,7 @@ using Vectrosity;
 /// <summary>
 /// The game in play: what MainScene and the boot scenes hold for play, wired with only the serialized fields that the
 /// code uses (blank objects for art), and a test world registered as Resources "stages/&lt;World&gt;".
-/// Use: TestGame.Fresh(); var player = PlaySet.Start(WorldObject.World.Red, -1, world => { PlaySet.Circle(...); });
+/// Use (once a test): TestGame.Fresh(); var player = PlaySet.Start(WorldObject.World.Red, -1, world => { PlaySet.Circle(...); });
 /// The world holds "Circle0" (checkpoint 0, where the player starts) and "Circle1" (200 to the right), both white.
 /// </summary>
 public static class PlaySet
@@ -156,7 +156,8 @@ public static class PlaySet
         go.SetActive(true);
     }
 
-    static void Prefab(string path, Action<GameObject> build)
+    /// <summary>Registers a prefab at a Resources path (e.g. "prefabs/Gimic/Laser"), built inactive so that no message runs.</summary>
+    public static void Prefab(string path, Action<GameObject> build)
     {
         var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
         go.SetActive(false);
@@ -165,7 +166,8 @@ public static class PlaySet
         go.SetActive(true);
     }
 
-    static GameObject Child(Transform parent, string name)
+    /// <summary>A new object under parent (e.g. PlaySet.World inside Start's build callback).</summary>
+    public static GameObject Child(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
