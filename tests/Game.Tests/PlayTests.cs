@@ -101,4 +101,47 @@ public class PlayTests
         Assert.False(touch.speedBar.gameObject.activeSelf);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void TheCameraChasesFixesOrFramesAPanoramaFromTheRiddenCircleZoomsAndQuakes()
+    {
+        TestGame.Fresh();
+        Screen.SetResolution(1024, 768, true);   // 4:3, an iPad: iOSPadCamera sets its circle's camera
+        var player = PlaySet.Start(build: w =>
+        {
+            var fix = PlaySet.Circle("Fix", new Vector2(0, 300));
+            fix.cameraMode = LineEarthBase.CameraMode.FIX;
+            fix.gameObject.AddComponent<iOSPadCamera>().Set("cameraPos", new Vector2(100, 0)).Set("v", 2f);
+            var pano = PlaySet.Circle("Pano", new Vector2(0, -300));
+            pano.cameraMode = LineEarthBase.CameraMode.PANORAMA;
+            var a = PlaySet.Child(w, "A").GetComponent<RectTransform>();
+            var b = PlaySet.Child(w, "B").GetComponent<RectTransform>();
+            b.localPosition = new Vector3(200, 200, 0);
+            pano.gameObject.AddComponent<CameraPanoramaPack>().Set("obj", new[] { a, b });
+            PlaySet.Child(w, "Scroller").AddComponent<CameraScroller>();
+        });
+        var camera = GameCamera.Instance;
+        Input.SetAxis("Vertical", 1);
+        EngineLoop.Run(40);
+        Input.SetAxis("Vertical", 0);
+        EngineLoop.Run(300);
+        Assert.True(Vector2.Distance(player.transform.position, camera.transform.position) < 0.01f);
+
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Fix"));
+        EngineLoop.Run(300);
+        Assert.True(Vector2.Distance(new Vector2(1, 3), camera.transform.position) < 0.05f);
+        Assert.Equal(3 / 2f * 2.5f, camera.thisCamera.orthographicSize, 1);
+        Assert.Equal(2f, PlaySet.Live<CameraScroller>("Scroller").transform.localScale.x, 1);
+
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Pano"));
+        EngineLoop.Step();
+        Assert.Equal(new Vector2(1, 1), camera.getCameraStaticPosition());
+
+        camera.cameraQuake(0.2f, 0.1f);
+        EngineLoop.Step();
+        Assert.Equal(0.2f, Vector2.Distance(camera.transform.position, camera.getCameraPosition()), 3);
+        EngineLoop.Run(20);
+        Assert.Equal(0f, Vector2.Distance(camera.transform.position, camera.getCameraPosition()), 3);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
