@@ -20,10 +20,7 @@ public static class StorySet
     public static PlayerUpdate Play(WorldObject.World w, Action<Transform> build)
     {
         TestGame.Fresh();
-        BootScenes.Register();
-        Register();
-        new GameObject("TalkingManager").AddComponent<TalkingManager>();
-        var player = PlaySet.Start(w, -1, build);
+        var player = PlaySet.Start(w, -1, world => { Register(); build(world); });
         player.gameObject.tag = "Player";   // as the player prefab is tagged
         return player;
     }
