@@ -68,6 +68,13 @@ public static class StorySet
             root.GetComponent<TutorialManager>().Set("objects", new TutorialAnime[] { run, Panel<TutorialAnime>(root, "Jump") });
             root.SetActive(true);
         });
+        SceneManager.Register("PrologueScene", () =>
+        {
+            var root = Root<PrologueUpdate>("PrologueCanvas");
+            var talk = Part<TalkingLauncher>(root, "Talk").Set("talkHandle", new[] { "Eden" });
+            root.GetComponent<PrologueUpdate>().Set("talkingLauncher", talk).Set("canvasGroup", root.AddComponent<CanvasGroup>());
+            root.SetActive(true);
+        });
         Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
         Prefab("prefabs/Gimic/FindingChara", go =>
         {

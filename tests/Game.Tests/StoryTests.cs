@@ -173,4 +173,27 @@ public class StoryTests
         Assert.Equal(SaveDataManager.GameProgress.FIRST_FRIEND, SaveDataManager.Instance.getGameData().gameProgress);
         Assert.Equal(PlayerUpdate.UNIT_COLOR.RED, SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_B));
     }
+
+    [Fact]
+    public void TheProloguePlaysItsTalkThenHandsOverToMainSceneInTheBlueWorld()
+    {
+        StorySet.Play(WorldObject.World.Blue, world => { });
+        MainScStart.Instance.backTitle();   // to the title, then Game start, Story, New game
+        for (int i = 0; i < 20 && !SceneManager.IsLoaded("PrologueScene"); i++) { TestGame.Press(KeyCode.Z); EngineLoop.Run(30); }
+        Assert.True(EngineLoop.RunUntil(() => TalkingManagerInterface.Instance != null, 400));
+        string[] pages = StorySet.Pages(LanguageManager.Instance.getTalkingArray()["Eden"]);
+        foreach (string page in pages)
+        {
+            EngineLoop.Run(25);
+            Assert.Contains(page, StorySet.Bubbles());
+            TestGame.Press(KeyCode.Z);
+        }
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("PrologueScene"), 600));
+        Assert.True(SceneManager.IsLoaded("MainScene") && !SceneManager.IsLoaded("TitleScene"));
+        Assert.Equal(WorldObject.World.Blue, InterfaceManager.Instance.nowWorld);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.Equal(SaveDataManager.GameProgress.PROLOGUE, SaveDataManager.Instance.getGameData().gameProgress);
+        Assert.Equal("Blue", SaveDataManager.Instance.getGameData().lastWorld);
+    }
 }
