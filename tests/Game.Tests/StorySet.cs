@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -38,6 +40,20 @@ public static class StorySet
     public static void Npc(string name, bool forced, params string[] handles) =>
         Part<SignBoardCall>(PlaySet.World.gameObject, name).Set("npc", PrefabCacheManager.NPC.Dreal).Set("handle", handles).Set("forcedConv", forced);
 
+    /// <summary>Waits for a talk, reads it to its end with A and gives the pages shown.</summary>
+    public static List<string> ReadTalk()
+    {
+        var seen = new List<string>();
+        EngineLoop.RunUntil(() => TalkingManagerInterface.Instance != null, 3000);
+        while (true)
+        {
+            EngineLoop.Run(20);
+            if (TalkingManagerInterface.Instance == null) return seen;
+            seen.AddRange(Bubbles().Where(b => b != "" && !seen.Contains(b)));
+            TestGame.Press(KeyCode.Z);
+        }
+    }
+
     /// <summary>The texts of the two talk bubbles.</summary>
     public static string[] Bubbles() => Array.ConvertAll(TalkingManagerInterface.Instance.GetComponentsInChildren<Text>(), t => t.text);
 
@@ -75,6 +91,24 @@ public static class StorySet
             root.GetComponent<PrologueUpdate>().Set("talkingLauncher", talk).Set("canvasGroup", root.AddComponent<CanvasGroup>());
             root.SetActive(true);
         });
+        SceneManager.Register("EndingScene", () =>
+        {
+            var root = Root<EndingManager>("EndingCanvas");
+            root.GetComponent<EndingManager>().Set("spriteImages", new[] { Part<Image>(root, "Normal"), Part<Image>(root, "True") })
+                .Set("whiteOutImage", Part<Image>(root, "WhiteOut")).Set("endingImage", Hidden(Part<Image>(root, "Ending")))
+                .Set("endingPlate", Hidden(Part<CanvasGroup>(root, "Staff"))).Set("thankyouPlate", Hidden(Part<RectTransform>(root, "ThankYou")))
+                .Set("touchPlate", Off(Part<Image>(root, "Touch")));
+            root.SetActive(true);
+        });
+        SceneManager.Register("LastResultScene", () =>
+        {
+            var root = Root<LastResultManager>("LastResultCanvas");
+            var result = root.GetComponent<LastResultManager>();
+            foreach (string t in new[] { "textTitle", "textTime", "textDeath", "textPiece" }) result.Set(t, Part<Text>(root, t));
+            result.Set("pushButton", Off(Part<Text>(root, "pushButton")));
+            result.Set("canvasGroup", root.AddComponent<CanvasGroup>());
+            root.SetActive(true);
+        });
         Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
         Prefab("prefabs/Gimic/FindingChara", go =>
         {
@@ -83,6 +117,20 @@ public static class StorySet
             Part<Image>(body.gameObject, "Eye").gameObject.AddComponent<PlayerTink>().Set("sprites", new[] { new Sprite(), new Sprite() });
         });
         Prefab("prefabs/Gimic/RainbowPiece", go => go.AddComponent<RainbowPiece>().Set("thisObject", Part<Image>(go, "Piece").gameObject));
+    }
+
+    /// <summary>An object shown later, from below.</summary>
+    static T Hidden<T>(T part) where T : Component
+    {
+        part.transform.localPosition = new Vector3(0, -20, 0);
+        part.gameObject.SetActive(false);
+        return part;
+    }
+
+    static T Off<T>(T part) where T : Behaviour
+    {
+        part.enabled = false;
+        return part;
     }
 
     /// <summary>A tutorial panel with one box of hints.</summary>

@@ -132,19 +132,14 @@ public class StoryTests
         foreach (string handle in new[] { "Dreal1", "Dreal2" })
         {
             TestGame.Press(KeyCode.C);
-            EngineLoop.Run(25);
-            string[] pages = StorySet.Pages(talking[handle]);
-            Assert.Contains(pages[0], StorySet.Bubbles());
             Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
-            for (int i = 0; i < pages.Length; i++) { TestGame.Press(KeyCode.Z); EngineLoop.Run(15); }
-            EngineLoop.Run(20);
+            Assert.Equal(StorySet.Pages(talking[handle]), StorySet.ReadTalk());
             Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
             Assert.False(PauseManager.Instance.getNowPause());
         }
 
         StorySet.Enter(PlaySet.Live<SignBoardCall>("Stone").GetComponentInChildren<TalkingLauncher>());
-        EngineLoop.Run(25);
-        Assert.Contains(StorySet.Pages(talking["History1"])[0], StorySet.Bubbles());
+        Assert.Equal(StorySet.Pages(talking["History1"]), StorySet.ReadTalk());
         Assert.Empty(EngineLoop.errors);
     }
 
@@ -180,14 +175,7 @@ public class StoryTests
         StorySet.Play(WorldObject.World.Blue, world => { });
         MainScStart.Instance.backTitle();   // to the title, then Game start, Story, New game
         for (int i = 0; i < 20 && !SceneManager.IsLoaded("PrologueScene"); i++) { TestGame.Press(KeyCode.Z); EngineLoop.Run(30); }
-        Assert.True(EngineLoop.RunUntil(() => TalkingManagerInterface.Instance != null, 400));
-        string[] pages = StorySet.Pages(LanguageManager.Instance.getTalkingArray()["Eden"]);
-        foreach (string page in pages)
-        {
-            EngineLoop.Run(25);
-            Assert.Contains(page, StorySet.Bubbles());
-            TestGame.Press(KeyCode.Z);
-        }
+        Assert.Equal(StorySet.Pages(LanguageManager.Instance.getTalkingArray()["Eden"]), StorySet.ReadTalk());
         Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("PrologueScene"), 600));
         Assert.True(SceneManager.IsLoaded("MainScene") && !SceneManager.IsLoaded("TitleScene"));
         Assert.Equal(WorldObject.World.Blue, InterfaceManager.Instance.nowWorld);
@@ -195,5 +183,45 @@ public class StoryTests
         TestGame.Restart();
         Assert.Equal(SaveDataManager.GameProgress.PROLOGUE, SaveDataManager.Instance.getGameData().gameProgress);
         Assert.Equal("Blue", SaveDataManager.Instance.getGameData().lastWorld);
+    }
+
+    [Fact]
+    public void WithAllPiecesTheEndIsTheTrueEndingSavedAsGameClearThenTheResultsAndTheTitle()
+    {
+        StorySet.Play(WorldObject.World.RoadToEnd, world => StorySet.Part<ClearSceneLauncher>(world.gameObject, "Goal"));
+        var save = SaveDataManager.Instance;
+        foreach (WorldObject.World w in System.Enum.GetValues(typeof(WorldObject.World)))
+            for (int i = 0; i < (RainbowPieceMaster.getWorldPiece(w)?.Length ?? 0); i++) save.getWorld(w).getPiece(i);
+        save.getGameData().deathCount = 42;
+        StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
+        var ending = LanguageManager.Instance.getEndingArray();
+        Assert.Equal(StorySet.Pages(ending["last_comment"]), StorySet.ReadTalk());
+        Assert.Equal("ending_portal", StorySet.Se());
+        Assert.True(EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>()[1].enabled);   // the true one
+        Assert.Equal(StorySet.Pages(ending["ending_true"]), StorySet.ReadTalk());
+        Assert.False(SceneManager.IsLoaded("MainScene"));
+        Assert.Equal("ending", StorySet.Bgm());
+
+        var touch = EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>().Last();
+        Assert.True(EngineLoop.RunUntil(() => touch.enabled, 1000));
+        TestGame.Press(KeyCode.Z);
+        Assert.True(EngineLoop.RunUntil(() => LastResultManager.Instance != null, 1000));
+        var texts = LastResultManager.Instance.GetComponentsInChildren<UnityEngine.UI.Text>();
+        Assert.True(EngineLoop.RunUntil(() => texts[4].enabled && texts[3].text != "", 2000));
+        Assert.Equal(new[] { "RESULT\n", "Rainbow Pieces\n15/15", "Deaths\n42" }, new[] { texts[0].text, texts[1].text, texts[3].text });
+        Assert.StartsWith("Play Time\n0:", texts[2].text);
+        EngineLoop.Run(100);
+        TestGame.Press(KeyCode.Z);
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("TitleScene") && !SceneManager.IsLoaded("LastResultScene"), 200));
+        Assert.Empty(EngineLoop.errors);
+
+        TestGame.Restart();
+        save = SaveDataManager.Instance;
+        Assert.Equal(SaveDataManager.GameProgress.GAME_CLEAR, save.getGameData().gameProgress);
+        Assert.True(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100));
+        Assert.True(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_MISS_50));
+        Assert.False(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_MISS_10));
+        Assert.True(save.getRecordData().unlockedArchive && save.getRecordData().unlockedTimeAttack && save.getRecordData().unlockedFullRun);
+        Assert.True(save.getBaseData().isReview);
     }
 }
