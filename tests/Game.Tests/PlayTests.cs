@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
@@ -142,6 +143,72 @@ public class PlayTests
         Assert.Equal(0.2f, Vector2.Distance(camera.transform.position, camera.getCameraPosition()), 3);
         EngineLoop.Run(20);
         Assert.Equal(0f, Vector2.Distance(camera.transform.position, camera.getCameraPosition()), 3);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void RidingACheckpointSavesItAndTheWorldMovesTheHeartAndPlaysItsEffect()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Green, build: w => PlaySet.CheckPoint(w.Cast<Transform>().First(t => t.name == "Circle1").GetComponent<PolygonTable>(), 1));
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Circle1"));
+        EngineLoop.Step();
+        var check = PlaySet.Live<GimicCheckPoint>("CheckPoint1");
+        Assert.Same(check, player.CheckPoint);
+        Assert.Same(check.transform, CheckPointHeart.Instance.transform.parent);
+        Assert.Equal("water_drop", PlaySet.Se.cueName);
+        Assert.Contains(ParticleManager.Instance.transform.Cast<Transform>(), t => t.name == "Check_Hit(Clone)" && t.position.Equals(check.transform.position));
+        TestGame.Restart();
+        Assert.Equal(1, SaveDataManager.Instance.getGameData().checkPointID);
+        Assert.Equal("Green", SaveDataManager.Instance.getGameData().lastWorld);
+    }
+
+    [Fact]
+    public void TheBackgroundChangesByWorldAndByTypeAndTheOldOneFadesOutAndGoes()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Green, build: w =>
+            PlaySet.Child(w, "ToSnow").AddComponent<ChangeBack>().Set("bgType", BackGroundManager.TYPE.Snow));
+        var holder = BootScenes.Get<Transform>(BackGroundManager.Instance, "backHolder");
+        Assert.Equal(new[] { "Forest(Clone)" }, holder.Cast<Transform>().Select(t => t.name));
+        var snow = (GameObject)Resources.Load("back_ground/Snow");
+        snow.AddComponent<ParticleSystem>();
+        snow.AddComponent<BackGroundSnow>().speed = 0.5f;
+        PlaySet.Child(snow.transform, "Moon").AddComponent<BackObject>();
+
+        EngineLoop.Send(PlaySet.Live<ChangeBack>("ToSnow").gameObject, "OnTriggerEnter2D", player.GetComponent<Collider2D>());
+        EngineLoop.Run(120);
+        Assert.Equal(BackGroundManager.TYPE.Snow, BackGroundManager.Instance.nowBack);
+        Assert.Equal(new[] { "Snow(Clone)" }, holder.Cast<Transform>().Select(t => t.name));
+        Assert.True(holder.GetChild(0).GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal((Vector2)GameCamera.Instance.transform.position / -10, (Vector2)holder.GetChild(0).GetChild(0).position);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void PausingStopsEverySubscriberUntilResumeAndWorldSubscribersGoWithTheWorld()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start();
+        EngineLoop.Run(2);
+        int worldCalls = 0;
+        PauseManager.Instance.add(p => worldCalls++);
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Step();
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
+        Assert.Equal("pausing", PlaySet.Se.cueName);
+        Assert.True(SceneManager.IsLoaded("MainPauseScene"));
+        Assert.False(BootScenes.Get<UnityEngine.UI.Button>(PauseButtonManager.Instance, "pauseButton").interactable);
+        PauseManager.Instance.changePause(false);
+        Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+        Assert.Equal(2, worldCalls);
+
+        TouchBlockManager.blockOn(true);
+        MainScStart.Instance.changeWorld(WorldObject.World.Blue, 0);
+        EngineLoop.Run(200);
+        Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+        Assert.Equal(2, worldCalls);
+        Assert.False(TouchBlockManager.Instance.getImage().enabled);
         Assert.Empty(EngineLoop.errors);
     }
 }
