@@ -211,4 +211,32 @@ public class PlayTests
         Assert.False(TouchBlockManager.Instance.getImage().enabled);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void SoundPlaysCuesAtTheSavedVolumesFadesToTheNextBgmAndPausesWithTheApplication()
+    {
+        TestGame.Fresh();
+        SaveDataManager.Instance.getBaseData().opBgmVolume = 0.5f;
+        SaveDataManager.Instance.getBaseData().opSEVolume = 0.8f;
+        var player = PlaySet.Start();
+        Assert.Equal(("ocean", 0.5f), (PlaySet.Bgm.cueName, PlaySet.Bgm.volume));
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal(("jumpCircle", 0.8f), (PlaySet.Se.cueName, PlaySet.Se.volume));
+
+        SoundManager.Instance.play(SoundLibrary.BGM.forest, 1);
+        EngineLoop.Run(30);
+        Assert.Equal("ocean", PlaySet.Bgm.cueName);
+        Assert.InRange(PlaySet.Bgm.volume, 0.2f, 0.3f);
+        EngineLoop.Run(31);
+        Assert.Equal(("forest", 0.5f), (PlaySet.Bgm.cueName, PlaySet.Bgm.volume));
+
+        EngineLoop.Send(SoundManager.Instance.gameObject, "OnApplicationPause", true);
+        Assert.True(PlaySet.Bgm.IsPaused());
+        Assert.Equal(CriAtomSource.Status.Stop, PlaySet.Se.status);
+        EngineLoop.Send(SoundManager.Instance.gameObject, "OnApplicationPause", false);
+        Assert.False(PlaySet.Bgm.IsPaused());
+        SoundManager.Instance.stop(0.5f);
+        EngineLoop.Run(31);
+        Assert.Equal(CriAtomSource.Status.Stop, PlaySet.Bgm.status);
+    }
 }

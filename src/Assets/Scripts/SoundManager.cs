@@ -51,6 +51,7 @@ public class SoundManager : MonoBehaviour {
 			fadeVolume(fade_time, 0, () =>
 			{
 				criBGM.Stop();
+				setVolume(1, 0);
 				criBGM.Play(bgm.ToString());
 				
 			});
