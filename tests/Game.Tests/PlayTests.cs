@@ -239,4 +239,27 @@ public class PlayTests
         EngineLoop.Run(31);
         Assert.Equal(CriAtomSource.Status.Stop, PlaySet.Bgm.status);
     }
+
+    [Fact]
+    public void TheScreenFadesToAColourThroughFadeSceneAndBackWhenTheNextWorldIsInPlace()
+    {
+        TestGame.Fresh();
+        PlaySet.Start();
+        bool dark = false, back = false;
+        ScreenFadeManager.Instance.startFade(Color.white, 0.5f, () => dark = true);
+        Assert.True(EngineLoop.RunUntil(() => dark, 60));
+        var image = ScreenFadeInterface.Instance.mainImage;
+        Assert.True(image.enabled);
+        Assert.Equal(Color.white, image.color);
+
+        BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text = "";
+        MainScStart.Instance.changeWorld(WorldObject.World.Blue, 0, () => back = true);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("FadeScene"), 120));
+        Assert.False(image.enabled);
+        Assert.Equal(0f, image.color.a, 2);
+        EngineLoop.Run(2);
+        Assert.Equal("Blue World", BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text);
+        Assert.True(EngineLoop.RunUntil(() => back, 200));
+        Assert.Empty(EngineLoop.errors);
+    }
 }
