@@ -2,6 +2,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Vectrosity;
 using Xunit;
 
 public class PlayTests
@@ -14,7 +16,7 @@ public class PlayTests
         EngineLoop.Run(2);
         Assert.Empty(EngineLoop.errors);
         Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
-        Assert.Equal("Red World", BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text);
+        Assert.Equal("Red World", BootScenes.Get<Text>(StageBoxInterface.Instance, "areaNameObj").text);
         Assert.Equal(BackGroundManager.TYPE.Fire, BackGroundManager.Instance.nowBack);
         Assert.Equal("ocean", PlaySet.Bgm.cueName);
         MainScStart.Instance.backTitle();
@@ -45,6 +47,7 @@ public class PlayTests
         Assert.Equal(up / 2 - 0.8f, player.V.y, 3);
         TestGame.Press(KeyCode.Z);
         Assert.Equal("jumpBody", PlaySet.Se.cueName);
+        EngineLoop.Step();
         TestGame.Press(KeyCode.Z);
         Assert.Equal(2, player.JumpCnt);
 
@@ -198,7 +201,7 @@ public class PlayTests
         Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
         Assert.Equal("pausing", PlaySet.Se.cueName);
         Assert.True(SceneManager.IsLoaded("MainPauseScene"));
-        Assert.False(BootScenes.Get<UnityEngine.UI.Button>(PauseButtonManager.Instance, "pauseButton").interactable);
+        Assert.False(BootScenes.Get<Button>(PauseButtonManager.Instance, "pauseButton").interactable);
         PauseManager.Instance.changePause(false);
         Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
         Assert.Equal(2, worldCalls);
@@ -252,14 +255,57 @@ public class PlayTests
         Assert.True(image.enabled);
         Assert.Equal(Color.white, image.color);
 
-        BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text = "";
+        BootScenes.Get<Text>(StageBoxInterface.Instance, "areaNameObj").text = "";
         MainScStart.Instance.changeWorld(WorldObject.World.Blue, 0, () => back = true);
         Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("FadeScene"), 120));
         Assert.False(image.enabled);
         Assert.Equal(0f, image.color.a, 2);
         EngineLoop.Run(2);
-        Assert.Equal("Blue World", BootScenes.Get<UnityEngine.UI.Text>(StageBoxInterface.Instance, "areaNameObj").text);
+        Assert.Equal("Blue World", BootScenes.Get<Text>(StageBoxInterface.Instance, "areaNameObj").text);
         Assert.True(EngineLoop.RunUntil(() => back, 200));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void EffectsArePlacedAndGoAfterTheirTimeTrailsFollowAndTheBodyShowsColourAndAnimation()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start();
+        var fx = new GameObject("Effects");
+        fx.SetActive(false);
+        fx.AddComponent<PlayerLive>();
+        var eye = fx.AddComponent<Image>();
+        fx.AddComponent<PlayerTink>().Set("sprites", new[] { new Sprite(), new Sprite() });
+        var riding = PlaySet.Child(fx.transform, "Riding").AddComponent<PlayerRidingEffect>();
+        riding.Set("vectorObject", riding.gameObject.AddComponent<VectorObject2D>());
+        var ring = PlaySet.Child(fx.transform, "RideOn").AddComponent<PolygonTable>();
+        ring.Set("vectorObject", ring.gameObject.AddComponent<VectorObject2D>()).gameObject.AddComponent<PlayerRideOnParticle>().Set("table", ring);
+        fx.SetActive(true);
+        EngineLoop.Step();
+        var circle = PlaySet.Live<PolygonTable>("Circle0");
+        Assert.Equal(player.transform.position, fx.transform.position);
+        Assert.Same(circle.transform, riding.transform.parent);
+        Assert.True(ring.enabled);
+        Assert.Equal(circle.transform.position, ring.transform.position);
+
+        var body = BootScenes.Get<Image>(player.playerBody, "mainImage");
+        Assert.Equal(PlayerBody.getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A), body.color);
+        TestGame.Press(KeyCode.Z);
+        var bubble = ParticleManager.Instance.transform.GetChild(ParticleManager.Instance.transform.childCount - 1);
+        Assert.Equal("Player_Jump_2(Clone)", bubble.name);
+        Assert.Equal(body.color, bubble.GetChild(0).GetComponent<Image>().color);
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal(36f, body.transform.localEulerAngles.z, 2);   // the second jump spins the body
+        Assert.Same(player.transform, player.Zank.holdTarget);
+        Assert.Equal(player.transform.position, BootScenes.Get<RectTransform>(player.Zank, "dummy").position);
+
+        EngineLoop.Run(60);
+        Assert.True(bubble == null);
+        Input.SetAxis("Vertical", -1);
+        EngineLoop.Step();
+        Assert.Same(player.playerBody.sprite[1], body.sprite);
+        Assert.True(EngineLoop.RunUntil(() => eye.sprite != null, 320));   // the eyes blink
         Assert.Empty(EngineLoop.errors);
     }
 }
