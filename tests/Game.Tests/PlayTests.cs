@@ -8,6 +8,9 @@ using Xunit;
 
 public class PlayTests
 {
+    static void CheckPoint1OnCircle1(Transform world) =>
+        PlaySet.CheckPoint(world.Cast<Transform>().First(t => t.name == "Circle1").GetComponent<PolygonTable>(), 1);
+
     [Fact]
     public void ChangeWorldPutsThePlayerAtTheCheckpointWithBannerBackgroundAndBgmAndBackTitleLeaves()
     {
@@ -153,7 +156,7 @@ public class PlayTests
     public void RidingACheckpointSavesItAndTheWorldMovesTheHeartAndPlaysItsEffect()
     {
         TestGame.Fresh();
-        var player = PlaySet.Start(WorldObject.World.Green, build: w => PlaySet.CheckPoint(w.Cast<Transform>().First(t => t.name == "Circle1").GetComponent<PolygonTable>(), 1));
+        var player = PlaySet.Start(WorldObject.World.Green, build: CheckPoint1OnCircle1);
         PlaySet.Touch(PlaySet.Live<PolygonTable>("Circle1"));
         EngineLoop.Step();
         var check = PlaySet.Live<GimicCheckPoint>("CheckPoint1");
@@ -306,6 +309,31 @@ public class PlayTests
         EngineLoop.Step();
         Assert.Same(player.playerBody.sprite[1], body.sprite);
         Assert.True(EngineLoop.RunUntil(() => eye.sprite != null, 320));   // the eyes blink
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Theory]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_A, PlayerUpdate.UNIT_COLOR.BLACK, false)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.BLACK, PlayerUpdate.UNIT_COLOR.BLACK, false)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_B, PlayerUpdate.UNIT_COLOR.WHITE, true)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_B, PlayerUpdate.UNIT_COLOR.COLOR_B, true)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_A, PlayerUpdate.UNIT_COLOR.COLOR_B, false)]
+    public void BlackAlwaysKillsWhiteNeverAndOtherwiseOnlyTheSameColourIsSafe(PlayerUpdate.UNIT_COLOR player, PlayerUpdate.UNIT_COLOR other, bool safe)
+    {
+        Assert.Equal(safe, PlayerUpdate.unitColorHitCheck(player, other));
+    }
+
+    [Fact]
+    public void AWorldStartsAtTheGivenCheckpointOrTheSavedOneAndAnUnknownIdFallsBackToTheFirst()
+    {
+        TestGame.Fresh();
+        SaveDataManager.Instance.getGameData().checkPointID = 7;
+        var player = PlaySet.Start(build: CheckPoint1OnCircle1);
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
+        MainScStart.Instance.changeWorld(WorldObject.World.Blue, 1);
+        EngineLoop.Run(200);
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle1"), player.getRideObj());
+        Assert.Equal(1, SaveDataManager.Instance.getGameData().checkPointID);
         Assert.Empty(EngineLoop.errors);
     }
 }
