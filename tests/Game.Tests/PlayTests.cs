@@ -336,4 +336,48 @@ public class PlayTests
         Assert.Equal(1, SaveDataManager.Instance.getGameData().checkPointID);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void PlayTimeCountsFramesWhileWatchedAndReadsAsHoursMinutesSeconds()
+    {
+        TestGame.Fresh();
+        PlaySet.Start();
+        int start = SaveDataManager.Instance.getGameData().playTime;
+        EngineLoop.Run(60);
+        PlayTimeManager.Instance.watchEnable = false;
+        EngineLoop.Run(60);
+        Assert.Equal(start + 60, SaveDataManager.Instance.getGameData().playTime);
+        Assert.Equal("1:02:03", PlayTimeManager.getTimeWithString(216000 + 2 * 3600 + 3 * 60));
+    }
+
+    [Fact]
+    public void ASceneNodeLoadsTheScenesItUsesAndUnloadsOrHidesTheOthers()
+    {
+        TestGame.Fresh();
+        BootScenes.Register();
+        new GameObject("MySceneManager").AddComponent<MySceneManager>();
+        EngineLoop.Run(2);
+        SceneNode Node(string name, SceneNode.SceneCache cache, params string[] use)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var node = go.AddComponent<SceneNode>().Set("switchObject", PlaySet.Child(go.transform, "Switch"))
+                .Set("thisSceneName", name).Set("useScene", use).Set("sceneCache", cache);
+            go.SetActive(true);
+            return node;
+        }
+        foreach (var (name, cache) in new[] { ("Kept", SceneNode.SceneCache.Save), ("Dropped", SceneNode.SceneCache.Unload), ("Used", SceneNode.SceneCache.Unload) })
+            SceneManager.Register(name, () => Node(name, cache));
+        SceneManager.Register("Menu", () => Node("Menu", SceneNode.SceneCache.Unload, "Used"));
+        foreach (var name in new[] { "Kept", "Dropped", "Menu" }) SceneManager.LoadScene(name, LoadSceneMode.Additive);
+        EngineLoop.Step();
+        var list = MySceneManager.Instance.loadedSceneList;
+        list["Menu"].init();
+        EngineLoop.Run(3);
+        Assert.False(SceneManager.IsLoaded("Dropped"));
+        Assert.True(SceneManager.IsLoaded("Kept"));
+        Assert.False(list["Kept"].nowActive());
+        Assert.True(list["Used"].nowActive());
+        Assert.True(list["Menu"].nowActive());
+    }
 }
