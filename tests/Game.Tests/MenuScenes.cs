@@ -34,6 +34,14 @@ public static class MenuScenes
         sys.SetActive(true);
     }
 
+    /// <summary>Loads the scene as the title does and waits out its opening.</summary>
+    public static T Open<T>(string scene) where T : Component
+    {
+        SceneManager.LoadScene(scene, LoadSceneMode.Additive);
+        EngineLoop.Run(70);
+        return root.transform.GetComponentInChildren<T>();
+    }
+
     public static GameObject Inactive(string name, Transform parent)
     {
         var g = new GameObject(name);
@@ -91,7 +99,8 @@ public static class MenuScenes
         var graphic = Page<MenuGraphic>(root, 3).Set("fullSwitch", Text(root)).Set("resoText", Text(root));
         var keys = Page<MenuKeyConfing>(root, 7);
         for (int i = 0; i < 7; i++)
-            keys.transform.GetChild(i).gameObject.AddComponent<MenuConfigNode>().Set("configName", i).Set("keyText", Text(root)).Set("padText", Text(root));
+            keys.transform.GetChild(i).gameObject.AddComponent<MenuConfigNode>().Set("configName", i)
+                .Set("keyText", Text(keys.transform.GetChild(i))).Set("padText", Text(keys.transform.GetChild(i)));
         GameObject language = Inactive("language", root);
         GameObject template = Inactive("node", language.transform);
         template.AddComponent<Button>();

@@ -41,15 +41,69 @@ public class MenuTests
     public void CreditsOpenALinkAndCloseWithEscape()
     {
         MenuScenes.Boot();
-        SceneManager.LoadScene("CreditScene", LoadSceneMode.Additive);
-        EngineLoop.Run(70);
+        var credits = MenuScenes.Open<CreditManager>("CreditScene");
         StringWriter log = CaptureLog();
-        MenuScenes.root.GetComponent<CreditManager>().openURL("https://example.com/artist");
+        credits.openURL("https://example.com/artist");
         TestGame.Press(KeyCode.Escape);
         EngineLoop.Run(70);
         Assert.Contains("https://example.com/artist", log.ToString());
         Assert.Equal("cansel", MenuScenes.se.cueName);
         Assert.False(SceneManager.IsLoaded("CreditScene"));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void TheArchiveNamesUnlockedTrophiesPagesAndCongratulatesOnAll()
+    {
+        MenuScenes.Boot();
+        SaveDataManager.TrophyData trophies = SaveDataManager.Instance.getTrophyData();
+        trophies.unlock(SaveDataManager.TrophyData.Trophy.CLEAR_100);
+        Dictionary<string, string> lang = LanguageManager.Instance.getTrophyTextArray();
+        var archive = MenuScenes.Open<ArchiveMenu>("ArchiveScene");
+        Assert.Equal(new[] { "?????", lang["trophy_name_1"], "?????", lang["trophy_desc_0"] }, MenuScenes.Shown(archive));
+        archive.pushBoxButton(1);
+        archive.pushMenuButton(2);
+        Assert.Equal(new[] { "?????", "?????", "?????", lang["trophy_desc_5"] }, MenuScenes.Shown(archive));
+        archive.cansel();
+        EngineLoop.Run(70);
+        Assert.False(SceneManager.IsLoaded("ArchiveScene"));
+
+        foreach (SaveDataManager.TrophyData.Trophy t in Enum.GetValues(typeof(SaveDataManager.TrophyData.Trophy))) trophies.unlock(t);
+        MenuScenes.Open<ArchiveMenu>("ArchiveScene");
+        Assert.Equal(lang["trophy_end"], MenuScenes.Shown(DialogManagerInterface.Instance)[0]);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void KeyConfigRebindsToTheNextPressKeepsAAndBApartAndResets()
+    {
+        MenuScenes.Boot();
+        MenuScenes.Open<OptionMenuTop>("OptionScene").choosed(2);
+        EngineLoop.Run(2);
+        var keys = MenuScenes.root.transform.GetComponentInChildren<MenuKeyConfing>();
+        Transform a = keys.transform.GetChild(0);
+        TestGame.Press(KeyCode.Z);
+        TestGame.Press(KeyCode.Q);
+        EngineLoop.Run(2);
+        TestGame.Press(KeyCode.Joystick1Button0);
+        TestGame.Press(KeyCode.Joystick1Button3);
+        EngineLoop.Run(2);
+        Assert.Equal(new[] { "", "Q", "Joystick1Button3" }, MenuScenes.Shown(a));
+
+        Input.SetAxis("Vertical", -1);
+        EngineLoop.Step();
+        Input.SetAxis("Vertical", 0);
+        TestGame.Press(KeyCode.Q);
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.Q);
+        EngineLoop.Run(2);
+        Assert.Equal(LanguageManager.Instance.getConfigArray()["atten"].Replace("%%%", "Q"), DialogManagerInterface.Instance.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal("X", cInput.GetText("B", 1));
+        DialogManagerInterface.Instance.chooseChooser(0);
+        EngineLoop.Run(2);
+
+        keys.choosed(5);
+        Assert.Equal(new[] { "", "Z", "Joystick1Button0" }, MenuScenes.Shown(a));
         Assert.Empty(EngineLoop.errors);
     }
 }
