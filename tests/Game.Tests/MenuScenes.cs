@@ -17,21 +17,14 @@ public static class MenuScenes
     {
         TestGame.Fresh();
         InitializeManager.Init();
-        GameObject cursor = Inactive("BoxCursor", null);
-        cursor.AddComponent<BoxCursor>().Set("cursorImage", cursor.AddComponent<Image>());
-        Resources.Register("prefabs/UI/BoxCursor", cursor);
-        cursor.SetActive(true);
+        BootScenes.Register();
         SceneManager.Register("DialogScene", DialogScene);
         SceneManager.Register("OptionScene", OptionScene);
         SceneManager.Register("ArchiveScene", ArchiveScene);
         SceneManager.Register("CreditScene", CreditScene);
-        GameObject sys = Inactive("System", null);
-        bgm = sys.AddComponent<CriAtomSource>();
-        se = sys.AddComponent<CriAtomSource>();
-        sys.AddComponent<SoundManager>().Set("criBGM", bgm).Set("criSE", se);
-        sys.AddComponent<MenuManager>();
-        sys.AddComponent<DialogManager>();
-        sys.SetActive(true);
+        BootScenes.Managers();
+        bgm = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
+        se = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
     }
 
     /// <summary>Loads the scene as the title does and waits out its opening.</summary>
@@ -94,9 +87,11 @@ public static class MenuScenes
     static void OptionScene()
     {
         Transform root = (MenuScenes.root = new GameObject("Option")).transform;
-        var sound = Page<MenuSound>(root, 4).Set("bgmSlider", new GameObject().AddComponent<Slider>()).Set("seSlider", new GameObject().AddComponent<Slider>())
-            .Set("bgmText", Text(root)).Set("seText", Text(root));
-        var graphic = Page<MenuGraphic>(root, 3).Set("fullSwitch", Text(root)).Set("resoText", Text(root));
+        var sound = Page<MenuSound>(root, 4);
+        sound.Set("bgmSlider", new GameObject().AddComponent<Slider>()).Set("seSlider", new GameObject().AddComponent<Slider>())
+            .Set("bgmText", Text(sound.transform)).Set("seText", Text(sound.transform));
+        var graphic = Page<MenuGraphic>(root, 3);
+        graphic.Set("fullSwitch", Text(graphic.transform)).Set("resoText", Text(graphic.transform));
         var keys = Page<MenuKeyConfing>(root, 7);
         for (int i = 0; i < 7; i++)
             keys.transform.GetChild(i).gameObject.AddComponent<MenuConfigNode>().Set("configName", i)

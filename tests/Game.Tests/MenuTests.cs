@@ -106,4 +106,53 @@ public class MenuTests
         Assert.Equal(new[] { "", "Z", "Joystick1Button0" }, MenuScenes.Shown(a));
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void OptionsSaveAndApplyVolumeResolutionAndLanguageAndDeleteDataAfterTwoYeses()
+    {
+        MenuScenes.Boot();
+        SaveDataManager.Instance.getTrophyData().unlock(SaveDataManager.TrophyData.Trophy.CLEAR_100);
+        var top = MenuScenes.Open<OptionMenuTop>("OptionScene");
+        Transform option = MenuScenes.root.transform;
+        top.choosed(0);
+        EngineLoop.Run(2);
+        Input.SetAxis("Horizontal", 1);
+        EngineLoop.Step();
+        Input.SetAxis("Horizontal", 0);
+        var sound = option.GetComponentInChildren<MenuSound>();
+        Assert.Equal("71%", MenuScenes.Shown(sound)[4]);
+        Assert.Equal(0.71f, MenuScenes.bgm.volume, 3);
+        sound.choosed(3);
+
+        top.choosed(1);
+        EngineLoop.Run(2);
+        var graphic = option.GetComponentInChildren<MenuGraphic>();
+        graphic.setNowIndex(1);
+        Input.SetAxis("Horizontal", -1);
+        EngineLoop.Step();
+        Input.SetAxis("Horizontal", 0);
+        graphic.choosed(1);
+        Assert.Equal("1440 x 810", MenuScenes.Shown(graphic)[4]);
+        Assert.Equal(1440, Screen.currentResolution.width);
+        graphic.choosed(2);
+
+        top.choosed(3);
+        EngineLoop.Run(2);
+        option.GetComponentInChildren<MenuLanguage>().choosed(0);
+        Assert.Equal("はい", LanguageManager.Instance.getUIArray()["yes"]);
+
+        top.choosed(4);
+        for (int i = 0; i < 3; i++)
+        {
+            EngineLoop.Run(2);
+            DialogManagerInterface.Instance.chooseChooser(0);
+        }
+        EngineLoop.Run(2);
+        Assert.True(top.running);
+        TestGame.Restart();
+        SaveDataManager.BaseData options = SaveDataManager.Instance.getBaseData();
+        Assert.Equal((0.71f, MenuGraphic.ScreenResolution.SIZE_1440_810, "Japanese"), (options.opBgmVolume, options.opResolution, options.languageType));
+        Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100));
+        Assert.Empty(EngineLoop.errors);
+    }
 }
