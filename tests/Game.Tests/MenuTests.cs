@@ -14,6 +14,39 @@ public class MenuTests
         return log;
     }
 
+    static void Tilt(string axis, float value)
+    {
+        Input.SetAxis(axis, value);
+        EngineLoop.Step();
+        Input.SetAxis(axis, 0);
+        EngineLoop.Run(20);
+    }
+
+    [Fact]
+    public void TheAxisMovesTheCursorOverTheItemsAConfirmsAndBGoesBackAPage()
+    {
+        MenuScenes.Boot();
+        var top = MenuScenes.Open<OptionMenuTop>("OptionScene");
+        Assert.Equal(top.transform.GetChild(0).position, MenuScenes.CursorPosition(top));
+        Tilt("Vertical", -1);
+        Assert.Equal(top.transform.GetChild(1).position, MenuScenes.CursorPosition(top));
+        Assert.Equal("cursor", MenuScenes.se.cueName);
+        Tilt("Vertical", 1);
+        Tilt("Vertical", 1);
+        Assert.Equal(5, top.getNowIndex());
+        Assert.Equal(top.transform.GetChild(5).position, MenuScenes.CursorPosition(top));
+        Tilt("Vertical", -1);
+
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(2);
+        var sound = MenuScenes.root.transform.GetComponentInChildren<MenuSound>();
+        Assert.False(top.gameObject.activeSelf);
+        TestGame.Press(KeyCode.X);
+        Assert.False(sound.gameObject.activeSelf);
+        Assert.True(top.gameObject.activeSelf);
+        Assert.Empty(EngineLoop.errors);
+    }
+
     [Fact]
     public void ADialogShowsItsTextAndHandsTheAnswerToItsCaller()
     {
@@ -90,9 +123,7 @@ public class MenuTests
         EngineLoop.Run(2);
         Assert.Equal(new[] { "", "Q", "Joystick1Button3" }, MenuScenes.Shown(a));
 
-        Input.SetAxis("Vertical", -1);
-        EngineLoop.Step();
-        Input.SetAxis("Vertical", 0);
+        Tilt("Vertical", -1);
         TestGame.Press(KeyCode.Q);
         EngineLoop.Step();
         TestGame.Press(KeyCode.Q);
@@ -116,9 +147,7 @@ public class MenuTests
         Transform option = MenuScenes.root.transform;
         top.choosed(0);
         EngineLoop.Run(2);
-        Input.SetAxis("Horizontal", 1);
-        EngineLoop.Step();
-        Input.SetAxis("Horizontal", 0);
+        Tilt("Horizontal", 1);
         var sound = option.GetComponentInChildren<MenuSound>();
         Assert.Equal("71%", MenuScenes.Shown(sound)[4]);
         Assert.Equal(0.71f, MenuScenes.bgm.volume, 3);
@@ -128,9 +157,7 @@ public class MenuTests
         EngineLoop.Run(2);
         var graphic = option.GetComponentInChildren<MenuGraphic>();
         graphic.setNowIndex(1);
-        Input.SetAxis("Horizontal", -1);
-        EngineLoop.Step();
-        Input.SetAxis("Horizontal", 0);
+        Tilt("Horizontal", -1);
         graphic.choosed(1);
         Assert.Equal("1440 x 810", MenuScenes.Shown(graphic)[4]);
         Assert.Equal(1440, Screen.currentResolution.width);
