@@ -35,6 +35,26 @@ public static class MenuScenes
         return root.transform.GetComponentInChildren<T>();
     }
 
+    /// <summary>The title scene up as the boot leaves it.</summary>
+    public static void Title()
+    {
+        SceneManager.LoadScene("TouchBlockScene", LoadSceneMode.Additive);
+        SceneManager.LoadScene("TitleScene", LoadSceneMode.Additive);
+        EngineLoop.Run(70);
+    }
+
+    public static T Page<T>() where T : MenuManagerBase => TitleUpdate.Instance.transform.GetComponentInChildren<T>();
+
+    /// <summary>Answers the dialog on screen as its button does; returns the question.</summary>
+    public static string Answer(int no)
+    {
+        EngineLoop.Run(2);
+        string text = Shown(DialogManagerInterface.Instance)[0];
+        DialogManagerInterface.Instance.chooseChooser(no);
+        EngineLoop.Run(2);
+        return text;
+    }
+
     public static GameObject Inactive(string name, Transform parent)
     {
         var g = new GameObject(name);

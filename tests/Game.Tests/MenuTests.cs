@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -180,6 +181,52 @@ public class MenuTests
         SaveDataManager.BaseData options = SaveDataManager.Instance.getBaseData();
         Assert.Equal((0.71f, MenuGraphic.ScreenResolution.SIZE_1440_810, "Japanese"), (options.opBgmVolume, options.opResolution, options.languageType));
         Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void TheTitleAnnouncesUnlocksAsksForAReviewAndLeadsToEachItem()
+    {
+        MenuScenes.Boot();
+        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
+        SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
+        records.unlockedTimeAttack = true;
+        SaveDataManager.Instance.getBaseData().isReview = true;
+        StringWriter log = CaptureLog();
+        MenuScenes.Title();
+        Assert.Equal("ocean", MenuScenes.bgm.cueName);
+        Assert.Equal(ui["mode_unlock1"], MenuScenes.Answer(0));
+        Assert.Equal(ui["please_review2"], MenuScenes.Answer(0));
+        Assert.Contains("OpenURL: https://play.google.com/", log.ToString());
+        EngineLoop.Run(30);
+        Assert.Equal(1f, TitleUpdate.Instance.canvasGroup.alpha);
+
+        cInput.ChangeKey("A", "Q", "Joystick1Button0");
+        foreach (KeyCode k in new[] { KeyCode.M, KeyCode.R, KeyCode.N }) Input.SetKey(k, true);
+        EngineLoop.Step();
+        foreach (KeyCode k in new[] { KeyCode.M, KeyCode.R, KeyCode.N }) Input.SetKey(k, false);
+        Assert.Equal(ui["keyconfig_reset"], MenuScenes.Answer(0));
+        Assert.Equal("Z", cInput.GetText("A", 1));
+
+        var main = MenuScenes.Page<TitlePageMain>();
+        main.choosed(1);
+        Assert.Equal(ui["title_mode_aleat1"], MenuScenes.Answer(0));
+        Debug.isDebugBuild = true;
+        TestGame.Press(KeyCode.Y);
+        MenuScenes.Answer(0);
+        Assert.True(records.unlockedArchive && records.unlockedCoinRun && records.unlockedFullRun);
+
+        main.choosed(4);
+        main.choosed(5);
+        Assert.Contains("OpenURL: https://shop.example/", log.ToString());
+        Assert.Contains("Application.Quit", log.ToString());
+        main.choosed(0);
+        Assert.True(MenuScenes.Page<TitleModeMenu>().running);
+        main.choosed(1);
+        main.choosed(2);
+        main.choosed(3);
+        EngineLoop.Step();
+        Assert.Equal(new[] { "ArchiveScene", "OptionScene", "CreditScene" }, SceneManager.loadedScenes.Skip(2));
         Assert.Empty(EngineLoop.errors);
     }
 }

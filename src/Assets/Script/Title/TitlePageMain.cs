@@ -35,7 +35,7 @@ public class TitlePageMain : MenuManagerBase
         //キーコンフィグリセット
         if (Input.GetKey(KeyCode.M) && Input.GetKey(KeyCode.R) && Input.GetKey(KeyCode.N))
         {
-            KeyConfig.init();
+            KeyConfig.keyInit();
             viewDialog(LanguageManager.Instance.getUIArray()["keyconfig_reset"]);
         }
 
