@@ -229,4 +229,36 @@ public class MenuTests
         Assert.Equal(new[] { "ArchiveScene", "OptionScene", "CreditScene" }, SceneManager.loadedScenes.Skip(2));
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void ModeSelectOffersStoryAlwaysAndTheOtherModesAsUnlocked()
+    {
+        MenuScenes.Boot();
+        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
+        MenuScenes.Title();
+        MenuScenes.Page<TitlePageMain>().choosed(0);
+        EngineLoop.Run(2);
+        var mode = MenuScenes.Page<TitleModeMenu>();
+        Assert.Equal(new[] { ui["title_story_2"], "?????", "?????", "?????" }, MenuScenes.Shown(mode));
+        mode.choosed(1);
+        Assert.Equal(ui["title_mode_aleat2"], MenuScenes.Answer(0));
+        mode.choosed(3);
+        Assert.Equal(ui["title_mode_aleat3"], MenuScenes.Answer(0));
+        mode.choosed(0);
+        Assert.NotNull(MenuScenes.Page<TitleStoryMenu>());
+
+        SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
+        records.unlockedTimeAttack = records.unlockedCoinRun = records.unlockedFullRun = true;
+        TestGame.Press(KeyCode.X);
+        Assert.Equal(new[] { ui["title_story_2"], ui["title_story_3"], ui["title_story_4"], ui["title_story_5"] }, MenuScenes.Shown(mode));
+        mode.choosed(1);
+        Assert.NotNull(MenuScenes.Page<TitleSpeedrunMenu>());
+        TestGame.Press(KeyCode.X);
+        mode.choosed(2);
+        Assert.NotNull(MenuScenes.Page<TitleCoinMenu>());
+        TestGame.Press(KeyCode.X);
+        mode.choosed(3);
+        Assert.NotNull(MenuScenes.Page<TitleFullRunMenu>());
+        Assert.Empty(EngineLoop.errors);
+    }
 }
