@@ -22,7 +22,8 @@ public static class MenuScenes
         SceneManager.Register("OptionScene", OptionScene);
         SceneManager.Register("ArchiveScene", ArchiveScene);
         SceneManager.Register("CreditScene", CreditScene);
-        BootScenes.Managers();
+        SceneManager.LoadScene("BackGroundScene", LoadSceneMode.Additive);
+        EngineLoop.Step();
         bgm = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
         se = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
     }
@@ -38,9 +39,19 @@ public static class MenuScenes
     /// <summary>The title scene up as the boot leaves it.</summary>
     public static void Title()
     {
-        SceneManager.LoadScene("TouchBlockScene", LoadSceneMode.Additive);
-        SceneManager.LoadScene("TitleScene", LoadSceneMode.Additive);
+        foreach (string scene in new[] { "XButtonScene", "TouchBlockScene", "TitleScene" }) SceneManager.LoadScene(scene, LoadSceneMode.Additive);
         EngineLoop.Run(70);
+    }
+
+    /// <summary>The title up with MainScene as play holds it (PlaySet, world w), at the page that mode select opens.</summary>
+    public static T ModePage<T>(WorldObject.World w, int mode) where T : MenuManagerBase
+    {
+        PlaySet.Start(w, -1, null, false);
+        Title();
+        Page<TitlePageMain>().choosed(0);
+        Page<TitleModeMenu>().choosed(mode);
+        EngineLoop.Run(2);
+        return Page<T>();
     }
 
     public static T Page<T>() where T : MenuManagerBase => TitleUpdate.Instance.transform.GetComponentInChildren<T>();

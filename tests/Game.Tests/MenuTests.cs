@@ -226,7 +226,7 @@ public class MenuTests
         main.choosed(2);
         main.choosed(3);
         EngineLoop.Step();
-        Assert.Equal(new[] { "ArchiveScene", "OptionScene", "CreditScene" }, SceneManager.loadedScenes.Skip(2));
+        Assert.Equal(new[] { "ArchiveScene", "OptionScene", "CreditScene" }, SceneManager.loadedScenes.TakeLast(3));
         Assert.Empty(EngineLoop.errors);
     }
 

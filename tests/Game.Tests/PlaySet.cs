@@ -18,7 +18,7 @@ public static class PlaySet
 
     /// <summary>Builds the scenes and the world w (build adds to it), loads MainScene, calls
     /// MainScStart.changeWorld(w, startPointID) as the title does and runs until the player is in play.</summary>
-    public static PlayerUpdate Start(WorldObject.World w = WorldObject.World.Blue, int startPointID = -1, Action<Transform> build = null)
+    public static PlayerUpdate Start(WorldObject.World w = WorldObject.World.Blue, int startPointID = -1, Action<Transform> build = null, bool play = true)
     {
         InitializeManager.Init();
         BootScenes.Register();
@@ -39,6 +39,7 @@ public static class PlaySet
         SceneManager.Register("FadeScene", () => Root("Fade", r => r.AddComponent<ScreenFadeInterface>().Set("image", r.AddComponent<Image>())));
         SceneManager.Register("StageBoxScene", () => Root("StageBox", r => r.AddComponent<StageBoxInterface>()
             .Set("anime", r.AddComponent<Animator>()).Set("areaNameObj", Child(r.transform, "AreaName").AddComponent<Text>())));
+        if (!play) return null;   // registered only: the title loads MainScene
         foreach (var scene in new[] { "BackGroundScene", "XButtonScene", "TouchBlockScene", "MainScene" }) SceneManager.LoadScene(scene, LoadSceneMode.Additive);
         EngineLoop.Step();
         MainScStart.Instance.changeWorld(w, startPointID);
