@@ -261,4 +261,34 @@ public class MenuTests
         Assert.NotNull(MenuScenes.Page<TitleFullRunMenu>());
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void StoryContinuesAtTheSavedWorldOrStartsAnewWithThePrologueAfterAYes()
+    {
+        MenuScenes.Boot();
+        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
+        SaveDataManager.GameData game = SaveDataManager.Instance.getGameData();
+        game.gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
+        game.lastWorld = "Red";
+        game.deathCount = 5;
+        var story = MenuScenes.ModePage<TitleStoryMenu>(WorldObject.World.Red, 0);
+        Assert.Equal(new[] { ui["title_story_0"], ui["title_story_1"] }, MenuScenes.Shown(story));
+        story.choosed(1);
+        Assert.Equal(ui["title_init_game"], MenuScenes.Answer(1));
+        story.choosed(0);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("TitleScene"), 300));
+        Assert.True(EngineLoop.RunUntil(() => MainScStart.Instance.WorldObject != null, 300));
+        Assert.Equal(WorldObject.World.Red, MainScStart.Instance.WorldObject.thisWorld);
+        Assert.Equal(5, SaveDataManager.Instance.getGameData().deathCount);
+
+        MenuScenes.Boot();
+        SaveDataManager.Instance.getGameData().gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
+        story = MenuScenes.ModePage<TitleStoryMenu>(WorldObject.World.Red, 0);
+        story.choosed(1);
+        MenuScenes.Answer(0);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("TitleScene"), 300));
+        Assert.True(SceneManager.IsLoaded("PrologueScene"));
+        Assert.Equal(SaveDataManager.GameProgress.EDEN, SaveDataManager.Instance.getGameData().gameProgress);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
