@@ -43,11 +43,17 @@ public static class MenuScenes
         EngineLoop.Run(70);
     }
 
-    /// <summary>The title up with MainScene as play holds it (PlaySet, world w), at the page that mode select opens.</summary>
+    /// <summary>The title up with MainScene as play holds it (PlaySet, world w), the modes unlocked, at the page that mode select opens.</summary>
     public static T ModePage<T>(WorldObject.World w, int mode) where T : MenuManagerBase
     {
-        PlaySet.Start(w, -1, null, false);
+        PlaySet.Start(w, -1, world => world.gameObject.AddComponent<RainbowPieceManager>(), false);
+        SceneManager.Register("TimerScene", () => Timer(new GameObject("Timer")));
+        SceneManager.Register("SpeedrunScene", SpeedrunScene);
+        SceneManager.Register("CoinScene", CoinScene);
+        SceneManager.Register("FullRunScene", () => (root = new GameObject("FullRun")).AddComponent<FullRunManager>());
         Title();
+        SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
+        records.unlockedTimeAttack = records.unlockedFullRun = true;
         Page<TitlePageMain>().choosed(0);
         Page<TitleModeMenu>().choosed(mode);
         EngineLoop.Run(2);
@@ -154,5 +160,31 @@ public static class MenuScenes
     {
         root = new GameObject("Credit");
         root.AddComponent<CreditManager>().Set("anime", root.AddComponent<Animator>());
+    }
+
+    // ---- what a run loads after MainScene (the other modes' scenes), with only what the hand-over fills ----
+
+    static void Timer(GameObject g) =>
+        g.AddComponent<TimerManager>().Set("readyBackSprite", g.AddComponent<Animator>()).Set("readyText", Text(g.transform)).Set("mainTime", Text(g.transform));
+
+    static void SpeedrunScene()
+    {
+        root = new GameObject("Speedrun");
+        var run = root.AddComponent<SpeedRunManager>();
+        foreach (string param in new[] { "rapTime", "textDeath", "textPiece" })
+        {
+            Text value = Text(root.transform);
+            run.Set(param, value.gameObject.AddComponent<SpeedrunParam>().Set("textValue", value).Set("textTitle", Text(root.transform)));
+        }
+    }
+
+    static void CoinScene()
+    {
+        GameObject coins = Inactive("Red_coin", null);
+        coins.AddComponent<CoinMapManager>().Set("sets", new GameObject[0]).Set("coinMax", 3);
+        Resources.Register("Coin/Red_coin", coins);
+        coins.SetActive(true);
+        root = new GameObject("Coin");
+        root.AddComponent<CoinManager>().Set("remainText", Text(root.transform));
     }
 }

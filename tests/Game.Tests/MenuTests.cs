@@ -291,4 +291,58 @@ public class MenuTests
         Assert.Equal(SaveDataManager.GameProgress.EDEN, SaveDataManager.Instance.getGameData().gameProgress);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void SpeedRunShowsEachWorldsRecordAndStartsTheChosenWorldWithItsTimer()
+    {
+        MenuScenes.Boot();
+        SaveDataManager.RecordData.SpeedRunData record = SaveDataManager.Instance.getRecordData().getSpeedRun(WorldObject.World.Red);
+        record.time = 6000;
+        record.ranks = 0;
+        var speed = MenuScenes.ModePage<TitleSpeedrunMenu>(WorldObject.World.Red, 1);
+        speed.choosed(2);
+        string[] shown = new[] { "stageName", "textRapTime", "textYourTime", "textRank" }.Select(f => BootScenes.Get<UnityEngine.UI.Text>(speed, f).text).ToArray();
+        Assert.Equal(new[] { LanguageManager.Instance.getWorldNameArray()["Red"], "2:00", "1:40", "S" }, shown);
+        speed.choosed(7);
+        EngineLoop.Step();
+        Assert.True(SceneManager.IsLoaded("RankingScene"));
+
+        speed.choosed(2);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("TitleScene"), 600));
+        Assert.Equal(InterfaceManager.GameMode.SpeedRun, InterfaceManager.Instance.gameMode);
+        Assert.Equal(WorldObject.World.Red, MainScStart.Instance.WorldObject.thisWorld);
+        Assert.True(SceneManager.IsLoaded("TimerScene"));
+        Assert.Equal("2:00", MenuScenes.Shown(SpeedRunManager.Instance)[0]);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void CoinModeStartsTheChosenWorldWithItsCoins()
+    {
+        MenuScenes.Boot();
+        var coin = MenuScenes.ModePage<TitleCoinMenu>(WorldObject.World.Red, 2);
+        coin.choosed(2);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("TitleScene"), 600));
+        Assert.Equal(InterfaceManager.GameMode.Coin, InterfaceManager.Instance.gameMode);
+        Assert.Equal(WorldObject.World.Red, MainScStart.Instance.WorldObject.thisWorld);
+        Assert.Equal(new[] { "x 3" }, MenuScenes.Shown(CoinManager.Instance));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void FullRunShowsTheRecordAndStartsInBlueWithTheReadyCount()
+    {
+        MenuScenes.Boot();
+        SaveDataManager.Instance.getRecordData().fullRunRecord = 3600 * 12 + 60 * 5;
+        var full = MenuScenes.ModePage<TitleFullRunMenu>(WorldObject.World.Blue, 3);
+        Assert.Equal("12:05", BootScenes.Get<UnityEngine.UI.Text>(full, "recordTime").text);
+        full.choosed(0);
+        Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoaded("TitleScene"), 600));
+        Assert.Equal(InterfaceManager.GameMode.FullRun, InterfaceManager.Instance.gameMode);
+        Assert.Equal(WorldObject.World.Blue, MainScStart.Instance.WorldObject.thisWorld);
+        Assert.True(SceneManager.IsLoaded("FullRunScene"));
+        EngineLoop.Run(60);
+        Assert.Equal("StageBox", BootScenes.Get<Animator>(TimerManager.Instance, "readyBackSprite").currentState);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
