@@ -8,6 +8,9 @@ using Xunit;
 
 public class PlayTests
 {
+    static void CheckPoint1OnCircle1(Transform world) =>
+        PlaySet.CheckPoint(world.Cast<Transform>().First(t => t.name == "Circle1").GetComponent<PolygonTable>(), 1);
+
     [Fact]
     public void ChangeWorldPutsThePlayerAtTheCheckpointWithBannerBackgroundAndBgmAndBackTitleLeaves()
     {
@@ -153,7 +156,7 @@ public class PlayTests
     public void RidingACheckpointSavesItAndTheWorldMovesTheHeartAndPlaysItsEffect()
     {
         TestGame.Fresh();
-        var player = PlaySet.Start(WorldObject.World.Green, build: w => PlaySet.CheckPoint(w.Cast<Transform>().First(t => t.name == "Circle1").GetComponent<PolygonTable>(), 1));
+        var player = PlaySet.Start(WorldObject.World.Green, build: CheckPoint1OnCircle1);
         PlaySet.Touch(PlaySet.Live<PolygonTable>("Circle1"));
         EngineLoop.Step();
         var check = PlaySet.Live<GimicCheckPoint>("CheckPoint1");
@@ -307,5 +310,74 @@ public class PlayTests
         Assert.Same(player.playerBody.sprite[1], body.sprite);
         Assert.True(EngineLoop.RunUntil(() => eye.sprite != null, 320));   // the eyes blink
         Assert.Empty(EngineLoop.errors);
+    }
+
+    [Theory]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_A, PlayerUpdate.UNIT_COLOR.BLACK, false)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.BLACK, PlayerUpdate.UNIT_COLOR.BLACK, false)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_B, PlayerUpdate.UNIT_COLOR.WHITE, true)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_B, PlayerUpdate.UNIT_COLOR.COLOR_B, true)]
+    [InlineData(PlayerUpdate.UNIT_COLOR.COLOR_A, PlayerUpdate.UNIT_COLOR.COLOR_B, false)]
+    public void BlackAlwaysKillsWhiteNeverAndOtherwiseOnlyTheSameColourIsSafe(PlayerUpdate.UNIT_COLOR player, PlayerUpdate.UNIT_COLOR other, bool safe)
+    {
+        Assert.Equal(safe, PlayerUpdate.unitColorHitCheck(player, other));
+    }
+
+    [Fact]
+    public void AWorldStartsAtTheGivenCheckpointOrTheSavedOneAndAnUnknownIdFallsBackToTheFirst()
+    {
+        TestGame.Fresh();
+        SaveDataManager.Instance.getGameData().checkPointID = 7;
+        var player = PlaySet.Start(build: CheckPoint1OnCircle1);
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
+        MainScStart.Instance.changeWorld(WorldObject.World.Blue, 1);
+        EngineLoop.Run(200);
+        Assert.Same(PlaySet.Live<PolygonTable>("Circle1"), player.getRideObj());
+        Assert.Equal(1, SaveDataManager.Instance.getGameData().checkPointID);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void PlayTimeCountsFramesWhileWatchedAndReadsAsHoursMinutesSeconds()
+    {
+        TestGame.Fresh();
+        PlaySet.Start();
+        int start = SaveDataManager.Instance.getGameData().playTime;
+        EngineLoop.Run(60);
+        PlayTimeManager.Instance.watchEnable = false;
+        EngineLoop.Run(60);
+        Assert.Equal(start + 60, SaveDataManager.Instance.getGameData().playTime);
+        Assert.Equal("1:02:03", PlayTimeManager.getTimeWithString(216000 + 2 * 3600 + 3 * 60));
+    }
+
+    [Fact]
+    public void ASceneNodeLoadsTheScenesItUsesAndUnloadsOrHidesTheOthers()
+    {
+        TestGame.Fresh();
+        BootScenes.Register();
+        new GameObject("MySceneManager").AddComponent<MySceneManager>();
+        EngineLoop.Run(2);
+        SceneNode Node(string name, SceneNode.SceneCache cache, params string[] use)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var node = go.AddComponent<SceneNode>().Set("switchObject", PlaySet.Child(go.transform, "Switch"))
+                .Set("thisSceneName", name).Set("useScene", use).Set("sceneCache", cache);
+            go.SetActive(true);
+            return node;
+        }
+        foreach (var (name, cache) in new[] { ("Kept", SceneNode.SceneCache.Save), ("Dropped", SceneNode.SceneCache.Unload), ("Used", SceneNode.SceneCache.Unload) })
+            SceneManager.Register(name, () => Node(name, cache));
+        SceneManager.Register("Menu", () => Node("Menu", SceneNode.SceneCache.Unload, "Used"));
+        foreach (var name in new[] { "Kept", "Dropped", "Menu" }) SceneManager.LoadScene(name, LoadSceneMode.Additive);
+        EngineLoop.Step();
+        var list = MySceneManager.Instance.loadedSceneList;
+        list["Menu"].init();
+        EngineLoop.Run(3);
+        Assert.False(SceneManager.IsLoaded("Dropped"));
+        Assert.True(SceneManager.IsLoaded("Kept"));
+        Assert.False(list["Kept"].nowActive());
+        Assert.True(list["Used"].nowActive());
+        Assert.True(list["Menu"].nowActive());
     }
 }
