@@ -8,6 +8,8 @@ using Xunit;
 
 public class MenuTests
 {
+    static Dictionary<string, string> ui => LanguageManager.Instance.getUIArray();
+
     static StringWriter CaptureLog()
     {
         var log = new StringWriter();
@@ -188,7 +190,6 @@ public class MenuTests
     public void TheTitleAnnouncesUnlocksAsksForAReviewAndLeadsToEachItem()
     {
         MenuScenes.Boot();
-        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
         SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
         records.unlockedTimeAttack = true;
         SaveDataManager.Instance.getBaseData().isReview = true;
@@ -234,7 +235,6 @@ public class MenuTests
     public void ModeSelectOffersStoryAlwaysAndTheOtherModesAsUnlocked()
     {
         MenuScenes.Boot();
-        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
         MenuScenes.Title();
         MenuScenes.Page<TitlePageMain>().choosed(0);
         EngineLoop.Run(2);
@@ -266,7 +266,6 @@ public class MenuTests
     public void StoryContinuesAtTheSavedWorldOrStartsAnewWithThePrologueAfterAYes()
     {
         MenuScenes.Boot();
-        Dictionary<string, string> ui = LanguageManager.Instance.getUIArray();
         SaveDataManager.GameData game = SaveDataManager.Instance.getGameData();
         game.gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
         game.lastWorld = "Red";
