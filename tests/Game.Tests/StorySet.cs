@@ -54,6 +54,17 @@ public static class StorySet
         }
     }
 
+    /// <summary>The root of the menu scene built last.</summary>
+    public static GameObject Scene;
+
+    /// <summary>Moves the cursor of the menu down to item n and presses A.</summary>
+    public static void Choose(MenuManagerBase menu, int n)
+    {
+        for (int i = 0; i < 8 && menu.getNowIndex() != n; i++) { Input.SetAxis("Vertical", -1); EngineLoop.Step(); Input.SetAxis("Vertical", 0); EngineLoop.Step(); }
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(3);
+    }
+
     /// <summary>The texts of the two talk bubbles.</summary>
     public static string[] Bubbles() => Array.ConvertAll(TalkingManagerInterface.Instance.GetComponentsInChildren<Text>(), t => t.text);
 
@@ -107,6 +118,35 @@ public static class StorySet
             foreach (string t in new[] { "textTitle", "textTime", "textDeath", "textPiece" }) result.Set(t, Part<Text>(root, t));
             result.Set("pushButton", Off(Part<Text>(root, "pushButton")));
             result.Set("canvasGroup", root.AddComponent<CanvasGroup>());
+            root.SetActive(true);
+        });
+        SceneManager.Register("MainPauseScene", () =>
+        {
+            var root = new GameObject("MainPause");
+            root.SetActive(false);
+            var main = Part<RectTransform>(root, "Main").gameObject;
+            var menu = MenuScenes.Page<PauseMenuManagerPC>(root.transform, 6).Set("mainObj", main).Set("canvasGroup", root.AddComponent<CanvasGroup>());
+            menu.gameObject.SetActive(true);
+            root.SetActive(true);
+        });
+        SceneManager.Register("StatusScene", () =>
+        {
+            var root = Scene = new GameObject("Status");
+            root.SetActive(false);
+            var views = new[] { Part<RectTransform>(root, "Crew").gameObject, Hidden(Part<RectTransform>(root, "Play")).gameObject };
+            var cards = new GameCrewSavingNode[6];
+            for (int i = 0; i < 6; i++)
+            {
+                var card = cards[i] = Part<GameCrewSavingNode>(views[0], "Card" + i);
+                foreach (string t in new[] { "nameText", "clearText" }) card.Set(t, Part<Text>(card.gameObject, t));
+                card.Set("image", Part<Image>(card.gameObject, "Face")).Set("mouth", Part<Image>(card.gameObject, "Mouth").gameObject)
+                    .Set("anime", card.gameObject.AddComponent<Animator>())
+                    .Set("tink", Part<Image>(card.gameObject, "Eye").gameObject.AddComponent<PlayerTink>().Set("sprites", new[] { new Sprite(), new Sprite() }));
+            }
+            var play = views[1].AddComponent<GameStatusPlayTime>();
+            foreach (string t in new[] { "playTime", "deathCount", "pieceCount" }) play.Set(t, Part<Text>(views[1], t));
+            var menu = MenuScenes.Page<GameStatusMenu>(root.transform, 2).Set("viewMenu", views).Set("crewMenu", views[0].AddComponent<GameCrewSaving>().Set("nodes", cards));
+            menu.gameObject.SetActive(true);
             root.SetActive(true);
         });
         Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());

@@ -224,4 +224,38 @@ public class StoryTests
         Assert.True(save.getRecordData().unlockedArchive && save.getRecordData().unlockedTimeAttack && save.getRecordData().unlockedFullRun);
         Assert.True(save.getBaseData().isReview);
     }
+
+    [Fact]
+    public void StartPausesIntoTheMenuWithTheBgmLoweredItsStatusShowsTheCrewAndResumeGoesOn()
+    {
+        StorySet.Play(WorldObject.World.Blue, world => { });
+        var save = SaveDataManager.Instance;
+        save.getWorld(WorldObject.World.Blue).worldCleared = true;
+        save.getWorld(WorldObject.World.Blue).getPiece(0);
+        save.getGameData().deathCount = 7;
+        var bgm = PlaySet.Bgm;
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Run(70);
+        Assert.True(PauseManager.Instance.getNowPause());
+        Assert.Equal("pausing", StorySet.Se());
+        Assert.Equal(0.35f, bgm.volume, 3);
+
+        StorySet.Choose(PauseMenuManagerPC.Instance, 1);   // Status
+        var status = StorySet.Scene.transform.GetComponentInChildren<GameStatusMenu>();
+        string[] crew = MenuScenes.Shown(StorySet.Scene.transform);
+        Assert.Equal(new[] { "Yellow", "Sleeping...", "Blue", "Rescued!", "Red", "Rescued!" }, crew.Take(6));
+        StorySet.Choose(status, 1);   // its play page
+        Assert.Equal(new[] { "7", "1 / 15" }, MenuScenes.Shown(StorySet.Scene.transform).Skip(1).Take(2));
+        TestGame.Press(KeyCode.X);   // B
+        EngineLoop.Run(2);
+        Assert.False(SceneManager.IsLoaded("StatusScene"));
+        Assert.True(SceneManager.IsLoaded("MainPauseScene"));
+
+        StorySet.Choose(PauseMenuManagerPC.Instance, 0);   // Resume
+        EngineLoop.Run(60);
+        Assert.False(SceneManager.IsLoaded("MainPauseScene"));
+        Assert.False(PauseManager.Instance.getNowPause());
+        Assert.Equal(0.7f, bgm.volume, 3);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
