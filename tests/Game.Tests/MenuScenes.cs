@@ -72,7 +72,7 @@ public static class MenuScenes
         return text;
     }
 
-    public static GameObject Inactive(string name, Transform parent)
+    static GameObject Inactive(string name, Transform parent)
     {
         var g = new GameObject(name);
         g.SetActive(false);
@@ -80,7 +80,7 @@ public static class MenuScenes
         return g;
     }
 
-    public static Text Text(Transform parent) => Placed(new GameObject("text"), parent).AddComponent<Text>();
+    static Text Text(Transform parent) => Placed(new GameObject("text"), parent).AddComponent<Text>();
 
     static GameObject Placed(GameObject g, Transform parent) { g.transform.SetParent(parent, false); return g; }
 
@@ -91,8 +91,7 @@ public static class MenuScenes
         var items = new MenuManagerNode[n];
         for (int i = 0; i < n; i++)
         {
-            var item = new GameObject("item" + i);
-            item.transform.SetParent(g.transform, false);
+            GameObject item = Placed(new GameObject("item" + i), g.transform);
             item.transform.localPosition = new Vector3(0, -40 * i, 0);
             items[i] = item.AddComponent<MenuManagerNode>().Set("text", item.AddComponent<Text>());
         }
@@ -154,6 +153,18 @@ public static class MenuScenes
         }
         root.AddComponent<ArchiveMenu>().Set("baseLay", Placed(new GameObject("lay"), root.transform)).Set("descText", Text(root.transform))
             .Set("anime", root.AddComponent<Animator>()).Set("menuList", nodes);
+    }
+
+    /// <summary>ArchiveScene as the phone build holds it (one scrolling list of every trophy).</summary>
+    public static void PhoneArchiveScene()
+    {
+        root = new GameObject("Archive");
+        GameObject node = Inactive("node", Placed(new GameObject("list"), root.transform).transform);
+        node.AddComponent<Button>();
+        node.AddComponent<ArchiveMenuNode>().Set("titleText", node.AddComponent<Text>());
+        root.AddComponent<ArchiveMenuPhone>().Set("baseObject", node).Set("descText", Text(root.transform)).Set("anime", root.AddComponent<Animator>())
+            .Set("cursorObj", Placed(new GameObject("cursor"), root.transform).transform).Set("scroll", root.AddComponent<Scrollbar>())
+            .Set("touchBlock", Inactive("block", root.transform));
     }
 
     static void CreditScene()

@@ -111,6 +111,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void ThePhoneArchiveListsEveryTrophyAndDescribesTheOneTouched()
+    {
+        MenuScenes.Boot();
+        SceneManager.Register("ArchiveScene", MenuScenes.PhoneArchiveScene);
+        SaveDataManager.Instance.getTrophyData().unlock(SaveDataManager.TrophyData.Trophy.CLEAR_100);
+        Dictionary<string, string> lang = LanguageManager.Instance.getTrophyTextArray();
+        var archive = MenuScenes.Open<ArchiveMenuPhone>("ArchiveScene");
+        string[] shown = MenuScenes.Shown(archive);
+        Assert.Equal(new[] { "?????", lang["trophy_name_1"], "?????" }, shown.Take(3));
+        Assert.Equal((16, lang["trophy_desc_0"]), (shown.Length, shown[15]));
+        archive.setIndex(1);
+        Assert.Equal(lang["trophy_desc_1"], MenuScenes.Shown(archive)[15]);
+        archive.cansel();
+        EngineLoop.Run(70);
+        Assert.False(SceneManager.IsLoaded("ArchiveScene"));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
     public void KeyConfigRebindsToTheNextPressKeepsAAndBApartAndResets()
     {
         MenuScenes.Boot();
