@@ -198,11 +198,11 @@ public class MenuTests
         }
         EngineLoop.Run(2);
         Assert.True(top.running);
+        Assert.Empty(EngineLoop.errors);
         TestGame.Restart();
         SaveDataManager.BaseData options = SaveDataManager.Instance.getBaseData();
         Assert.Equal((0.71f, MenuGraphic.ScreenResolution.SIZE_1440_810, "Japanese"), (options.opBgmVolume, options.opResolution, options.languageType));
         Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100));
-        Assert.Empty(EngineLoop.errors);
     }
 
     [Fact]
@@ -298,6 +298,7 @@ public class MenuTests
         Assert.True(EngineLoop.RunUntil(() => MainScStart.Instance.WorldObject != null, 300));
         Assert.Equal(WorldObject.World.Red, MainScStart.Instance.WorldObject.thisWorld);
         Assert.Equal(5, SaveDataManager.Instance.getGameData().deathCount);
+        Assert.Empty(EngineLoop.errors);
 
         MenuScenes.Boot();
         SaveDataManager.Instance.getGameData().gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
