@@ -111,6 +111,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void ThePhoneArchiveListsEveryTrophyAndDescribesTheOneTouched()
+    {
+        MenuScenes.Boot();
+        SceneManager.Register("ArchiveScene", MenuScenes.PhoneArchiveScene);
+        SaveDataManager.Instance.getTrophyData().unlock(SaveDataManager.TrophyData.Trophy.CLEAR_100);
+        Dictionary<string, string> lang = LanguageManager.Instance.getTrophyTextArray();
+        var archive = MenuScenes.Open<ArchiveMenuPhone>("ArchiveScene");
+        string[] shown = MenuScenes.Shown(archive);
+        Assert.Equal(new[] { "?????", lang["trophy_name_1"], "?????" }, shown.Take(3));
+        Assert.Equal((16, lang["trophy_desc_0"]), (shown.Length, shown[15]));
+        archive.setIndex(1);
+        Assert.Equal(lang["trophy_desc_1"], MenuScenes.Shown(archive)[15]);
+        archive.cansel();
+        EngineLoop.Run(70);
+        Assert.False(SceneManager.IsLoaded("ArchiveScene"));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
     public void KeyConfigRebindsToTheNextPressKeepsAAndBApartAndResets()
     {
         MenuScenes.Boot();
@@ -179,11 +198,11 @@ public class MenuTests
         }
         EngineLoop.Run(2);
         Assert.True(top.running);
+        Assert.Empty(EngineLoop.errors);
         TestGame.Restart();
         SaveDataManager.BaseData options = SaveDataManager.Instance.getBaseData();
         Assert.Equal((0.71f, MenuGraphic.ScreenResolution.SIZE_1440_810, "Japanese"), (options.opBgmVolume, options.opResolution, options.languageType));
         Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100));
-        Assert.Empty(EngineLoop.errors);
     }
 
     [Fact]
@@ -279,6 +298,7 @@ public class MenuTests
         Assert.True(EngineLoop.RunUntil(() => MainScStart.Instance.WorldObject != null, 300));
         Assert.Equal(WorldObject.World.Red, MainScStart.Instance.WorldObject.thisWorld);
         Assert.Equal(5, SaveDataManager.Instance.getGameData().deathCount);
+        Assert.Empty(EngineLoop.errors);
 
         MenuScenes.Boot();
         SaveDataManager.Instance.getGameData().gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;
