@@ -109,7 +109,7 @@ public static class MenuScenes
         void Update() => transform.localScale = GetComponent<Animator>().currentState == "close" ? Vector3.zero : Vector3.one;
     }
 
-    static void DialogScene()
+    public static void DialogScene()
     {
         root = new GameObject("Dialog");
         var anime = root.AddComponent<Animator>();

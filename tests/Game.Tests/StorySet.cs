@@ -120,6 +120,7 @@ public static class StorySet
             result.Set("canvasGroup", root.AddComponent<CanvasGroup>());
             root.SetActive(true);
         });
+        SceneManager.Register("DialogScene", MenuScenes.DialogScene);
         SceneManager.Register("MainPauseScene", () =>
         {
             var root = new GameObject("MainPause");

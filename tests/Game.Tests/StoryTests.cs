@@ -258,4 +258,27 @@ public class StoryTests
         Assert.Equal(0.7f, bgm.volume, 3);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void ThePauseMenuAsksThenReturnsHomeToTheCenterAndFromThereBackToTheTitle()
+    {
+        var player = StorySet.Play(WorldObject.World.Blue, world => { });
+        Resources.Register("stages/Center", Resources.Load("stages/Blue"));
+        SaveDataManager.Instance.getWorld(WorldObject.World.Blue).worldCleared = true;
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Run(70);
+        StorySet.Choose(PauseMenuManagerPC.Instance, 2);
+        Assert.Equal("Warp back to the Center World?", MenuScenes.Answer(0));
+        Assert.True(EngineLoop.RunUntil(() => InterfaceManager.Instance.nowWorld == WorldObject.World.Center && player.State == PlayerUpdate.STATE.NORMAL, 600));
+        Assert.False(SceneManager.IsLoaded("MainPauseScene"));
+
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Run(70);
+        StorySet.Choose(PauseMenuManagerPC.Instance, 4);
+        Assert.Equal("Return to the title screen?", MenuScenes.Answer(0));
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("TitleScene"), 200));
+        EngineLoop.Step();
+        Assert.False(SceneManager.IsLoaded("MainScene") || SceneManager.IsLoaded("MainPauseScene"));
+        Assert.Empty(EngineLoop.errors);
+    }
 }
