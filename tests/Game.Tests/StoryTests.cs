@@ -260,7 +260,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void ThePauseMenuAsksThenReturnsHomeToTheCenterAndFromThereBackToTheTitle()
+    public void ThePauseMenuReturnsHomeAfterAskingThePhoneMapJumpsToAWorldAndTheMenuGoesBackToTheTitle()
     {
         var player = StorySet.Play(WorldObject.World.Blue, world => { });
         Resources.Register("stages/Center", Resources.Load("stages/Blue"));
@@ -271,6 +271,21 @@ public class StoryTests
         Assert.Equal("Warp back to the Center World?", MenuScenes.Answer(0));
         Assert.True(EngineLoop.RunUntil(() => InterfaceManager.Instance.nowWorld == WorldObject.World.Center && player.State == PlayerUpdate.STATE.NORMAL, 600));
         Assert.False(SceneManager.IsLoaded("MainPauseScene"));
+
+        var phone = new GameObject("PhonePause");   // the phone's overlay and its world map
+        phone.SetActive(false);
+        var menus = StorySet.Part<CanvasGroup>(phone, "Menus");
+        var overlay = phone.AddComponent<PauseMenuManagerPhone>().Set("menus", menus.gameObject).Set("fadeCanvases", new[] { menus });
+        var map = phone.AddComponent<WorldMapManager>();
+        map.Set("worldNodes", new[] { StorySet.Part<WorldMapNode>(phone, "Blue").Set("worldColor", WorldObject.World.Blue).Set("manager", map) });
+        phone.SetActive(true);
+        overlay.pauseOnOff();
+        EngineLoop.Run(20);
+        Assert.True(menus.gameObject.activeSelf && PauseManager.Instance.getNowPause());
+        Assert.Equal(0.5f, menus.alpha);
+        map.GetComponentInChildren<WorldMapNode>().pushButton();
+        Assert.True(EngineLoop.RunUntil(() => InterfaceManager.Instance.nowWorld == WorldObject.World.Blue && !PauseManager.Instance.getNowPause(), 600));
+        Assert.False(menus.gameObject.activeSelf);
 
         TestGame.Press(KeyCode.Escape);
         EngineLoop.Run(70);
