@@ -88,7 +88,7 @@ public class MenuRankingTop : MenuManagerBase
                 openRanking(WorldObject.World.Black);
                 break;
             case Menus.Full_Run:
-                openRanking(WorldObject.World.Center);
+                openRanking(WorldObject.World.RoadToEnd);
                 break;
             case Menus.Return:
                 running = false;

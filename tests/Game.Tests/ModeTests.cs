@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using World = WorldObject.World;
+
+/// <summary>Timer, speed run, full run, coin mode, portals and online ranking.</summary>
+public class ModeTests
+{
+    [Fact]
+    public void TimerLoadsTheModeSceneCountsReadyDownAndCountsWhileStarted()
+    {
+        TestGame.Fresh();
+        Text ready = Make<Text>(), main = Make<Text>();
+        ready.enabled = false;
+        var timer = Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", ready, "mainTime", main);
+        timer.setMode(InterfaceManager.GameMode.Coin);
+        var seen = new List<string>();
+        bool go = false;
+        timer.readyCall(() => { go = true; timer.timerStart(); });
+        EngineLoop.RunUntil(() => { if (ready.enabled && !seen.Contains(ready.text)) seen.Add(ready.text); return go; }, 400);
+        Assert.True(SceneManager.IsLoaded("CoinScene"));
+        Assert.Equal(new[] { "READY\n3", "READY\n2", "READY\n1" }, seen);
+        EngineLoop.Run(61);
+        timer.timerStop();
+        EngineLoop.Run(60);
+        Assert.Equal("0:01", main.text);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    // ---- online ranking ----
+
+    [Fact]
+    public void RankingSendsTheFullRunRecordListsTheBoardByScoreInPagesAndRenames()
+    {
+        Ranking r = Ranking.Open();
+        for (int i = 0; i < 12; i++) Ranking.Seed("RoadToEnd", "P" + i, 40000 + i * 1000);
+        Ranking.Seed("Center", "Cheat", 1);
+        SaveDataManager.Instance.getRecordData().fullRunRecord = 45500;
+        r.top.choosed(7);   // Full Run
+        EngineLoop.Run(2);
+        Assert.Equal(LanguageManager.Instance.getUIArray()["title_story_5"], r.title.text);
+        Assert.Equal(new[] { "P0", "P1", "P2", "P3", "P4", "P5", "No Name", "P6", "P7", "P8" }, r.Names(0, 10));
+        Assert.Equal(Color.green, r.Row(6)[1].color);
+        Assert.Equal(Color.white, r.Row(5)[1].color);
+        Assert.Equal(new[] { "7", "No Name", "12:38 (45500F)" }, r.Row(10).Select(t => t.text));
+        Input.SetAxis("Horizontal", 1); EngineLoop.Step(); Input.SetAxis("Horizontal", 0);
+        Assert.Equal(new[] { "P9", "P10", "P11", "-" }, r.Names(0, 4));
+        Assert.Equal("14", r.Row(3)[0].text);
+
+        r.viewer.choosed(0);
+        r.nameField.text = "Ann";
+        r.nameInput.end();
+        EngineLoop.Run(2);
+        Assert.Equal("Ann", r.Names(6, 1)[0]);
+        TestGame.Restart();
+        Assert.Equal("Ann", SaveDataManager.Instance.getBaseData().playerName);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void ARecordIsCreatedOnceAndUpdatedOnlyWhenBetterOrRenamed()
+    {
+        TestGame.Fresh();
+        var ranking = Make<RankingManager>();
+        var save = SaveDataManager.Instance;
+        var rec = save.getRecordData().getSpeedRun(World.Red);
+        string Board()
+        {
+            string s = null;
+            ranking.getRankingData(World.Red, list => s = string.Join(",", list.Select(o => o["PlayerName"] + "=" + o["Score"])));
+            return s;
+        }
+        foreach (var (time, name, expect) in new[] { (5000, "A", "A=5000"), (6000, "A", "A=5000"), (4000, "A", "A=4000"), (4500, "B", "B=4500") })
+        {
+            rec.time = time;
+            save.getBaseData().playerName = name;
+            bool ok = false;
+            ranking.sendData(World.Red, s => ok = s);
+            Assert.True(ok);
+            Assert.Equal(expect, Board());
+        }
+    }
+
+    [Fact]
+    public void AStoreErrorShowsTheErrorText()
+    {
+        Ranking r = Ranking.Open();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "ncmb.json"), "{ not json");
+        SaveDataManager.Instance.getRecordData().getSpeedRun(World.Sky).time = 3000;
+        r.top.choosed(5);   // Sky
+        EngineLoop.Run(2);
+        Assert.Equal(LanguageManager.Instance.getUIArray()["ranking_screen_error"], r.system.text);
+        Assert.False(r.menusObject.activeSelf);
+    }
+
+    // ---- set-up ----
+
+    static T Make<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+
+    /// <summary>The component on a new object, its serialized fields set before Awake (name, value, ...).</summary>
+    static T Build<T>(params object[] fields) where T : MonoBehaviour
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        for (int i = 0; i < fields.Length; i += 2) c.Set((string)fields[i], fields[i + 1]);
+        go.SetActive(true);
+        return c;
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(parent, false);
+        return g;
+    }
+
+    static MenuManagerNode[] Nodes(int n) => Enumerable.Range(0, n).Select(_ => Make<MenuManagerNode>()).ToArray();
+
+    /// <summary>RankingScene (PC): the top menu over the worlds, the board with its rows and the name input.</summary>
+    class Ranking
+    {
+        public MenuRankingTop top;
+        public MenuRankingViewer viewer;
+        public MenuRankingNameInput nameInput;
+        public InputField nameField;
+        public Text title, system;
+        public GameObject menusObject;
+        Transform rows;
+
+        public static Ranking Open()
+        {
+            TestGame.Fresh();
+            InitializeManager.Init();
+            var r = new Ranking { title = Make<Text>(), system = Make<Text>(), menusObject = new GameObject("menus"), nameField = Make<InputField>() };
+            Make<MenuManager>();
+            Make<RankingManager>();
+            var setsuna = Make<InputSetsuna>();
+            var row = new GameObject("row");
+            row.SetActive(false);
+            row.transform.SetParent((r.rows = new GameObject("rows").transform), false);
+            row.AddComponent<MenuRankingViewNode>().Set("rankText", Child(row.transform, "rank").AddComponent<Text>())
+                .Set("nameText", Child(row.transform, "name").AddComponent<Text>()).Set("timeText", Child(row.transform, "time").AddComponent<Text>());
+            r.nameInput = Make<MenuRankingNameInput>().Set("mainObject", new GameObject("nameInput")).Set("inputField", r.nameField);
+            var page = new GameObject("viewer");
+            page.SetActive(false);
+            r.viewer = page.AddComponent<MenuRankingViewer>().Set("menus", Nodes(2)).Set("menusObject", r.menusObject).Set("worldTitleText", r.title)
+                .Set("systemText", r.system).Set("rankBaseObj", row).Set("inputNameObj", r.nameInput).Set("setsuna", setsuna);
+            r.top = Build<MenuRankingTop>("menus", Nodes(9), "anime", Make<Animator>(), "nextMenu", r.viewer);
+            return r;
+        }
+
+        public static void Seed(string stage, string name, int score)
+        {
+            var o = new NCMB.NCMBObject("SpeedRunBoard_P");
+            o["StageName"] = stage; o["PlayerName"] = name; o["Score"] = score;
+            o.SaveAsync(e => Assert.Null(e));
+        }
+
+        /// <summary>Rank, name and time of a shown row (the 11th is the player's own).</summary>
+        public Text[] Row(int i) => rows.GetChild(i + 1).GetComponentsInChildren<Text>();
+        public string[] Names(int from, int n) => Enumerable.Range(from, n).Select(i => Row(i)[1].text).ToArray();
+    }
+}
