@@ -31,6 +31,51 @@ public class ModeTests
         Assert.Empty(EngineLoop.errors);
     }
 
+    [Fact]
+    public void SpeedRunCountsPiecesThenRanksSSavesTheBestTimeUnlocksTheTrophyAndAsksForAReplay()
+    {
+        Run run = Run.Start(InterfaceManager.GameMode.SpeedRun, World.Blue, pieces: 2);
+        SpeedRunManager.Instance.inputData(World.Blue);
+        Assert.Equal(new[] { "2:10", "0/2" }, new[] { Shown("time"), Shown("piece") });
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
+        foreach (var piece in run.pieces) EngineLoop.Send(piece.gameObject, "OnTriggerEnter2D", run.player);
+        Assert.Equal("2/2", Shown("piece"));
+        EngineLoop.Run(59);
+        SpeedRunManager.Instance.goal();
+        Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
+        Assert.Equal(new[] { "S", "2:10", "0", "2/2" }, new[] { Shown("rank"), Shown("value0"), Shown("value1"), Shown("value2") });
+        Assert.All(Run.checks, c => Assert.True(c.activeSelf));
+        Assert.Equal("s_doremi", MenuScenes.se.cueName);
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(3);
+        var speed = LanguageManager.Instance.getSpeedRunArray();
+        Assert.Equal(speed["play_back2"] + "\n" + speed["play_back1"], MenuScenes.Shown(MenuScenes.root.transform)[0]);
+
+        TestGame.Restart();
+        var saved = SaveDataManager.Instance.getRecordData().getSpeedRun(World.Blue);
+        Assert.Equal((0, 60), (saved.ranks, saved.time));
+        Assert.True(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.SPEED_BLUE));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void ALateSpeedRunWithADeathAndAPieceMissingRanksCAndKeepsNoTime()
+    {
+        Run.Start(InterfaceManager.GameMode.SpeedRun, World.Red, pieces: 1);
+        SpeedRunManager.Instance.inputData(World.Red);
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 7200, 8000);
+        SpeedRunManager.Instance.addDeath();
+        Assert.Equal(new[] { new Color(1, 0, 0), new Color(1, 0, 0) }, new[] { Run.ui["time"].color, Run.ui["death"].color });
+        SpeedRunManager.Instance.goal();
+        Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
+        Assert.Equal(new[] { "C", "1", "0/1" }, new[] { Shown("rank"), Shown("value1"), Shown("value2") });
+        Assert.True(Run.ui["chui"].enabled);
+        TestGame.Restart();
+        var saved = SaveDataManager.Instance.getRecordData().getSpeedRun(World.Red);
+        Assert.Equal((3, 50000000), (saved.ranks, saved.time));
+        Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.SPEED_RED));
+    }
+
     // ---- online ranking ----
 
     [Fact]
@@ -120,6 +165,64 @@ public class ModeTests
     }
 
     static MenuManagerNode[] Nodes(int n) => Enumerable.Range(0, n).Select(_ => Make<MenuManagerNode>()).ToArray();
+
+    static string Shown(string name) => Run.ui[name].text;
+
+    /// <summary>A mode in play as the title starts it: the managers, the world's pieces, TimerScene and the mode's scene.</summary>
+    class Run
+    {
+        /// <summary>The texts of the mode's scene by name (time, death, piece, rank, value0-2, chui, ranker...).</summary>
+        public static readonly Dictionary<string, Text> ui = new Dictionary<string, Text>();
+        public static GameObject[] checks;
+        public RainbowPiece[] pieces;
+        public Collider2D player;
+
+        public static Run Start(InterfaceManager.GameMode mode, World w, int pieces = 0)
+        {
+            MenuScenes.Boot();
+            ui.Clear();
+            InterfaceManager.Instance.gameMode = mode;
+            InterfaceManager.Instance.nowWorld = w;
+            Make<PauseManager>();
+            Make<PrefabCacheManager>();
+            var piece = new GameObject("RainbowPiece");
+            piece.SetActive(false);
+            piece.AddComponent<RainbowPiece>().Set("thisObject", piece);
+            Resources.Register("prefabs/Gimic/RainbowPiece", piece);
+            piece.SetActive(true);
+            var table = Enumerable.Range(0, pieces).Select(i => new GameObject("piece" + i).transform).ToArray();
+            Make<RainbowPieceManager>().Set("pieceTable", table);
+            var run = new Run { player = Make<CircleCollider2D>() };
+            run.player.gameObject.layer = LayerMask.NameToLayer("Player");
+            SceneManager.Register("TimerScene", () => Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", Label("ready"), "mainTime", Label("timer")));
+            SceneManager.Register("SpeedrunScene", SpeedrunScene);
+            SceneManager.LoadScene("TimerScene", LoadSceneMode.Additive);
+            EngineLoop.Step();
+            TimerManager.Instance.setMode(mode);
+            EngineLoop.Step();
+            run.pieces = table.Select(t => t.GetComponentInChildren<RainbowPiece>()).ToArray();
+            return run;
+        }
+
+        static Text Label(string name) => ui[name] = new GameObject(name).AddComponent<Text>();
+
+        static GameObject[] Hidden(string name) => Enumerable.Range(0, 3).Select(i => { var g = new GameObject(name + i); g.SetActive(false); return g; }).ToArray();
+
+
+        static SpeedrunParam Param(string name) => new GameObject(name).AddComponent<SpeedrunParam>().Set("textTitle", Label(name + "Title")).Set("textValue", Label(name));
+
+        static void SpeedrunScene()
+        {
+            var root = new GameObject("Speedrun");
+            Label("ranker").gameObject.SetActive(false);
+            var result = root.AddComponent<SpeedrunResult>().Set("titleText", Label("title")).Set("paramaters", Hidden("param"))
+                .Set("textValues", new[] { Label("value0"), Label("value1"), Label("value2") }).Set("checkObjects", checks = Hidden("check"))
+                .Set("lineImage", new GameObject("line")).Set("ranker", ui["ranker"].gameObject).Set("rankText", Label("rank"))
+                .Set("c", root.AddComponent<Canvas>()).Set("chuiText", Label("chui")).Set("nextAllow", new GameObject("next").transform);
+            root.AddComponent<SpeedRunManager>().Set("rapTime", Param("time")).Set("textDeath", Param("death")).Set("textPiece", Param("piece"))
+                .Set("speedrunResultManager", result);
+        }
+    }
 
     /// <summary>RankingScene (PC): the top menu over the worlds, the board with its rows and the name input.</summary>
     class Ranking
