@@ -76,6 +76,23 @@ public class ModeTests
         Assert.False(SaveDataManager.Instance.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.SPEED_RED));
     }
 
+    [Fact]
+    public void StoryPortalTakesThePlayerOnWithXAndAFirstClearSavesAndOpensTheStageClear()
+    {
+        TestGame.Fresh();
+        StorySet.Register();
+        var player = PlaySet.Start(World.Blue, -1, w => Portal(World.Center, goal: true));
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));
+        EngineLoop.Step();
+        Assert.Equal(LanguageManager.Instance.getXkeyTextArray()["move"], PlaySet.Field<Text>(XButtonManager.Instance, "baseText").text);
+        TestGame.Press(KeyCode.C);
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("StageClearScene"), 300));
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.True(SaveDataManager.Instance.getWorld(World.Blue).worldCleared);
+    }
+
     // ---- online ranking ----
 
     [Fact]
@@ -165,6 +182,18 @@ public class ModeTests
     }
 
     static MenuManagerNode[] Nodes(int n) => Enumerable.Range(0, n).Select(_ => Make<MenuManagerNode>()).ToArray();
+
+    /// <summary>A portal circle to world to (in the world being built), with its warp particle.</summary>
+    static GimicWorldChange Portal(World to, bool goal)
+    {
+        var warp = new GameObject("Warp_Hall");
+        warp.SetActive(false);
+        foreach (string part in new[] { "Hall", "Ring" }) Child(warp.transform, part).AddComponent<Renderer>();
+        warp.transform.GetChild(0).gameObject.AddComponent<ParticleSystem>();
+        Resources.Register("particles/Warp_Hall", warp);
+        warp.SetActive(true);
+        return PlaySet.Circle("Portal", new Vector2(400, 0)).gameObject.AddComponent<GimicWorldChange>().Set("worldColor", to).Set("goalPoint", goal);
+    }
 
     static string Shown(string name) => Run.ui[name].text;
 
