@@ -34,22 +34,26 @@ public class ModeTests
     [Fact]
     public void SpeedRunCountsPiecesThenRanksSSavesTheBestTimeUnlocksTheTrophyAndAsksForAReplay()
     {
-        Run run = Run.Start(InterfaceManager.GameMode.SpeedRun, World.Blue, pieces: 2);
+        Run.Start(InterfaceManager.GameMode.SpeedRun, World.Blue, w => { Run.Pieces(w, 2); Portal(World.Center, goal: true); });
         SpeedRunManager.Instance.inputData(World.Blue);
         Assert.Equal(new[] { "2:10", "0/2" }, new[] { Shown("time"), Shown("piece") });
         EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
-        foreach (var piece in run.pieces) EngineLoop.Send(piece.gameObject, "OnTriggerEnter2D", run.player);
+        Run.TakePieces();
         Assert.Equal("2/2", Shown("piece"));
         EngineLoop.Run(59);
-        SpeedRunManager.Instance.goal();
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));   // riding the goal ends the run
         Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
         Assert.Equal(new[] { "S", "2:10", "0", "2/2" }, new[] { Shown("rank"), Shown("value0"), Shown("value1"), Shown("value2") });
         Assert.All(Run.checks, c => Assert.True(c.activeSelf));
-        Assert.Equal("s_doremi", MenuScenes.se.cueName);
+        Assert.Equal("s_doremi", PlaySet.Se.cueName);
         TestGame.Press(KeyCode.Z);
         EngineLoop.Run(3);
         var speed = LanguageManager.Instance.getSpeedRunArray();
         Assert.Equal(speed["play_back2"] + "\n" + speed["play_back1"], MenuScenes.Shown(MenuScenes.root.transform)[0]);
+        var first = TimerManager.Instance;
+        DialogManagerInterface.Instance.chooseChooser(0);   // yes: once more
+        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
+        Assert.Equal(new[] { "0/2", "0:00" }, new[] { Shown("piece"), Shown("timer") });
 
         TestGame.Restart();
         var saved = SaveDataManager.Instance.getRecordData().getSpeedRun(World.Blue);
@@ -61,7 +65,7 @@ public class ModeTests
     [Fact]
     public void ALateSpeedRunWithADeathAndAPieceMissingRanksCAndKeepsNoTime()
     {
-        Run.Start(InterfaceManager.GameMode.SpeedRun, World.Red, pieces: 1);
+        Run.Start(InterfaceManager.GameMode.SpeedRun, World.Red, w => Run.Pieces(w, 1));
         SpeedRunManager.Instance.inputData(World.Red);
         EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 7200, 8000);
         SpeedRunManager.Instance.addDeath();
@@ -198,39 +202,52 @@ public class ModeTests
     static string Shown(string name) => Run.ui[name].text;
 
     /// <summary>A mode in play as the title starts it: the managers, the world's pieces, TimerScene and the mode's scene.</summary>
-    class Run
+    static class Run
     {
         /// <summary>The texts of the mode's scene by name (time, death, piece, rank, value0-2, chui, ranker...).</summary>
         public static readonly Dictionary<string, Text> ui = new Dictionary<string, Text>();
         public static GameObject[] checks;
-        public RainbowPiece[] pieces;
-        public Collider2D player;
+        /// <summary>The full run's result animator and the arrow that its clip opens.</summary>
+        public static Animator result;
+        public static GameObject allow;
 
-        public static Run Start(InterfaceManager.GameMode mode, World w, int pieces = 0)
+        /// <summary>The world w in play (PlaySet) in the mode as the title starts it: TimerScene, then the mode's scene.</summary>
+        public static PlayerUpdate Start(InterfaceManager.GameMode mode, World w, System.Action<Transform> build = null)
         {
             MenuScenes.Boot();
+            StorySet.Register();
             ui.Clear();
+            var player = PlaySet.Start(w, -1, build);   // (in story mode: a run's world waits paused for READY)
             InterfaceManager.Instance.gameMode = mode;
-            InterfaceManager.Instance.nowWorld = w;
-            Make<PauseManager>();
-            Make<PrefabCacheManager>();
-            var piece = new GameObject("RainbowPiece");
-            piece.SetActive(false);
-            piece.AddComponent<RainbowPiece>().Set("thisObject", piece);
-            Resources.Register("prefabs/Gimic/RainbowPiece", piece);
-            piece.SetActive(true);
-            var table = Enumerable.Range(0, pieces).Select(i => new GameObject("piece" + i).transform).ToArray();
-            Make<RainbowPieceManager>().Set("pieceTable", table);
-            var run = new Run { player = Make<CircleCollider2D>() };
-            run.player.gameObject.layer = LayerMask.NameToLayer("Player");
+            MenuManager.Instance.addMenu(null);   // the title's pages that started the run stay on the stack
             SceneManager.Register("TimerScene", () => Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", Label("ready"), "mainTime", Label("timer")));
             SceneManager.Register("SpeedrunScene", SpeedrunScene);
+            SceneManager.Register("FullRunScene", FullRunScene);
             SceneManager.LoadScene("TimerScene", LoadSceneMode.Additive);
             EngineLoop.Step();
             TimerManager.Instance.setMode(mode);
             EngineLoop.Step();
-            run.pieces = table.Select(t => t.GetComponentInChildren<RainbowPiece>()).ToArray();
-            return run;
+            return player;
+        }
+
+        /// <summary>The world's rainbow pieces (RainbowPieceManager places them in a speed run).</summary>
+        public static void Pieces(Transform world, int n) =>
+            world.gameObject.AddComponent<RainbowPieceManager>().Set("pieceTable", Enumerable.Range(0, n).Select(i => Child(world, "Piece" + i).transform).ToArray());
+
+        /// <summary>The player touches the pieces placed in the world in play.</summary>
+        public static void TakePieces()
+        {
+            foreach (var piece in MainScStart.Instance.WorldObject.GetComponentsInChildren<RainbowPiece>())
+                EngineLoop.Send(piece.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+        }
+
+        static void FullRunScene()
+        {
+            var root = new GameObject("FullRun");
+            allow = new GameObject("Allow");
+            allow.SetActive(false);
+            root.AddComponent<FullRunManager>().Set("deathText", Label("death")).Set("timeText", Label("time")).Set("deathResultText", Label("deaths"))
+                .Set("resultObj", result = root.AddComponent<Animator>()).Set("allowObj", allow.AddComponent<Animator>());
         }
 
         static Text Label(string name) => ui[name] = new GameObject(name).AddComponent<Text>();
