@@ -384,7 +384,7 @@ public class MainScStart : MonoBehaviour
 
             case InterfaceManager.GameMode.FullRun:
 
-                if (FullRunManager.Instance == null)
+                while (FullRunManager.Instance == null)
                 {
                     yield return null;
                 }

@@ -81,6 +81,64 @@ public class ModeTests
     }
 
     [Fact]
+    public void FullRunPortalsLeadToTheLastWorldWhichEndsTheRunSavesTheTimeUnlocksTrophiesAndGoesBackToTheTitle()
+    {
+        Run.Start(InterfaceManager.GameMode.FullRun, World.Purple, w => Portal(World.Center, goal: true));
+        Resources.Register("stages/Black", Resources.Load("stages/Purple"));   // the last world, of the same shape
+        FullRunManager.Instance.run();
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));
+        Assert.True(EngineLoop.RunUntil(() => InterfaceManager.Instance.nowWorld == World.Black && PlayerUpdate.Instance.State == PlayerUpdate.STATE.NORMAL, 600));
+        int before = TimerManager.Instance.getNowTime();
+        EngineLoop.Run(10);
+        Assert.Equal(before + 10, TimerManager.Instance.getNowTime());
+        PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));
+        Assert.True(EngineLoop.RunUntil(() => Run.result.currentState == "speedrun", 600));
+        int time = TimerManager.Instance.getNowTime();
+        Assert.Equal(new[] { string.Format("0:{0:D2}", time / 60), "0" }, new[] { Shown("time"), Shown("deaths") });
+        Assert.Equal("stage_clear", PlaySet.Bgm.cueName);
+        Run.allow.SetActive(true);   // as the result clip does
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(3);
+        Assert.Equal(LanguageManager.Instance.getFullRunArray()["clear_message2"], MenuScenes.Shown(MenuScenes.root.transform)[0]);
+        DialogManagerInterface.Instance.chooseChooser(1);   // no: back to the title
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("TitleScene"), 100));
+        Assert.Empty(EngineLoop.errors);
+
+        TestGame.Restart();
+        Assert.Equal(time, SaveDataManager.Instance.getRecordData().fullRunRecord);
+        var trophies = SaveDataManager.Instance.getTrophyData();
+        Assert.All(new[] { SaveDataManager.TrophyData.Trophy.FULLRUN_CLEAR, SaveDataManager.TrophyData.Trophy.FULLRUN_10_DEATH, SaveDataManager.TrophyData.Trophy.FULLRUN_ALL },
+            t => Assert.True(trophies.isActivated(t)));
+    }
+
+    [Fact]
+    public void AFullRunWithTenDeathsEarnsTheClearAndTenDeathTrophiesButNotTheDeathlessOne()
+    {
+        Run.Start(InterfaceManager.GameMode.FullRun, World.Black);
+        FullRunManager.Instance.run();
+        for (int i = 0; i < 10; i++) FullRunManager.Instance.addDeath();
+        Assert.Equal("10", Shown("death"));
+        FullRunManager.Instance.goal();
+        Assert.True(EngineLoop.RunUntil(() => Run.result.currentState == "speedrun", 600));
+        Resources.Register("stages/Blue", Resources.Load("stages/Black"));
+        Run.allow.SetActive(true);
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(3);
+        var first = TimerManager.Instance;
+        DialogManagerInterface.Instance.chooseChooser(0);   // yes: the full run once more, from Blue
+        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
+        Assert.Equal(World.Blue, InterfaceManager.Instance.nowWorld);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        var trophies = SaveDataManager.Instance.getTrophyData();
+        Assert.Equal(new[] { true, true, false }, new[] { SaveDataManager.TrophyData.Trophy.FULLRUN_CLEAR, SaveDataManager.TrophyData.Trophy.FULLRUN_10_DEATH,
+            SaveDataManager.TrophyData.Trophy.FULLRUN_ALL }.Select(trophies.isActivated));
+    }
+
+    [Fact]
     public void StoryPortalTakesThePlayerOnWithXAndAFirstClearSavesAndOpensTheStageClear()
     {
         TestGame.Fresh();
