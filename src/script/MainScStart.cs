@@ -380,6 +380,12 @@ public class MainScStart : MonoBehaviour
 
             case InterfaceManager.GameMode.Coin:
 
+                while (CoinManager.Instance == null)
+                {
+                    yield return null;
+                }
+
+                CoinManager.Instance.run(w);
                 break;
 
             case InterfaceManager.GameMode.FullRun:

@@ -139,6 +139,31 @@ public class ModeTests
     }
 
     [Fact]
+    public void CoinModePlacesTheWorldsCoinsCountsThemDownAndTheLastEndsTheRunWithAReplay()
+    {
+        Run.Start(InterfaceManager.GameMode.Coin, World.Green, Run.Area);
+        Run.Coins(World.Green, 3);
+        CoinManager.Instance.run(World.Green);
+        Assert.Equal("x 3", Shown("remain"));
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
+        var coins = MainScStart.Instance.WorldObject.GetComponentsInChildren<CoinmodeNode>();
+        Assert.Equal(3, coins.Length);
+        foreach (var coin in coins.Skip(1)) EngineLoop.Send(coin.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+        EngineLoop.Step();
+        Assert.Equal(("x 1", 1, "ok"), (Shown("remain"), MainScStart.Instance.WorldObject.GetComponentsInChildren<CoinmodeNode>().Length, PlaySet.Se.cueName));
+        EngineLoop.Send(coins[0].gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+        int time = TimerManager.Instance.getNowTime();
+        EngineLoop.Run(3);
+        Assert.Equal(time, TimerManager.Instance.getNowTime());
+        Assert.Equal(LanguageManager.Instance.getSpeedRunArray()["play_back1"], MenuScenes.Shown(MenuScenes.root.transform)[0]);
+        var first = TimerManager.Instance;
+        DialogManagerInterface.Instance.chooseChooser(0);   // yes: once more
+        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
+        Assert.Equal("x 3", Shown("remain"));
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
     public void StoryPortalTakesThePlayerOnWithXAndAFirstClearSavesAndOpensTheStageClear()
     {
         TestGame.Fresh();
@@ -281,6 +306,7 @@ public class ModeTests
             SceneManager.Register("TimerScene", () => Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", Label("ready"), "mainTime", Label("timer")));
             SceneManager.Register("SpeedrunScene", SpeedrunScene);
             SceneManager.Register("FullRunScene", FullRunScene);
+            SceneManager.Register("CoinScene", () => new GameObject("Coin").AddComponent<CoinManager>().Set("remainText", Label("remain")));
             SceneManager.LoadScene("TimerScene", LoadSceneMode.Additive);
             EngineLoop.Step();
             TimerManager.Instance.setMode(mode);
@@ -297,6 +323,23 @@ public class ModeTests
         {
             foreach (var piece in MainScStart.Instance.WorldObject.GetComponentsInChildren<RainbowPiece>())
                 EngineLoop.Send(piece.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+        }
+
+        /// <summary>The world's area that coin sets are put in.</summary>
+        public static void Area(Transform world) =>
+            world.GetComponent<WorldObject>().Set("areaObjects", new[] { Child(world, "Area").AddComponent<AreaObject>().Set("forcusObj", world.GetComponent<RectTransform>()) });
+
+        /// <summary>The coin-mode prefab "Coin/&lt;w&gt;_coin": one set of n coins for the world's first area.</summary>
+        public static void Coins(World w, int n)
+        {
+            var prefab = new GameObject(w + "_coin");
+            prefab.SetActive(false);
+            var set = Child(prefab.transform, "Set0");
+            set.SetActive(false);
+            for (int i = 0; i < n; i++) Child(set.transform, "Coin" + i).AddComponent<CoinmodeNode>();
+            prefab.AddComponent<CoinMapManager>().Set("sets", new[] { set }).Set("coinMax", n);
+            Resources.Register("Coin/" + w + "_coin", prefab);
+            prefab.SetActive(true);
         }
 
         static void FullRunScene()

@@ -62,6 +62,26 @@ public class CoinManager : MonoBehaviour
 	/// <summary>コインを全部とった</summary>
 	private void goal()
 	{
+		//タイマー停止
+		TimerManager.Instance.timerStop();
 
+		//もう一回挑戦の確認会話をする
+		DialogManager.Instance.play(LanguageManager.Instance.getSpeedRunArray()["play_back1"], false,
+			delegate(int s) {
+				if(s == 0){
+					ScreenFadeManager.Instance.startFade(Color.black, 0.5f,
+						delegate {
+							MenuManager.Instance.backMenu();
+							DialogManager.Instance.unload();
+							MainScStart.Instance.reloadSpeedRun(InterfaceManager.Instance.nowWorld);
+						});
+				}
+				else {
+					//タイトルに戻る
+					MenuManager.Instance.backMenu();
+					DialogManager.Instance.unload();
+					MainScStart.Instance.backTitle();
+				}
+		});
 	}
 }
