@@ -114,7 +114,7 @@ public class ModeTests
     }
 
     [Fact]
-    public void AFullRunWithTenDeathsEarnsTheClearAndTenDeathTrophiesButNotTheDeathlessOne()
+    public void AFullRunWithTenDeathsEarnsTwoOfTheThreeTrophiesAndAReplayStartsAgainFromBlue()
     {
         Run.Start(InterfaceManager.GameMode.FullRun, World.Black);
         FullRunManager.Instance.run();
@@ -235,6 +235,20 @@ public class ModeTests
     }
 
     [Fact]
+    public void OnAPhoneTheBoardListsTheFirstHundredRowsWithThePlayersRank()
+    {
+        Ranking r = Ranking.Open(phone: true);
+        for (int i = 0; i < 105; i++) Ranking.Seed("Blue", "P" + i, 1000 + i);
+        SaveDataManager.Instance.getRecordData().getSpeedRun(World.Blue).time = 1010;
+        r.top.choosed(0);   // Blue
+        EngineLoop.Run(2);
+        Assert.Equal(new[] { "P97", "P98" }, r.Names(98, 2));   // ranks 99 and 100: P104 and the rest are cut
+        Assert.Equal(new[] { "11", "No Name" }, new[] { r.Row(10)[0].text, r.Row(10)[1].text });
+        Assert.Equal(Color.green, r.Row(10)[1].color);
+        Assert.Equal("11", r.own.GetComponentsInChildren<Text>()[0].text);
+    }
+
+    [Fact]
     public void AStoreErrorShowsTheErrorText()
     {
         Ranking r = Ranking.Open();
@@ -261,13 +275,6 @@ public class ModeTests
         return c;
     }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        var g = new GameObject(name);
-        g.transform.SetParent(parent, false);
-        return g;
-    }
-
     static MenuManagerNode[] Nodes(int n) => Enumerable.Range(0, n).Select(_ => Make<MenuManagerNode>()).ToArray();
 
     /// <summary>A portal circle to world to (in the world being built), with its warp particle.</summary>
@@ -275,7 +282,7 @@ public class ModeTests
     {
         var warp = new GameObject("Warp_Hall");
         warp.SetActive(false);
-        foreach (string part in new[] { "Hall", "Ring" }) Child(warp.transform, part).AddComponent<Renderer>();
+        foreach (string part in new[] { "Hall", "Ring" }) StorySet.Part<Renderer>(warp, part);
         warp.transform.GetChild(0).gameObject.AddComponent<ParticleSystem>();
         Resources.Register("particles/Warp_Hall", warp);
         warp.SetActive(true);
@@ -316,7 +323,7 @@ public class ModeTests
 
         /// <summary>The world's rainbow pieces (RainbowPieceManager places them in a speed run).</summary>
         public static void Pieces(Transform world, int n) =>
-            world.gameObject.AddComponent<RainbowPieceManager>().Set("pieceTable", Enumerable.Range(0, n).Select(i => Child(world, "Piece" + i).transform).ToArray());
+            world.gameObject.AddComponent<RainbowPieceManager>().Set("pieceTable", Enumerable.Range(0, n).Select(i => StorySet.Part<RectTransform>(world.gameObject, "Piece" + i).transform).ToArray());
 
         /// <summary>The player touches the pieces placed in the world in play.</summary>
         public static void TakePieces()
@@ -327,16 +334,16 @@ public class ModeTests
 
         /// <summary>The world's area that coin sets are put in.</summary>
         public static void Area(Transform world) =>
-            world.GetComponent<WorldObject>().Set("areaObjects", new[] { Child(world, "Area").AddComponent<AreaObject>().Set("forcusObj", world.GetComponent<RectTransform>()) });
+            world.GetComponent<WorldObject>().Set("areaObjects", new[] { StorySet.Part<AreaObject>(world.gameObject, "Area").Set("forcusObj", world.GetComponent<RectTransform>()) });
 
         /// <summary>The coin-mode prefab "Coin/&lt;w&gt;_coin": one set of n coins for the world's first area.</summary>
         public static void Coins(World w, int n)
         {
             var prefab = new GameObject(w + "_coin");
             prefab.SetActive(false);
-            var set = Child(prefab.transform, "Set0");
+            var set = StorySet.Part<RectTransform>(prefab, "Set0").gameObject;
             set.SetActive(false);
-            for (int i = 0; i < n; i++) Child(set.transform, "Coin" + i).AddComponent<CoinmodeNode>();
+            for (int i = 0; i < n; i++) StorySet.Part<CoinmodeNode>(set, "Coin" + i);
             prefab.AddComponent<CoinMapManager>().Set("sets", new[] { set }).Set("coinMax", n);
             Resources.Register("Coin/" + w + "_coin", prefab);
             prefab.SetActive(true);
@@ -355,7 +362,6 @@ public class ModeTests
 
         static GameObject[] Hidden(string name) => Enumerable.Range(0, 3).Select(i => { var g = new GameObject(name + i); g.SetActive(false); return g; }).ToArray();
 
-
         static SpeedrunParam Param(string name) => new GameObject(name).AddComponent<SpeedrunParam>().Set("textTitle", Label(name + "Title")).Set("textValue", Label(name));
 
         static void SpeedrunScene()
@@ -371,18 +377,19 @@ public class ModeTests
         }
     }
 
-    /// <summary>RankingScene (PC): the top menu over the worlds, the board with its rows and the name input.</summary>
+    /// <summary>RankingScene (PC, or phone: one scrolled list): the top menu over the worlds, the board with its rows and the name input.</summary>
     class Ranking
     {
         public MenuRankingTop top;
         public MenuRankingViewer viewer;
+        public MenuRankingViewNode own;
         public MenuRankingNameInput nameInput;
         public InputField nameField;
         public Text title, system;
         public GameObject menusObject;
         Transform rows;
 
-        public static Ranking Open()
+        public static Ranking Open(bool phone = false)
         {
             TestGame.Fresh();
             InitializeManager.Init();
@@ -393,14 +400,18 @@ public class ModeTests
             var row = new GameObject("row");
             row.SetActive(false);
             row.transform.SetParent((r.rows = new GameObject("rows").transform), false);
-            row.AddComponent<MenuRankingViewNode>().Set("rankText", Child(row.transform, "rank").AddComponent<Text>())
-                .Set("nameText", Child(row.transform, "name").AddComponent<Text>()).Set("timeText", Child(row.transform, "time").AddComponent<Text>());
+            row.AddComponent<MenuRankingViewNode>().Set("rankText", StorySet.Part<Text>(row, "rank"))
+                .Set("nameText", StorySet.Part<Text>(row, "name")).Set("timeText", StorySet.Part<Text>(row, "time"));
             r.nameInput = Make<MenuRankingNameInput>().Set("mainObject", new GameObject("nameInput")).Set("inputField", r.nameField);
+            var own = Object.Instantiate(row);
+            own.SetActive(true);
             var page = new GameObject("viewer");
             page.SetActive(false);
-            r.viewer = page.AddComponent<MenuRankingViewer>().Set("menus", Nodes(2)).Set("menusObject", r.menusObject).Set("worldTitleText", r.title)
-                .Set("systemText", r.system).Set("rankBaseObj", row).Set("inputNameObj", r.nameInput).Set("setsuna", setsuna);
-            r.top = Build<MenuRankingTop>("menus", Nodes(9), "anime", Make<Animator>(), "nextMenu", r.viewer);
+            MenuManagerBase board = phone ? page.AddComponent<MenuRankingViewPhone>().Set("scorollBar", Make<Scrollbar>())
+                .Set("playerData", r.own = own.GetComponent<MenuRankingViewNode>()) : (r.viewer = page.AddComponent<MenuRankingViewer>().Set("setsuna", setsuna));
+            board.Set("menus", Nodes(2)).Set("menusObject", r.menusObject).Set("worldTitleText", r.title).Set("systemText", r.system)
+                .Set("rankBaseObj", row).Set("inputNameObj", r.nameInput);
+            r.top = Build<MenuRankingTop>("menus", Nodes(9), "anime", Make<Animator>(), phone ? "nextMenuPhone" : "nextMenu", board);
             return r;
         }
 
