@@ -63,7 +63,7 @@ public class ModeTests
     }
 
     [Fact]
-    public void ALateSpeedRunWithADeathAndAPieceMissingRanksCAndKeepsNoTime()
+    public void ALateSpeedRunWithADeathAndAPieceMissingRanksCKeepsNoTimeAndGoesBackToTheTitle()
     {
         Run.Start(InterfaceManager.GameMode.SpeedRun, World.Red, w => Run.Pieces(w, 1));
         SpeedRunManager.Instance.inputData(World.Red);
@@ -74,6 +74,11 @@ public class ModeTests
         Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
         Assert.Equal(new[] { "C", "1", "0/1" }, new[] { Shown("rank"), Shown("value1"), Shown("value2") });
         Assert.True(Run.ui["chui"].enabled);
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(3);
+        DialogManagerInterface.Instance.chooseChooser(1);   // no: back to the title
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("TitleScene"), 200));
+        Assert.Empty(EngineLoop.errors);
         TestGame.Restart();
         var saved = SaveDataManager.Instance.getRecordData().getSpeedRun(World.Red);
         Assert.Equal((3, 50000000), (saved.ranks, saved.time));
