@@ -68,7 +68,7 @@ public class ModeTests
         Run.Start(InterfaceManager.GameMode.SpeedRun, World.Red, w => Run.Pieces(w, 1));
         SpeedRunManager.Instance.inputData(World.Red);
         EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 7200, 8000);
-        SpeedRunManager.Instance.addDeath();
+        PlayerUpdate.Instance.inDeath();
         Assert.Equal(new[] { new Color(1, 0, 0), new Color(1, 0, 0) }, new[] { Run.ui["time"].color, Run.ui["death"].color });
         SpeedRunManager.Instance.goal();
         Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
@@ -121,9 +121,14 @@ public class ModeTests
     [Fact]
     public void AFullRunWithTenDeathsEarnsTwoOfTheThreeTrophiesAndAReplayStartsAgainFromBlue()
     {
-        Run.Start(InterfaceManager.GameMode.FullRun, World.Black);
+        var player = Run.Start(InterfaceManager.GameMode.FullRun, World.Black);
         FullRunManager.Instance.run();
-        for (int i = 0; i < 10; i++) FullRunManager.Instance.addDeath();
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
+        for (int i = 0; i < 10; i++)
+        {
+            player.inDeath();
+            EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 300);
+        }
         Assert.Equal("10", Shown("death"));
         FullRunManager.Instance.goal();
         Assert.True(EngineLoop.RunUntil(() => Run.result.currentState == "speedrun", 600));
