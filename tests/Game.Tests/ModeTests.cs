@@ -181,7 +181,7 @@ public class ModeTests
         var player = PlaySet.Start(World.Blue, -1, w => Portal(World.Center, goal: true));
         PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));
         EngineLoop.Step();
-        Assert.Equal(LanguageManager.Instance.getXkeyTextArray()["move"], PlaySet.Field<Text>(XButtonManager.Instance, "baseText").text);
+        Assert.Equal(LanguageManager.Instance.getXkeyTextArray()["move"], BootScenes.Get<Text>(XButtonManager.Instance, "baseText").text);
         TestGame.Press(KeyCode.C);
         Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("StageClearScene"), 300));
         Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
@@ -315,9 +315,9 @@ public class ModeTests
         public static PlayerUpdate Start(InterfaceManager.GameMode mode, World w, System.Action<Transform> build = null)
         {
             MenuScenes.Boot();
-            StorySet.Register();
             ui.Clear();
-            var player = PlaySet.Start(w, -1, build);   // (in story mode: a run's world waits paused for READY)
+            // (in story mode: a run's world waits paused for READY); the story scenes and the piece over the boot's art
+            var player = PlaySet.Start(w, -1, world => { StorySet.Register(); build?.Invoke(world); });
             InterfaceManager.Instance.gameMode = mode;
             MenuManager.Instance.addMenu(null);   // the title's pages that started the run stay on the stack
             SceneManager.Register("TimerScene", () => Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", Label("ready"), "mainTime", Label("timer")));
