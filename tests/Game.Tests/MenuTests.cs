@@ -251,6 +251,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheTitleMenuSkipsTheHiddenItemAndBGoesToExitThenQuits()
+    {
+        MenuScenes.Boot();
+        MenuScenes.Title();
+        StringWriter log = CaptureLog();
+        var main = MenuScenes.Page<TitlePageMain>();
+        TestGame.Press(KeyCode.X);
+        EngineLoop.Step();
+        Assert.Equal(5, main.getNowIndex());
+        Tilt("Vertical", 1);
+        Assert.Equal(3, main.getNowIndex());
+        Tilt("Vertical", -1);
+        Assert.Equal(5, main.getNowIndex());
+        Assert.DoesNotContain("Application.Quit", log.ToString());
+        TestGame.Press(KeyCode.X);
+        Assert.Contains("Application.Quit", log.ToString());
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
     public void ModeSelectOffersStoryAlwaysAndTheOtherModesAsUnlocked()
     {
         MenuScenes.Boot();
