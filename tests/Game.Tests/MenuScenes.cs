@@ -17,24 +17,62 @@ public static class MenuScenes
     {
         TestGame.Fresh();
         InitializeManager.Init();
-        GameObject cursor = Inactive("BoxCursor", null);
-        cursor.AddComponent<BoxCursor>().Set("cursorImage", cursor.AddComponent<Image>());
-        Resources.Register("prefabs/UI/BoxCursor", cursor);
-        cursor.SetActive(true);
+        BootScenes.Register();
         SceneManager.Register("DialogScene", DialogScene);
         SceneManager.Register("OptionScene", OptionScene);
         SceneManager.Register("ArchiveScene", ArchiveScene);
         SceneManager.Register("CreditScene", CreditScene);
-        GameObject sys = Inactive("System", null);
-        bgm = sys.AddComponent<CriAtomSource>();
-        se = sys.AddComponent<CriAtomSource>();
-        sys.AddComponent<SoundManager>().Set("criBGM", bgm).Set("criSE", se);
-        sys.AddComponent<MenuManager>();
-        sys.AddComponent<DialogManager>();
-        sys.SetActive(true);
+        SceneManager.LoadScene("BackGroundScene", LoadSceneMode.Additive);
+        EngineLoop.Step();
+        bgm = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
+        se = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
     }
 
-    public static GameObject Inactive(string name, Transform parent)
+    /// <summary>Loads the scene as the title does and waits out its opening.</summary>
+    public static T Open<T>(string scene) where T : Component
+    {
+        SceneManager.LoadScene(scene, LoadSceneMode.Additive);
+        EngineLoop.Run(70);
+        return root.transform.GetComponentInChildren<T>();
+    }
+
+    /// <summary>The title scene up as the boot leaves it.</summary>
+    public static void Title()
+    {
+        foreach (string scene in new[] { "XButtonScene", "TouchBlockScene", "TitleScene" }) SceneManager.LoadScene(scene, LoadSceneMode.Additive);
+        EngineLoop.Run(70);
+    }
+
+    /// <summary>The title up with MainScene as play holds it (PlaySet, world w), the modes unlocked, at the page that mode select opens.</summary>
+    public static T ModePage<T>(WorldObject.World w, int mode) where T : MenuManagerBase
+    {
+        PlaySet.Start(w, -1, world => world.gameObject.AddComponent<RainbowPieceManager>(), false);
+        SceneManager.Register("TimerScene", () => Timer(new GameObject("Timer")));
+        SceneManager.Register("SpeedrunScene", SpeedrunScene);
+        SceneManager.Register("CoinScene", CoinScene);
+        SceneManager.Register("FullRunScene", () => (root = new GameObject("FullRun")).AddComponent<FullRunManager>());
+        Title();
+        SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
+        records.unlockedTimeAttack = records.unlockedFullRun = true;
+        Page<TitlePageMain>().choosed(0);
+        Page<TitleModeMenu>().choosed(mode);
+        EngineLoop.Run(2);
+        return Page<T>();
+    }
+
+    public static T Page<T>() where T : MenuManagerBase => TitleUpdate.Instance.transform.GetComponentInChildren<T>();
+
+    /// <summary>Answers the dialog on screen as its button does; returns the question.</summary>
+    public static string Answer(int no)
+    {
+        EngineLoop.Run(2);
+        string text = Shown(DialogManagerInterface.Instance)[0];
+        DialogManagerInterface.Instance.chooseChooser(no);
+        EngineLoop.Run(2);
+        return text;
+    }
+
+    static GameObject Inactive(string name, Transform parent)
     {
         var g = new GameObject(name);
         g.SetActive(false);
@@ -42,7 +80,7 @@ public static class MenuScenes
         return g;
     }
 
-    public static Text Text(Transform parent) => Placed(new GameObject("text"), parent).AddComponent<Text>();
+    static Text Text(Transform parent) => Placed(new GameObject("text"), parent).AddComponent<Text>();
 
     static GameObject Placed(GameObject g, Transform parent) { g.transform.SetParent(parent, false); return g; }
 
@@ -53,8 +91,7 @@ public static class MenuScenes
         var items = new MenuManagerNode[n];
         for (int i = 0; i < n; i++)
         {
-            var item = new GameObject("item" + i);
-            item.transform.SetParent(g.transform, false);
+            GameObject item = Placed(new GameObject("item" + i), g.transform);
             item.transform.localPosition = new Vector3(0, -40 * i, 0);
             items[i] = item.AddComponent<MenuManagerNode>().Set("text", item.AddComponent<Text>());
         }
@@ -86,12 +123,15 @@ public static class MenuScenes
     static void OptionScene()
     {
         Transform root = (MenuScenes.root = new GameObject("Option")).transform;
-        var sound = Page<MenuSound>(root, 4).Set("bgmSlider", new GameObject().AddComponent<Slider>()).Set("seSlider", new GameObject().AddComponent<Slider>())
-            .Set("bgmText", Text(root)).Set("seText", Text(root));
-        var graphic = Page<MenuGraphic>(root, 3).Set("fullSwitch", Text(root)).Set("resoText", Text(root));
+        var sound = Page<MenuSound>(root, 4);
+        sound.Set("bgmSlider", new GameObject().AddComponent<Slider>()).Set("seSlider", new GameObject().AddComponent<Slider>())
+            .Set("bgmText", Text(sound.transform)).Set("seText", Text(sound.transform));
+        var graphic = Page<MenuGraphic>(root, 3);
+        graphic.Set("fullSwitch", Text(graphic.transform)).Set("resoText", Text(graphic.transform));
         var keys = Page<MenuKeyConfing>(root, 7);
         for (int i = 0; i < 7; i++)
-            keys.transform.GetChild(i).gameObject.AddComponent<MenuConfigNode>().Set("configName", i).Set("keyText", Text(root)).Set("padText", Text(root));
+            keys.transform.GetChild(i).gameObject.AddComponent<MenuConfigNode>().Set("configName", i)
+                .Set("keyText", Text(keys.transform.GetChild(i))).Set("padText", Text(keys.transform.GetChild(i)));
         GameObject language = Inactive("language", root);
         GameObject template = Inactive("node", language.transform);
         template.AddComponent<Button>();
@@ -115,9 +155,47 @@ public static class MenuScenes
             .Set("anime", root.AddComponent<Animator>()).Set("menuList", nodes);
     }
 
+    /// <summary>ArchiveScene as the phone build holds it (one scrolling list of every trophy).</summary>
+    public static void PhoneArchiveScene()
+    {
+        root = new GameObject("Archive");
+        GameObject node = Inactive("node", Placed(new GameObject("list"), root.transform).transform);
+        node.AddComponent<Button>();
+        node.AddComponent<ArchiveMenuNode>().Set("titleText", node.AddComponent<Text>());
+        root.AddComponent<ArchiveMenuPhone>().Set("baseObject", node).Set("descText", Text(root.transform)).Set("anime", root.AddComponent<Animator>())
+            .Set("cursorObj", Placed(new GameObject("cursor"), root.transform).transform).Set("scroll", root.AddComponent<Scrollbar>())
+            .Set("touchBlock", Inactive("block", root.transform));
+    }
+
     static void CreditScene()
     {
         root = new GameObject("Credit");
         root.AddComponent<CreditManager>().Set("anime", root.AddComponent<Animator>());
+    }
+
+    // ---- what a run loads after MainScene (the other modes' scenes), with only what the hand-over fills ----
+
+    static void Timer(GameObject g) =>
+        g.AddComponent<TimerManager>().Set("readyBackSprite", g.AddComponent<Animator>()).Set("readyText", Text(g.transform)).Set("mainTime", Text(g.transform));
+
+    static void SpeedrunScene()
+    {
+        root = new GameObject("Speedrun");
+        var run = root.AddComponent<SpeedRunManager>();
+        foreach (string param in new[] { "rapTime", "textDeath", "textPiece" })
+        {
+            Text value = Text(root.transform);
+            run.Set(param, value.gameObject.AddComponent<SpeedrunParam>().Set("textValue", value).Set("textTitle", Text(root.transform)));
+        }
+    }
+
+    static void CoinScene()
+    {
+        GameObject coins = Inactive("Red_coin", null);
+        coins.AddComponent<CoinMapManager>().Set("sets", new GameObject[0]).Set("coinMax", 3);
+        Resources.Register("Coin/Red_coin", coins);
+        coins.SetActive(true);
+        root = new GameObject("Coin");
+        root.AddComponent<CoinManager>().Set("remainText", Text(root.transform));
     }
 }
