@@ -28,6 +28,7 @@ public class CircleScaleA : MonoBehaviour {
 	}
 	
 	void Update() {
+		moving |= circle.RideOn;
 		if (!moving) {
 			return;
 		}

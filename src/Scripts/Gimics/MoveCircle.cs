@@ -87,7 +87,7 @@ public class MoveCircle : MonoBehaviour {
                 cnt = 0;
             }
         }
-        table.transform.localPosition = Vector2.Lerp(defaultPosition, goalPosition, cnt / speed);
+        table.transform.localPosition = Vector2.Lerp(defaultPosition, goalPosition, (float)cnt / speed);
     }
 
     /// <summary>

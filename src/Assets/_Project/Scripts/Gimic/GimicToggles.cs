@@ -35,7 +35,7 @@ public class GimicToggles : GimicBase {
 
     void ini() {
         cnt = tables.Length - 1;
-        posCnt = tables.Length - 1;
+        posCnt = tables.Length;
         for (int i = 0; i < tables.Length; i++) {
             if (i >= tables.Length) {
                 break;

@@ -17,7 +17,7 @@ public class Mission8coins : MissonBase
 
     void Start()
     {
-        coins = coinBox.GetComponents<Mission8coinsNode>();
+        coins = coinBox.GetComponentsInChildren<Mission8coinsNode>();
         coinBox.SetActive(false);
     }
 
@@ -34,7 +34,7 @@ public class Mission8coins : MissonBase
         nowCoin     = 0;
         readyGo     = true;
 
-        if(getCallBack != null)
+        if(getCallBack == null)
         {
             getCallBack = delegate
             {
@@ -46,6 +46,7 @@ public class Mission8coins : MissonBase
                 }
             };
         }
+        foreach (var coin in coins) coin.callBack = getCallBack;
 
         readyGo     = false;
 

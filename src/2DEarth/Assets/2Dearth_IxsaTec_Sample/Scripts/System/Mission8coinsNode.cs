@@ -7,7 +7,7 @@ public class Mission8coinsNode : MonoBehaviour
 
     }
 
-    private UnityEngine.Events.UnityAction callBack { get; set; }
+    public UnityEngine.Events.UnityAction callBack { get; set; }
 
     public bool coinGot { get; set; }
 

@@ -65,6 +65,7 @@ public class BossBase : MonoBehaviour
 
     protected void battleEnd()
     {
+        mainObject.SetActive(false);
     }
 
     protected void putStar(Vector3 p)
@@ -85,6 +86,10 @@ public class BossBase : MonoBehaviour
         if (--HP <= 0)
         {
             setNowAct(Act.DEATH);
+        }
+        else
+        {
+            setNowAct(Act.FIGHTING);
         }
     }
 }

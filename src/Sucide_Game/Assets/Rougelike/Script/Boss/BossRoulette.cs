@@ -228,7 +228,7 @@ public class BossRoulette : BossBase {
         {
             PlayerUpdate.UNIT_COLOR col = ((Random.Range(0, 2) == 0) ? PlayerUpdate.UNIT_COLOR.COLOR_A : PlayerUpdate.UNIT_COLOR.COLOR_B);
 
-            for (int x = 0; x < roulettes[0].getParts().Length; ++x)
+            for (int x = 0; x < roulettes[i].getParts().Length; ++x)
             {
                 roulettes[i].getParts()[x].setColorType(col);
             }
@@ -271,7 +271,7 @@ public class BossRoulette : BossBase {
 
             PlayerUpdate.UNIT_COLOR col = ((Random.Range(0, 2) == 0) ? PlayerUpdate.UNIT_COLOR.COLOR_A : PlayerUpdate.UNIT_COLOR.COLOR_B);
 
-            for (int x = 0; x < roulettes[0].getParts().Length; ++x)
+            for (int x = 0; x < roulettes[i].getParts().Length; ++x)
             {
                 roulettes[i].getParts()[x].shot(20.0f, 0);
             }

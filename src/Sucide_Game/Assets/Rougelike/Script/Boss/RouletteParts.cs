@@ -35,6 +35,7 @@ public class RouletteParts : EnemyBase
             return;
         }
 
+        setUnitColor(in_unitColor);
         Color c = PlayerBody.getUnitColor(in_unitColor);
         c.a = 0.8f;
         partImage.color = c;

@@ -12,6 +12,11 @@ public class ObjectActivator : MonoBehaviour
     [SerializeField]
     EnemyBase[] enemyes;
 
+    void Start()
+    {
+        EnemyActiveManager.Instance.add(this);
+    }
+
     public void update()
     {
         if(switchCircle.Length <=0)
