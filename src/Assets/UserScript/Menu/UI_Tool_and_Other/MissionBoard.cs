@@ -325,6 +325,7 @@ public class MissionBoard : MonoBehaviour {
 		}
 		nowFade = toFade(0);
 		runFall = null;
+		state = State.NOT_RUN;
 
 		StartCoroutine(nowFade);
 	}
