@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Vectrosity;
+using static PlaySet;
+
+/// <summary>
+/// Issue 6 set-up: the gimmick, enemy and UI objects that a world or MainScene would hold, on top of PlaySet.
+/// </summary>
+public static class GimicSet
+{
+    public static T Add<T>(Transform parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
+
+    /// <summary>Delivers OnTriggerEnter2D(the player's collider) to target, as the player touching it would.</summary>
+    public static void Touched(Component target) =>
+        EngineLoop.Send(target.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+
+    /// <summary>A trail (PlayerTrajectory with its line) under parent, as the prefabs hold.</summary>
+    public static PlayerTrajectory Trail(Transform parent)
+    {
+        var go = Child(parent, "Trail");
+        go.AddComponent<VectorObject2D>();
+        return go.AddComponent<PlayerTrajectory>().Set("dummy", Child(go.transform, "Dummy").GetComponent<RectTransform>());
+    }
+
+    /// <summary>An enemy of type T on a new child, layer Enemy, with its collider.</summary>
+    public static T Enemy<T>(Transform parent, string name) where T : Component
+    {
+        var go = Child(parent, name);
+        go.layer = LayerMask.NameToLayer("Enemy");
+        go.AddComponent<CircleCollider2D>();
+        return go.AddComponent<T>();
+    }
+}

@@ -1,0 +1,209 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GimicSet;
+using static PlaySet;
+
+public class MissionTests
+{
+    [Fact]
+    public void TimeAttackClearsAtTheGoalAndKillsWhenTimeRunsOut_EveryCoinClears()
+    {
+        TestGame.Fresh();
+        Prefab("MissionParts", p =>
+        {
+            Child(p.transform, "Bar"); Add<Text>(p.transform, "Effect");
+            Add<Image>(Child(p.transform, "Clock").transform, "Hand"); Add<Text>(p.transform, "Time");
+        });
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            var attack = Add<MissonTimeAttack>(w, "TimeAttack").Set("missionTime", 2f).Set("parts", Resources.Load("MissionParts"));
+            attack.Set("cameraTarget", Add<MissionTimeNode>(w, "Goal").transform);
+            var box = Child(w, "Coins");
+            for (int i = 0; i < 3; i++) Add<Mission8coinsNode>(box.transform, "Coin" + i);
+            Add<Mission8coins>(w, "Coins8").Set("coinBox", box).Set("parts", Resources.Load("MissionParts")).Set("cameraTarget", box.transform);
+        });
+        player.gameObject.tag = "Player";
+        var root = Child(null, "MissionBoard");
+        var name = Add<Text>(root.transform, "Name");
+        var board = root.AddComponent<MissionBoard>().Set("allBox", Child(root.transform, "All").GetComponent<RectTransform>())
+            .Set("freeBox", Add<CanvasGroup>(root.transform, "Free")).Set("nameTextBox", Child(root.transform, "NameBox").GetComponent<RectTransform>())
+            .Set("missionNameText", name).Set("canvasGroup", root.AddComponent<CanvasGroup>());
+        EngineLoop.Step();
+
+        Touched(PlaySet.Live<MissonTimeAttack>("TimeAttack"));
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
+        EngineLoop.Step();
+        Assert.Equal("2秒以内にゴールまでたどり着け", name.text);
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 200));   // time ran out
+        Assert.Equal(MissionBoard.State.NOT_RUN, board.state);
+        EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
+
+        Touched(PlaySet.Live<MissonTimeAttack>("TimeAttack"));
+        EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
+        EngineLoop.Run(30);
+        Touched(PlaySet.Live<MissionTimeNode>("Goal"));
+        Assert.Equal("ミッション　クリア！", name.text);
+        EngineLoop.Run(300);
+        Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+
+        Touched(PlaySet.Live<Mission8coins>("Coins8"));
+        EngineLoop.Step();
+        Assert.Equal("3枚コイン集めろ", name.text);
+        EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
+        foreach (var coin in PlaySet.Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
+        Assert.Equal("ミッション　クリア！", name.text);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
+
+public class BossTests
+{
+    [Fact]
+    public void LauncherStartsTheRouletteWhosePartsKillOtherColoursAndTwoStarHitsBeatIt()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            var boss = Child(w, "Boss").AddComponent<BossRoulette>();
+            var star = Child(w, "Star");
+            star.SetActive(false);
+            star.AddComponent<BossStar>().Set("zank", Trail(star.transform)).Set("image", star.AddComponent<Image>()).Set("coll", star.AddComponent<CircleCollider2D>());
+            var roulettes = Enumerable.Range(0, 3).Select(i =>
+            {
+                var node = Child(boss.transform, "Roulette" + i);
+                var parts = Enumerable.Range(0, 16).Select(x =>
+                {
+                    var part = Enemy<RouletteParts>(node.transform, "Part" + x);
+                    return part.Set("partImage", part.gameObject.AddComponent<Image>());
+                }).ToArray();
+                return node.AddComponent<BossRouletteNode>().Set("parts", parts).Set("canvasGroup", node.AddComponent<CanvasGroup>());
+            }).ToArray();
+            boss.Set("mainObject", Child(boss.transform, "BossBody")).Set("starMasterObj", star.GetComponent<BossStar>())
+                .Set("mainSprite", boss.gameObject.AddComponent<CanvasGroup>()).Set("dummy", Child(boss.transform, "Dummy"))
+                .Set("table", PlaySet.Circle("Arena", new Vector2(0, -400), 300)).Set("roulettes", roulettes);
+            var launcher = Child(w, "Launcher");
+            launcher.AddComponent<BossLauncher>().Set("bossObject", boss).Set("launcherColl", launcher.AddComponent<BoxCollider2D>());
+        });
+        var main = PlaySet.Live<Transform>("BossBody").gameObject;
+        Touched(PlaySet.Live<BossLauncher>("Launcher"));
+        Assert.True(main.activeSelf);
+        EngineLoop.Run(60);
+        var parts = PlaySet.Live<Transform>("Boss").GetComponentsInChildren<RouletteParts>();
+        Assert.Contains(parts, p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A);
+        var other = parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_B);
+
+        for (int hit = 0; hit < 2; hit++)
+        {
+            var star = PlaySet.Live<Transform>("Boss").parent.GetComponentsInChildren<BossStar>().First(s => s.GetComponent<Collider2D>().enabled);
+            Touched(star);
+            EngineLoop.Run(110);
+        }
+        Assert.False(main.activeSelf);   // beaten
+
+        PlaySet.Touch(parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A));
+        Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
+        PlaySet.Touch(other);
+        Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
+
+public class EnemyTests
+{
+    [Fact]
+    public void EnemyCallSpawnsEachTypeInItsColour_EnemiesMove_AHitDefeatsOne()
+    {
+        TestGame.Fresh();
+        PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            foreach (EnemyCall.Type t in System.Enum.GetValues(typeof(EnemyCall.Type)))
+                Prefab("prefabs/Enemy/" + t, go =>
+                {
+                    go.layer = LayerMask.NameToLayer("Enemy");
+                    go.AddComponent<CircleCollider2D>();
+                    var image = go.AddComponent<Image>();
+                    var enemy = t == EnemyCall.Type.Urchine1 ? go.AddComponent<EnemyUrchine1>()
+                        : t == EnemyCall.Type.Urchine2 ? go.AddComponent<EnemyUrchine2>().Set("anime", go.AddComponent<Animator>())
+                        : t == EnemyCall.Type.Flower ? go.AddComponent<EnemyFlower>().Set("enemyParts", new EnemyBase[0])
+                            .Set("leftArm", Child(go.transform, "L").transform).Set("rightArm", Child(go.transform, "R").transform)
+                        : t == EnemyCall.Type.Painter ? go.AddComponent<EnemyPainter>().Set("lineRunner", Add<LineRunner>(go.transform, "Brush"))
+                        : go.AddComponent<EnemyBase>();
+                    enemy.Set("baseImage", new[] { image });
+                });
+            var i = 0;
+            foreach (EnemyCall.Type t in System.Enum.GetValues(typeof(EnemyCall.Type)))
+                Add<EnemyCall>(w, "Call" + t).Set("type", t).Set("unitColor", (PlayerUpdate.UNIT_COLOR)(i++ % 3))
+                    .Set("baseCircle", PlaySet.Circle("Floor" + t, new Vector2(400 * i, 400), 100, PlayerUpdate.UNIT_COLOR.WHITE, 6));
+            Enemy<EnemyCircle>(w, "EnemyCircle").Set("circleColor", PlayerUpdate.UNIT_COLOR.COLOR_B).Set("thisCircle", PlaySet.Circle("Ring", new Vector2(0, 800)));
+            var track = PlaySet.Circle("Track", new Vector2(0, -800));
+            Add<EnemyLeray>(w, "Leray").Set("table", track).Set("enemyA", Add<LineRunner>(w, "RunnerA")).Set("enemyB", Add<LineRunner>(w, "RunnerB"));
+        });
+        EngineLoop.Run(2);
+        foreach (var call in MainScStart.Instance.WorldObject.GetComponentsInChildren<EnemyCall>())
+        {
+            var enemy = call.GetComponentInChildren<EnemyBase>();
+            Assert.Equal(BootScenes.Get<PlayerUpdate.UNIT_COLOR>(call, "unitColor"), enemy.getUnitColor());
+            Assert.Equal(PlayerBody.getUnitColor(enemy.getUnitColor()), enemy.GetComponent<Image>().color);
+        }
+        Assert.Equal((Color32)PlayerBody.getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_B), PlaySet.Live<PolygonTable>("Ring").vectorLine.GetColor(0));
+
+        var arm = PlaySet.Live<RectTransform>("R");
+        var floor = PlaySet.Live<PolygonTable>("FloorPainter");
+        var runner = PlaySet.Live<Transform>("RunnerA");
+        var urchin = PlaySet.Live<EnemyCall>("CallUrchine2");
+        var (armSize, painted, runnerAt) = (arm.sizeDelta, floor.IntervalMax, runner.position);
+        urchin.transform.position += new Vector3(1, 0, 0);
+        EngineLoop.Step();
+        Assert.Equal("close", urchin.GetComponentInChildren<Animator>().currentState);
+        EngineLoop.Run(2);
+        Assert.NotEqual(armSize, arm.sizeDelta);
+        Assert.True(floor.IntervalMax > painted);
+        Assert.NotEqual(runnerAt, runner.position);
+
+        var fox = PlaySet.Live<EnemyCall>("CallFox").GetComponentInChildren<EnemyBase>();
+        fox.hit();
+        EngineLoop.Run(10);
+        Assert.False(fox.GetComponent<Collider2D>().enabled);
+        Assert.Equal(Vector3.zero, fox.transform.localScale);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
+
+public class AreaTests
+{
+    [Fact]
+    public void AreasAwayFromTheCameraSleepWithTheirCirclesAndTheActivatorsGimmicks()
+    {
+        TestGame.Fresh();
+        PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            var area = Add<AreaObject>(w, "Area");
+            area.transform.localPosition = new Vector2(5000, 0);
+            area.Set("forcusObj", area.GetComponent<RectTransform>());
+            var ring = PlaySet.Circle("FarRing", Vector2.zero);
+            ring.transform.SetParent(area.transform, false);
+            w.GetComponent<WorldObject>().Set("areaObjects", new[] { area });
+            Add<ObjectActivator>(w, "Activator").Set("switchCircle", new[] { ring })
+                .Set("gimics", new[] { Add<GimicBase>(w, "FarGimic") }).Set("enemyes", new EnemyBase[0]);
+        });
+        var area = MainScStart.Instance.WorldObject.getAreaObjects()[0];
+        var (ring, gimic) = (area.circles[0], BootScenes.Get<GimicBase[]>(PlaySet.Live<ObjectActivator>("Activator"), "gimics")[0]);
+        EngineLoop.Run(3);
+        Assert.False(area.gameObject.activeSelf);
+        Assert.False(ring.coll.enabled);
+        foreach (var near in new[] { true, false, true })
+        {
+            var at = near ? ring.transform.position : Vector3.zero;
+            GameCamera.Instance.setFixCamera(at);
+            GameCamera.Instance.forceSetPosition(at);
+            EngineLoop.Run(3);
+            Assert.Equal(near, area.gameObject.activeSelf);
+            Assert.Equal(near, ring.coll.enabled);
+            Assert.Equal(near, gimic.gameObject.activeSelf);
+        }
+        Assert.Empty(EngineLoop.errors);
+    }
+}
