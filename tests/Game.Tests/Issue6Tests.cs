@@ -207,3 +207,74 @@ public class AreaTests
         Assert.Empty(EngineLoop.errors);
     }
 }
+
+public class ShotTests
+{
+    [Fact]
+    public void CanonFiresAShellWithXThatRidesTheCircleItHits()
+    {
+        TestGame.Fresh();
+        PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            Prefab("prefabs/Gimic/CanonCell", go => go.AddComponent<PlayerCells>().Set("mainImage", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
+            Circle("Canon", new Vector2(0, 300)).gameObject.AddComponent<GimicCanon>();
+            Circle("Target", new Vector2(0, 600));
+        });
+        Touch(Live<PolygonTable>("Canon"));
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.C);
+        var shell = Live<PlayerCells>("CanonCell(Clone)");
+        EngineLoop.Step();
+        EngineLoop.Send(shell.gameObject, "OnTriggerEnter2D", Live<PolygonTable>("Target").coll);
+        Assert.Same(Live<PolygonTable>("Target"), shell.getRideObj());
+        var at = shell.circlePos.x;
+        EngineLoop.Run(3);
+        Assert.NotEqual(at, shell.circlePos.x);
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void ChargedShotHomesOnAnEnemyInRangeAndHitsIt_Cells3FallsBackToTheLine()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            var cell = Child(w, "Cell");
+            cell.SetActive(false);
+            cell.AddComponent<Image>();
+            cell.AddComponent<CircleCollider2D>();
+            var scorp = Add<PlayerCell2Scorp>(cell.transform, "Scorp");
+            cell.AddComponent<PlayerCells2>().Set("zank", Trail(cell.transform)).Set("hitParticle", cell.AddComponent<ParticleSystem>())
+                .Set("cellScorp", scorp.Set("coll", scorp.gameObject.AddComponent<CircleCollider2D>()));
+            var cell3 = Add<PlayerCells3>(w, "Cell3");
+            cell3.gameObject.AddComponent<Image>();
+            Add<ShootManager>(w, "Shoot").Set("cellBox", Child(w, "Cells").transform).Set("cellBase2", cell.GetComponent<PlayerCells2>())
+                .Set("cell3", cell3.Set("zank", Trail(cell3.transform)));
+            Enemy<EnemyBase>(w, "Enemy").transform.localPosition = new Vector2(100, 300);
+        });
+        EngineLoop.Step();
+        var (shoot, enemy) = (Live<ShootManager>("Shoot"), Live<EnemyBase>("Enemy"));
+        shoot.charge();
+        EngineLoop.Run(3);
+        shoot.fire();
+        var shot = player.getRideObj().GetComponentInChildren<PlayerCells2>();   // the shot leaves the box for the circle
+        EngineLoop.Send(shot.GetComponentInChildren<PlayerCell2Scorp>().gameObject, "OnTriggerStay2D", enemy.GetComponent<Collider2D>());
+        var far = Vector2.Distance(shot.transform.position, enemy.transform.position);
+        EngineLoop.Run(3);
+        Assert.True(Vector2.Distance(shot.transform.position, enemy.transform.position) < far);
+        EngineLoop.Send(shot.gameObject, "OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+        EngineLoop.Run(10);
+        Assert.False(enemy.GetComponent<Collider2D>().enabled);
+        Assert.Equal(Vector3.zero, enemy.transform.localScale);
+
+        var cell3 = Live<PlayerCells3>("Cell3");
+        player.jump(16.7f);
+        EngineLoop.Run(10);
+        cell3.run();
+        Assert.True(cell3.GetComponent<Image>().enabled);
+        EngineLoop.Run(10);
+        Assert.False(cell3.GetComponent<Image>().enabled);
+        Assert.Equal((Vector3)player.getRideObj().getLineRect(cell3.circlePos.x), cell3.transform.localPosition);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
