@@ -278,3 +278,53 @@ public class ShotTests
         Assert.Empty(EngineLoop.errors);
     }
 }
+
+public class WarpFanArrowTests
+{
+    [Fact]
+    public void WarpSendsToThePairedCircle_FanSetsGravityAndSpeed_ArrowTurnsThePlayer_SpinSwitchTurnsByColour()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            Prefab("prefabs/Gimic/Propera", go => Child(go.transform, "Blade"));
+            Prefab("prefabs/Gimic/Reverse", go =>
+            {
+                go.AddComponent<Image>();
+                var spinner = Circle("Spinner", Vector2.zero);
+                spinner.transform.SetParent(go.transform, false);
+            });
+            Prefab("prefabs/Gimic/Reverse2", go => go.AddComponent<Image>());
+            Circle("Fan", new Vector2(0, 300)).gameObject.AddComponent<GimicPropera>().Set("power", 1f);
+            Circle("Arrow", new Vector2(0, 600)).gameObject.AddComponent<GimicReverce>().Set("walkRect", 1);
+            Circle("Spin", new Vector2(0, 900)).gameObject.AddComponent<GimicSpinSwitch>().Set("spinSpeed", 2f);
+            var warps = new[] { "WarpA", "WarpB" }.Select((n, i) =>
+            {
+                var warp = Child(w, n);
+                warp.layer = LayerMask.NameToLayer("Gimic");
+                warp.AddComponent<CircleCollider2D>();
+                return warp.AddComponent<GimicWarp>().Set("circle", Circle("Dest" + i, new Vector2(600 * i, -600)));
+            }).ToArray();
+            warps[0].Set("destinationObj", warps[1]);
+            warps[1].Set("destinationObj", warps[0]);
+        });
+        Touch(Live<PolygonTable>("Fan"));
+        EngineLoop.Run(3);
+        Assert.Equal(1.2f, player.walkSpeed, 3);
+        Assert.Equal(0.3f, player.getRideObj().Gravity, 3);
+
+        Touch(Live<PolygonTable>("Arrow"));
+        EngineLoop.Step();
+        Assert.Equal(PlayerUpdate.MUKI.LEFT, player.Muki);
+
+        var spin = Live<GimicSpinSwitch>("Spin").transform;
+        var z = spin.eulerAngles.z;
+        EngineLoop.Run(5);
+        Assert.Equal(z + 10, spin.eulerAngles.z, 3);
+
+        Touch(Live<GimicWarp>("WarpA"));
+        Assert.Same(Live<PolygonTable>("Dest1"), player.getRideObj());
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+        Assert.Empty(EngineLoop.errors);
+    }
+}
