@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Vectrosity;
 using Xunit;
 using static GimicSet;
 using static PlaySet;
@@ -325,6 +326,32 @@ public class WarpFanArrowTests
         Touch(Live<GimicWarp>("WarpA"));
         Assert.Same(Live<PolygonTable>("Dest1"), player.getRideObj());
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+        Assert.Empty(EngineLoop.errors);
+    }
+}
+
+public class CoasterTests
+{
+    [Fact]
+    public void CoasterTakesTheRiderFromItsStartWithNoJumpingOffAndItsEndKills()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            var go = Child(w, "Coaster");
+            go.transform.localPosition = new Vector2(0, 300);
+            var line = go.AddComponent<VectorObject2D>();
+            line.vectorLine.points2.AddRange(new[] { Vector2.zero, new Vector2(100, 0), new Vector2(100, 100), new Vector2(0, 100), new Vector2(0, 200) });
+            go.AddComponent<CoasterJabara>().Set("vectorObject", line).Set("startTable", Circle("CoastStart", new Vector2(0, 300))).verTexMax = 4;   // segments
+        });
+        Touch(Live<PolygonTable>("CoastStart"));
+        EngineLoop.Step();
+        Assert.Same(Live<CoasterJabara>("Coaster"), player.getRideObj());
+        Input.SetAxis("Vertical", 1);
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal(0, player.JumpCnt);
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 300));
+        Assert.True(player.circlePos.x >= 3);
         Assert.Empty(EngineLoop.errors);
     }
 }
