@@ -355,3 +355,56 @@ public class CoasterTests
         Assert.Empty(EngineLoop.errors);
     }
 }
+
+public class HazardTests
+{
+    [Fact]
+    public void HexagonRunsTheStepsOfHexaJson_LaserAndShadowRunnerKillOtherColours()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            Prefab("prefabs/Gimic/Laser", go =>
+            {
+                go.layer = LayerMask.NameToLayer("Enemy");
+                go.AddComponent<BoxCollider2D>(); go.AddComponent<EnemyBase>(); go.AddComponent<Animator>(); go.AddComponent<RawImage>();
+                for (int i = 0; i < 3; i++) Child(go.transform, "Part" + i);
+            });
+            Prefab("prefabs/Gimic/Dopple", go => go.AddComponent<GimicDoppleInter>().Set("image", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
+            Add<GimicLaser>(w, "Laser").Set("unitColor", PlayerUpdate.UNIT_COLOR.COLOR_B);
+            Circle("Shadow", new Vector2(0, 300), 30).gameObject.AddComponent<GimicDopple>().Set("playerRideCircle", Circle("DoppleRide", new Vector2(0, 300)));
+            Enemy<EnemyBase>(w, "Thorn");
+            var hexa = Add<GimicHexagon>(w, "Hexa").Set("baseTable", Circle("HexaBase", new Vector2(0, -600))).Set("remainText", Add<Text>(w, "Remain"))
+                .Set("before", Child(w, "Before")).Set("after", Child(w, "After"));
+            for (int i = 0; i < 4; i++)
+            {
+                var wall = Circle("Wall" + i, Vector2.zero, 50, PlayerUpdate.UNIT_COLOR.WHITE, 6);
+                wall.transform.SetParent(hexa.transform, false);
+                wall.gameObject.AddComponent<EnemyBase>();
+            }
+        });
+        Touch(Live<PolygonTable>("HexaBase"));
+        EngineLoop.Step();
+        Assert.Equal("7", Live<Text>("Remain").text);
+        Assert.Equal("electronic_sky", PlaySet.Bgm.cueName);
+        EngineLoop.Run(121);
+        var wall1 = Live<PolygonTable>("Wall1");
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.COLOR_A, wall1.GetComponent<EnemyBase>().getUnitColor());
+        Assert.InRange(wall1.BaseR, 2900, 3000);
+        var after = BootScenes.Get<GameObject>(Live<GimicHexagon>("Hexa"), "after");
+        Assert.True(EngineLoop.RunUntil(() => after.activeSelf, 1200));
+        Assert.Equal("0", Live<Text>("Remain").text);
+
+        Touch(Live<PolygonTable>("DoppleRide"));
+        EngineLoop.Step();
+        var shadow = Live<GimicDoppleInter>("Dopple(Clone)");
+        Assert.True(shadow.mainImage.enabled);
+        EngineLoop.Send(shadow.gameObject, "OnTriggerEnter2D", Live<EnemyBase>("Thorn").GetComponent<Collider2D>());
+        Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+
+        Touch(Live<EnemyBase>("Laser(Clone)"));
+        Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
