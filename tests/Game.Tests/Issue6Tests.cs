@@ -408,3 +408,36 @@ public class HazardTests
         Assert.Empty(EngineLoop.errors);
     }
 }
+
+public class BlackPortalTests
+{
+    [Fact]
+    public void FiveClearedWorldsOpenTheBlackPortalOnceAndSaveIt()
+    {
+        TestGame.Fresh();
+        PlaySet.Start(WorldObject.World.Center, -1, w =>
+        {
+            foreach (var cleared in new[] { WorldObject.World.Blue, WorldObject.World.Green, WorldObject.World.Sky, WorldObject.World.Purple, WorldObject.World.Yellow })
+                SaveDataManager.Instance.getWorld(cleared).worldCleared = true;
+            Prefab("particles/Warp_Hall", go =>
+            {
+                Child(go.transform, "Hall").AddComponent<ParticleSystem>().gameObject.AddComponent<Renderer>();
+                Child(go.transform, "Glow").AddComponent<Renderer>();
+            });
+            var portal = Circle("Portal", new Vector2(0, 300)).gameObject.AddComponent<GimicWorldChange>().Set("worldColor", WorldObject.World.Black);
+            var unlock = Child(w, "Unlock");
+            unlock.SetActive(false);
+            Add<CenterCircle>(w, "Center").Set("blackEvent", unlock.AddComponent<BlackUnlockEvent>().Set("gimicWorld", portal));
+        });
+        var portal = Live<GimicWorldChange>("Portal");
+        Assert.False(portal.enabled);
+        Touched(Live<BlackUnlockEvent>("Unlock"));
+        Assert.True(EngineLoop.RunUntil(() => SaveDataManager.Instance.getGameData().blackPortalOpened, 3000));
+        Assert.True(portal.enabled);
+        Assert.Equal("home", PlaySet.Bgm.cueName);
+        Assert.False(PauseManager.Instance.getNowPause());
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.True(SaveDataManager.Instance.getGameData().blackPortalOpened);
+    }
+}
