@@ -441,3 +441,34 @@ public class BlackPortalTests
         Assert.True(SaveDataManager.Instance.getGameData().blackPortalOpened);
     }
 }
+
+public class FriendTests
+{
+    [Fact]
+    public void RescuedFriendSwapsColoursWithThePlayerAndTheSwapIsSaved()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            SaveDataManager.Instance.getWorld(WorldObject.World.Green).worldCleared = true;
+            Prefab("prefabs/Gimic/FoundChara", go =>
+            {
+                go.AddComponent<Animator>();
+                Add<Image>(go.transform, "Chara");
+            });
+            Circle("Friend", new Vector2(0, 300)).gameObject.AddComponent<GimicFoundChara>().Set("unitColor", PlayerUpdate.UNIT_COLOR.GREEN);
+        });
+        var colorA = SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A);
+        Touch(Live<PolygonTable>("Friend"));
+        EngineLoop.Step();
+        Assert.Equal("talk", Live<Animator>("FoundChara(Clone)").currentState);
+        TestGame.Press(KeyCode.C);
+        EngineLoop.Run(60);
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.GREEN, SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A));
+        Assert.Equal(PlayerBody.getUnitColor(PlayerUpdate.UNIT_COLOR.GREEN), Live<Image>("Main").color);
+        Assert.Equal(PlayerBody.getUnitColor(colorA), Live<Image>("Chara").color);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.Equal(PlayerUpdate.UNIT_COLOR.GREEN, SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A));
+    }
+}
