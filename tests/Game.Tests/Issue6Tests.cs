@@ -472,3 +472,74 @@ public class FriendTests
         Assert.Equal(PlayerUpdate.UNIT_COLOR.GREEN, SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A));
     }
 }
+
+public class MovingCircleTests
+{
+    static T On<T>(PolygonTable circle) where T : Component => circle.gameObject.AddComponent<T>();
+
+    [Fact]
+    public void CirclesSlideSpinGrowShrinkStepAndDrawAsTheGameDrivesThem()
+    {
+        TestGame.Fresh();
+        var player = PlaySet.Start(WorldObject.World.Blue, -1, w =>
+        {
+            SaveDataManager.Instance.getGameData().gameProgress = SaveDataManager.GameProgress.FIRST_FRIEND;   // colour change on
+            Prefab("prefabs/Gimic/MultiLine", go => go.AddComponent<VectorObject2D>());
+            Prefab("prefabs/Gimic/SwitchSpin", go => { for (int i = 0; i < 4; i++) Add<Image>(go.transform, "Hang" + i); });
+            On<MoveCircle>(Circle("Slider", new Vector2(0, 300))).Set("goalPosition", new Vector2(300, 0));
+            On<CircleScaleA>(Circle("Grower", new Vector2(0, 600))).Set("startSize", 50).Set("endSize", 100);
+            Add<GimicTrip>(w, "Trip").Set("poses", new[] { Vector3.zero, new Vector3(100, 0, 0) }).Set("speed", 10);
+            Add<GimicTripSpin>(w, "TripSpin").Set("poses", new[] { Vector3.zero, new Vector3(0, 0, 90) }).Set("speed", 10);
+            On<GimicTripSize>(Circle("Pulse", new Vector2(0, 900))).Set("minSize", 50).Set("maxSize", 110);
+            Add<GimicSpin>(w, "Spin").Set("speed", 3f);
+            On<GimicExpro>(Circle("Bloom", new Vector2(300, 600))).Set("rideTable", Circle("BloomSwitch", new Vector2(300, 300)));
+            var runLine = Circle("RunLine", new Vector2(600, 300)).Set("interMax", 0f);
+            On<GimicRunLine>(runLine).Set("defaultFlag", false).Set("table", new[] { runLine });
+            var toggles = new[] { 0, 1, 2 }.Select(i => Circle("Toggle" + i, new Vector2(900, 300 * i))).ToArray();
+            Add<GimicToggles>(w, "Toggles").Set("tables", toggles).Set("poses", Enumerable.Range(0, 5).Select(i => new Vector2(900, 300 * i)).ToArray());
+            var tape = On<GimicRideTape>(Circle("Tape", new Vector2(1200, 300)).Set("interMax", 6f));
+            Add<GimicRideTapeSwitch>(w, "TapeSwitch").Set("rideCircles", new[] { tape })
+                .Set("goCircle", Circle("TapeGo", new Vector2(1200, 0))).Set("backCircle", Circle("TapeBack", new Vector2(1200, 600)));
+            On<GimicAnt>(Circle("Egg", new Vector2(1500, 0), 200));
+            var seat = Add<GimicSwitchSpinNode>(w, "Seat").Set("spinIndex", new[] { 0f, 90f });
+            On<GimicSwitchSpin>(Circle("Wheel", new Vector2(1500, 600))).Set("spinObjs", new[] { seat });
+        });
+        var slider = Live<PolygonTable>("Slider").transform;
+        var goal = slider.localPosition.x;
+        var moving = new Transform[] { Live<Transform>("Trip"), Live<Transform>("TripSpin"), Live<Transform>("Spin") };
+        var before = moving.Select(t => t.localPosition + t.localEulerAngles).ToArray();
+        var pulse = Live<PolygonTable>("Pulse").BaseR;
+        TestGame.Press(KeyCode.X);   // colour B: the slider slides back a step a frame
+        EngineLoop.Step();
+        Assert.InRange(goal - slider.localPosition.x, 10f, 20f);
+        Assert.All(moving.Zip(before), m => Assert.NotEqual(m.Second, m.First.localPosition + m.First.localEulerAngles));
+        Assert.NotEqual(pulse, Live<PolygonTable>("Pulse").BaseR);
+
+        foreach (var ride in new[] { "Grower", "BloomSwitch", "RunLine", "Toggle2", "TapeGo", "Tape" })
+        {
+            Touch(Live<PolygonTable>(ride));
+            EngineLoop.Run(40);
+        }
+        Assert.Equal(100f, Live<PolygonTable>("Grower").BaseR);
+        Assert.Equal(50f, Live<PolygonTable>("Bloom").BaseR);
+        Assert.Equal(12f, Live<PolygonTable>("RunLine").IntervalMax, 1);
+        Assert.Equal(new Vector3(900, 900, 0), Live<PolygonTable>("Toggle0").transform.localPosition);
+        Assert.Equal("spin", PlaySet.Se.cueName);
+        Assert.NotEqual(0f, Live<GimicRideTape>("Tape").transform.localEulerAngles.z);
+        Assert.Equal(12f, Live<PolygonTable>("Tape").IntervalMax, 1);
+
+        var egg = Live<PolygonTable>("Egg");
+        Touch(egg);
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.Z);
+        EngineLoop.Run(5);
+        Assert.True(egg.BaseR < 200);
+
+        Touch(Live<PolygonTable>("Wheel"));
+        EngineLoop.Step();
+        TestGame.Press(KeyCode.X);
+        EngineLoop.Run(45);
+        Assert.Equal(90f, Live<Transform>("Seat").localEulerAngles.z, 1);
+        Assert.Empty(EngineLoop.errors);
+    }
+}
