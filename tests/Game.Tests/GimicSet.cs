@@ -10,6 +10,9 @@ public static class GimicSet
 {
     public static T Add<T>(Transform parent, string name) where T : Component => Child(parent, name).AddComponent<T>();
 
+    /// <summary>A gimmick on a circle (e.g. On&lt;GimicCanon&gt;(Circle(...))).</summary>
+    public static T On<T>(Component circle) where T : Component => circle.gameObject.AddComponent<T>();
+
     /// <summary>Delivers OnTriggerEnter2D(the player's collider) to target, as the player touching it would.</summary>
     public static void Touched(Component target) =>
         EngineLoop.Send(target.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());

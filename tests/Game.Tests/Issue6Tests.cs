@@ -33,7 +33,7 @@ public class MissionTests
             .Set("missionNameText", name).Set("canvasGroup", root.AddComponent<CanvasGroup>());
         EngineLoop.Step();
 
-        Touched(PlaySet.Live<MissonTimeAttack>("TimeAttack"));
+        Touched(Live<MissonTimeAttack>("TimeAttack"));
         Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
         EngineLoop.Step();
         Assert.Equal("2秒以内にゴールまでたどり着け", name.text);
@@ -42,19 +42,19 @@ public class MissionTests
         Assert.Equal(MissionBoard.State.NOT_RUN, board.state);
         EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
 
-        Touched(PlaySet.Live<MissonTimeAttack>("TimeAttack"));
+        Touched(Live<MissonTimeAttack>("TimeAttack"));
         EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
         EngineLoop.Run(30);
-        Touched(PlaySet.Live<MissionTimeNode>("Goal"));
+        Touched(Live<MissionTimeNode>("Goal"));
         Assert.Equal("ミッション　クリア！", name.text);
         EngineLoop.Run(300);
         Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
 
-        Touched(PlaySet.Live<Mission8coins>("Coins8"));
+        Touched(Live<Mission8coins>("Coins8"));
         EngineLoop.Step();
         Assert.Equal("3枚コイン集めろ", name.text);
         EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
-        foreach (var coin in PlaySet.Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
+        foreach (var coin in Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
         Assert.Equal("ミッション　クリア！", name.text);
         Assert.Empty(EngineLoop.errors);
     }
@@ -84,29 +84,29 @@ public class BossTests
             }).ToArray();
             boss.Set("mainObject", Child(boss.transform, "BossBody")).Set("starMasterObj", star.GetComponent<BossStar>())
                 .Set("mainSprite", boss.gameObject.AddComponent<CanvasGroup>()).Set("dummy", Child(boss.transform, "Dummy"))
-                .Set("table", PlaySet.Circle("Arena", new Vector2(0, -400), 300)).Set("roulettes", roulettes);
+                .Set("table", Circle("Arena", new Vector2(0, -400), 300)).Set("roulettes", roulettes);
             var launcher = Child(w, "Launcher");
             launcher.AddComponent<BossLauncher>().Set("bossObject", boss).Set("launcherColl", launcher.AddComponent<BoxCollider2D>());
         });
-        var main = PlaySet.Live<Transform>("BossBody").gameObject;
-        Touched(PlaySet.Live<BossLauncher>("Launcher"));
+        var main = Live<Transform>("BossBody").gameObject;
+        Touched(Live<BossLauncher>("Launcher"));
         Assert.True(main.activeSelf);
         EngineLoop.Run(60);
-        var parts = PlaySet.Live<Transform>("Boss").GetComponentsInChildren<RouletteParts>();
+        var parts = Live<Transform>("Boss").GetComponentsInChildren<RouletteParts>();
         Assert.Contains(parts, p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A);
         var other = parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_B);
 
         for (int hit = 0; hit < 2; hit++)
         {
-            var star = PlaySet.Live<Transform>("Boss").parent.GetComponentsInChildren<BossStar>().First(s => s.GetComponent<Collider2D>().enabled);
+            var star = Live<Transform>("Boss").parent.GetComponentsInChildren<BossStar>().First(s => s.GetComponent<Collider2D>().enabled);
             Touched(star);
             EngineLoop.Run(110);
         }
         Assert.False(main.activeSelf);   // beaten
 
-        PlaySet.Touch(parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A));
+        Touch(parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A));
         Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
-        PlaySet.Touch(other);
+        Touch(other);
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
         Assert.Empty(EngineLoop.errors);
     }
@@ -137,9 +137,9 @@ public class EnemyTests
             var i = 0;
             foreach (EnemyCall.Type t in System.Enum.GetValues(typeof(EnemyCall.Type)))
                 Add<EnemyCall>(w, "Call" + t).Set("type", t).Set("unitColor", (PlayerUpdate.UNIT_COLOR)(i++ % 3))
-                    .Set("baseCircle", PlaySet.Circle("Floor" + t, new Vector2(400 * i, 400), 100, PlayerUpdate.UNIT_COLOR.WHITE, 6));
-            Enemy<EnemyCircle>(w, "EnemyCircle").Set("circleColor", PlayerUpdate.UNIT_COLOR.COLOR_B).Set("thisCircle", PlaySet.Circle("Ring", new Vector2(0, 800)));
-            var track = PlaySet.Circle("Track", new Vector2(0, -800));
+                    .Set("baseCircle", Circle("Floor" + t, new Vector2(400 * i, 400), 100, PlayerUpdate.UNIT_COLOR.WHITE, 6));
+            Enemy<EnemyCircle>(w, "EnemyCircle").Set("circleColor", PlayerUpdate.UNIT_COLOR.COLOR_B).Set("thisCircle", Circle("Ring", new Vector2(0, 800)));
+            var track = Circle("Track", new Vector2(0, -800));
             Add<EnemyLeray>(w, "Leray").Set("table", track).Set("enemyA", Add<LineRunner>(w, "RunnerA")).Set("enemyB", Add<LineRunner>(w, "RunnerB"));
         });
         EngineLoop.Run(2);
@@ -149,12 +149,12 @@ public class EnemyTests
             Assert.Equal(BootScenes.Get<PlayerUpdate.UNIT_COLOR>(call, "unitColor"), enemy.getUnitColor());
             Assert.Equal(PlayerBody.getUnitColor(enemy.getUnitColor()), enemy.GetComponent<Image>().color);
         }
-        Assert.Equal((Color32)PlayerBody.getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_B), PlaySet.Live<PolygonTable>("Ring").vectorLine.GetColor(0));
+        Assert.Equal((Color32)PlayerBody.getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_B), Live<PolygonTable>("Ring").vectorLine.GetColor(0));
 
-        var arm = PlaySet.Live<RectTransform>("R");
-        var floor = PlaySet.Live<PolygonTable>("FloorPainter");
-        var runner = PlaySet.Live<Transform>("RunnerA");
-        var urchin = PlaySet.Live<EnemyCall>("CallUrchine2");
+        var arm = Live<RectTransform>("R");
+        var floor = Live<PolygonTable>("FloorPainter");
+        var runner = Live<Transform>("RunnerA");
+        var urchin = Live<EnemyCall>("CallUrchine2");
         var (armSize, painted, runnerAt) = (arm.sizeDelta, floor.IntervalMax, runner.position);
         urchin.transform.position += new Vector3(1, 0, 0);
         EngineLoop.Step();
@@ -164,7 +164,7 @@ public class EnemyTests
         Assert.True(floor.IntervalMax > painted);
         Assert.NotEqual(runnerAt, runner.position);
 
-        var fox = PlaySet.Live<EnemyCall>("CallFox").GetComponentInChildren<EnemyBase>();
+        var fox = Live<EnemyCall>("CallFox").GetComponentInChildren<EnemyBase>();
         fox.hit();
         EngineLoop.Run(10);
         Assert.False(fox.GetComponent<Collider2D>().enabled);
@@ -184,14 +184,14 @@ public class AreaTests
             var area = Add<AreaObject>(w, "Area");
             area.transform.localPosition = new Vector2(5000, 0);
             area.Set("forcusObj", area.GetComponent<RectTransform>());
-            var ring = PlaySet.Circle("FarRing", Vector2.zero);
+            var ring = Circle("FarRing", Vector2.zero);
             ring.transform.SetParent(area.transform, false);
             w.GetComponent<WorldObject>().Set("areaObjects", new[] { area });
             Add<ObjectActivator>(w, "Activator").Set("switchCircle", new[] { ring })
                 .Set("gimics", new[] { Add<GimicBase>(w, "FarGimic") }).Set("enemyes", new EnemyBase[0]);
         });
         var area = MainScStart.Instance.WorldObject.getAreaObjects()[0];
-        var (ring, gimic) = (area.circles[0], BootScenes.Get<GimicBase[]>(PlaySet.Live<ObjectActivator>("Activator"), "gimics")[0]);
+        var (ring, gimic) = (area.circles[0], BootScenes.Get<GimicBase[]>(Live<ObjectActivator>("Activator"), "gimics")[0]);
         EngineLoop.Run(3);
         Assert.False(area.gameObject.activeSelf);
         Assert.False(ring.coll.enabled);
@@ -218,7 +218,7 @@ public class ShotTests
         PlaySet.Start(WorldObject.World.Blue, -1, w =>
         {
             Prefab("prefabs/Gimic/CanonCell", go => go.AddComponent<PlayerCells>().Set("mainImage", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
-            Circle("Canon", new Vector2(0, 300)).gameObject.AddComponent<GimicCanon>();
+            On<GimicCanon>(Circle("Canon", new Vector2(0, 300)));
             Circle("Target", new Vector2(0, 600));
         });
         Touch(Live<PolygonTable>("Canon"));
@@ -296,9 +296,9 @@ public class WarpFanArrowTests
                 spinner.transform.SetParent(go.transform, false);
             });
             Prefab("prefabs/Gimic/Reverse2", go => go.AddComponent<Image>());
-            Circle("Fan", new Vector2(0, 300)).gameObject.AddComponent<GimicPropera>().Set("power", 1f);
-            Circle("Arrow", new Vector2(0, 600)).gameObject.AddComponent<GimicReverce>().Set("walkRect", 1);
-            Circle("Spin", new Vector2(0, 900)).gameObject.AddComponent<GimicSpinSwitch>().Set("spinSpeed", 2f);
+            On<GimicPropera>(Circle("Fan", new Vector2(0, 300))).Set("power", 1f);
+            On<GimicReverce>(Circle("Arrow", new Vector2(0, 600))).Set("walkRect", 1);
+            On<GimicSpinSwitch>(Circle("Spin", new Vector2(0, 900))).Set("spinSpeed", 2f);
             var warps = new[] { "WarpA", "WarpB" }.Select((n, i) =>
             {
                 var warp = Child(w, n);
@@ -372,7 +372,7 @@ public class HazardTests
             });
             Prefab("prefabs/Gimic/Dopple", go => go.AddComponent<GimicDoppleInter>().Set("image", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
             Add<GimicLaser>(w, "Laser").Set("unitColor", PlayerUpdate.UNIT_COLOR.COLOR_B);
-            Circle("Shadow", new Vector2(0, 300), 30).gameObject.AddComponent<GimicDopple>().Set("playerRideCircle", Circle("DoppleRide", new Vector2(0, 300)));
+            On<GimicDopple>(Circle("Shadow", new Vector2(0, 300), 30)).Set("playerRideCircle", Circle("DoppleRide", new Vector2(0, 300)));
             Enemy<EnemyBase>(w, "Thorn");
             var hexa = Add<GimicHexagon>(w, "Hexa").Set("baseTable", Circle("HexaBase", new Vector2(0, -600))).Set("remainText", Add<Text>(w, "Remain"))
                 .Set("before", Child(w, "Before")).Set("after", Child(w, "After"));
@@ -424,7 +424,7 @@ public class BlackPortalTests
                 Child(go.transform, "Hall").AddComponent<ParticleSystem>().gameObject.AddComponent<Renderer>();
                 Child(go.transform, "Glow").AddComponent<Renderer>();
             });
-            var portal = Circle("Portal", new Vector2(0, 300)).gameObject.AddComponent<GimicWorldChange>().Set("worldColor", WorldObject.World.Black);
+            var portal = On<GimicWorldChange>(Circle("Portal", new Vector2(0, 300))).Set("worldColor", WorldObject.World.Black);
             var unlock = Child(w, "Unlock");
             unlock.SetActive(false);
             Add<CenterCircle>(w, "Center").Set("blackEvent", unlock.AddComponent<BlackUnlockEvent>().Set("gimicWorld", portal));
@@ -456,7 +456,7 @@ public class FriendTests
                 go.AddComponent<Animator>();
                 Add<Image>(go.transform, "Chara");
             });
-            Circle("Friend", new Vector2(0, 300)).gameObject.AddComponent<GimicFoundChara>().Set("unitColor", PlayerUpdate.UNIT_COLOR.GREEN);
+            On<GimicFoundChara>(Circle("Friend", new Vector2(0, 300))).Set("unitColor", PlayerUpdate.UNIT_COLOR.GREEN);
         });
         var colorA = SaveDataManager.Instance.getGameData().getUnitColor(PlayerUpdate.UNIT_COLOR.COLOR_A);
         Touch(Live<PolygonTable>("Friend"));
@@ -475,8 +475,6 @@ public class FriendTests
 
 public class MovingCircleTests
 {
-    static T On<T>(PolygonTable circle) where T : Component => circle.gameObject.AddComponent<T>();
-
     [Fact]
     public void CirclesSlideSpinGrowShrinkStepAndDrawAsTheGameDrivesThem()
     {
