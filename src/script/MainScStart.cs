@@ -381,11 +381,17 @@ public class MainScStart : MonoBehaviour
 
             case InterfaceManager.GameMode.Coin:
 
+                while (CoinManager.Instance == null)
+                {
+                    yield return null;
+                }
+
+                CoinManager.Instance.run(w);
                 break;
 
             case InterfaceManager.GameMode.FullRun:
 
-                if (FullRunManager.Instance == null)
+                while (FullRunManager.Instance == null)
                 {
                     yield return null;
                 }
