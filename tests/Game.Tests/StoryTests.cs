@@ -296,4 +296,27 @@ public class StoryTests
         Assert.False(SceneManager.IsLoaded("MainScene") || SceneManager.IsLoaded("MainPauseScene"));
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void AfterThreeDeathsAtACheckpointTheTutorialHintShows()
+    {
+        var player = StorySet.Play(WorldObject.World.Blue, world =>
+        {
+            PlaySet.Circle("Red", new Vector2(0, 300), color: PlayerUpdate.UNIT_COLOR.RED);
+            var over = StorySet.Part<OverTutorial>(world.gameObject, "Over");
+            over.Set("checkPoint", world.Cast<Transform>().First().GetChild(0).GetComponent<GimicCheckPoint>()).Set("canvasGroup", StorySet.Part<CanvasGroup>(over.gameObject, "Hint"));
+        });
+        var hint = PlaySet.Live<OverTutorial>("Over").transform.GetChild(0).GetComponent<CanvasGroup>();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(hint.gameObject.activeSelf);
+            PlaySet.Touch(PlaySet.Live<PolygonTable>("Red"));
+            Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 1200));
+            EngineLoop.Step();
+        }
+        EngineLoop.Run(25);
+        Assert.True(hint.gameObject.activeSelf);
+        Assert.Equal(1f, hint.alpha);
+        Assert.Empty(EngineLoop.errors);
+    }
 }
