@@ -11,10 +11,7 @@ public static class StorySet
     /// <summary>A fresh game with its language data and the boot managers (sound, talk...).</summary>
     public static void Boot()
     {
-        TestGame.Fresh();
-        BootScenes.Register();
-        InitializeManager.Init();
-        BootScenes.Managers();
+        MenuScenes.Boot();
         Register();
     }
 
@@ -30,9 +27,6 @@ public static class StorySet
     /// <summary>The player enters the trigger.</summary>
     public static void Enter(Component trigger) =>
         EngineLoop.Send(trigger.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
-
-    public static string Bgm() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM").cueName;
-    public static string Se() => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE").cueName;
 
     public static string[] Pages(string text) => text.Split(new[] { "<br>" + Environment.NewLine }, StringSplitOptions.None);
 
@@ -150,14 +144,14 @@ public static class StorySet
             menu.gameObject.SetActive(true);
             root.SetActive(true);
         });
-        Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
-        Prefab("prefabs/Gimic/FindingChara", go =>
+        PlaySet.Prefab("prefabs/NPC/Dreal", go => go.AddComponent<TalkingLauncher>());
+        PlaySet.Prefab("prefabs/Gimic/FindingChara", go =>
         {
             var body = Part<Image>(go, "Body");
             Part<Image>(go, "Heart");
             Part<Image>(body.gameObject, "Eye").gameObject.AddComponent<PlayerTink>().Set("sprites", new[] { new Sprite(), new Sprite() });
         });
-        Prefab("prefabs/Gimic/RainbowPiece", go => go.AddComponent<RainbowPiece>().Set("thisObject", Part<Image>(go, "Piece").gameObject));
+        PlaySet.Prefab("prefabs/Gimic/RainbowPiece", go => go.AddComponent<RainbowPiece>().Set("thisObject", Part<Image>(go, "Piece").gameObject));
     }
 
     /// <summary>An object shown later, from below.</summary>
@@ -180,16 +174,6 @@ public static class StorySet
         var panel = Part<T>(root, name);
         panel.Set("boxes", new[] { Part<RectTransform>(panel.gameObject, "Box").transform }).Set("canvasGroup", panel.gameObject.AddComponent<CanvasGroup>());
         return panel;
-    }
-
-    /// <summary>A prefab, built inactive and registered.</summary>
-    static void Prefab(string path, Action<GameObject> build)
-    {
-        var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-        go.SetActive(false);
-        build(go);
-        Resources.Register(path, go);
-        go.SetActive(true);
     }
 
     /// <summary>What touches a trigger as the player.</summary>

@@ -45,7 +45,7 @@ public class StoryTests
         var texts = ClearSceneManager.Instance.GetComponentsInChildren<UnityEngine.UI.Text>();
         Assert.Equal("Yellow", texts[0].text);
         Assert.Equal("3 friends are still waiting.", texts[1].text);
-        Assert.Equal("stage_clear", StorySet.Bgm());
+        Assert.Equal("stage_clear", PlaySet.Bgm.cueName);
 
         EngineLoop.Run(200);
         TestGame.Press(KeyCode.Z);
@@ -75,7 +75,7 @@ public class StoryTests
         EngineLoop.Run(2);
         Assert.True(PauseManager.Instance.getNowPause());
         Assert.Equal("13 more pieces to find.", RainbowGetLayer.Instance.GetComponentsInChildren<UnityEngine.UI.Text>()[0].text);
-        Assert.Equal("jingle_piece_get", StorySet.Se());
+        Assert.Equal("jingle_piece_get", PlaySet.Se.cueName);
         EngineLoop.Run(180);
         TestGame.Press(KeyCode.Z);
         EngineLoop.Run(20);
@@ -158,7 +158,7 @@ public class StoryTests
 
         EngineLoop.Run(25);
         Assert.Equal(new[] { "", LanguageManager.Instance.getTalkingArray()["friend_get"] }, StorySet.Bubbles());
-        Assert.Equal("water_drop", StorySet.Se());
+        Assert.Equal("water_drop", PlaySet.Se.cueName);
         Assert.True(player.GetComponent<PlayerController>().colorChangeActive);
         TestGame.Press(KeyCode.Z);
         EngineLoop.Run(20);
@@ -196,11 +196,11 @@ public class StoryTests
         StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
         var ending = LanguageManager.Instance.getEndingArray();
         Assert.Equal(StorySet.Pages(ending["last_comment"]), StorySet.ReadTalk());
-        Assert.Equal("ending_portal", StorySet.Se());
+        Assert.Equal("ending_portal", PlaySet.Se.cueName);
         Assert.True(EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>()[1].enabled);   // the true one
         Assert.Equal(StorySet.Pages(ending["ending_true"]), StorySet.ReadTalk());
         Assert.False(SceneManager.IsLoaded("MainScene"));
-        Assert.Equal("ending", StorySet.Bgm());
+        Assert.Equal("ending", PlaySet.Bgm.cueName);
 
         var touch = EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>().Last();
         Assert.True(EngineLoop.RunUntil(() => touch.enabled, 1000));
@@ -237,7 +237,7 @@ public class StoryTests
         TestGame.Press(KeyCode.Escape);
         EngineLoop.Run(70);
         Assert.True(PauseManager.Instance.getNowPause());
-        Assert.Equal("pausing", StorySet.Se());
+        Assert.Equal("pausing", PlaySet.Se.cueName);
         Assert.Equal(0.35f, bgm.volume, 3);
 
         StorySet.Choose(PauseMenuManagerPC.Instance, 1);   // Status
