@@ -86,7 +86,9 @@ public static class StorySet
             var root = Root<TutorialManager>("TutorialCanvas", "anime");
             var run = Panel<TutorialAnimeDush>(root, "Run");
             foreach (string t in new[] { "upText", "downText", "jumpText", "upTextSub" }) run.Set(t, Part<Text>(run.gameObject, t));
-            root.GetComponent<TutorialManager>().Set("objects", new TutorialAnime[] { run, Panel<TutorialAnime>(root, "Jump") });
+            var colour = Panel<TutorialAnimeColor>(root, "Colour");
+            colour.Set("tutoText", Part<Text>(colour.gameObject, "Text"));
+            root.GetComponent<TutorialManager>().Set("objects", new TutorialAnime[] { run, Panel<TutorialAnime>(root, "Jump"), colour });
             root.SetActive(true);
         });
         SceneManager.Register("PrologueScene", () =>

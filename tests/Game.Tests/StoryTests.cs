@@ -89,9 +89,9 @@ public class StoryTests
     [Fact]
     public void ATutorialTriggerOpensItsPanelWhoseHintsFollowTheKeysAndExitClosesIt()
     {
-        StorySet.Play(WorldObject.World.Blue, world =>
+        var player = StorySet.Play(WorldObject.World.Blue, world =>
         {
-            foreach (var index in new[] { TutorialManager.Index.Run, TutorialManager.Index.Jump, TutorialManager.Index.Exit })
+            foreach (var index in new[] { TutorialManager.Index.Run, TutorialManager.Index.ColorChange, TutorialManager.Index.Exit })
                 StorySet.Part<TutorialObject>(world.gameObject, index.ToString()).Set("index", index);
         });
         var panel = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeDush>();
@@ -104,8 +104,16 @@ public class StoryTests
         var hints = panel.GetComponentsInChildren<UnityEngine.UI.Text>();
         Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, System.Array.ConvertAll(hints, t => t.color));
 
-        StorySet.Enter(PlaySet.Live<TutorialObject>("Jump"));
+        StorySet.Enter(PlaySet.Live<TutorialObject>("ColorChange"));
         Assert.False(box.activeSelf);
+        var colour = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeColor>().GetComponentInChildren<UnityEngine.UI.Text>();
+        string blue = colour.text;
+        Assert.StartsWith("Now you are <color=#", blue);
+        player.GetComponent<PlayerController>().colorChangeActive = true;
+        TestGame.Press(KeyCode.X);   // L: swap
+        EngineLoop.Step();
+        Assert.StartsWith("Now you are <color=#ff", colour.text);   // red
+        Assert.NotEqual(blue, colour.text);
         StorySet.Enter(PlaySet.Live<TutorialObject>("Exit"));
         var anime = TutorialManager.Instance.GetComponentInChildren<Animator>();
         Assert.Equal(new[] { "open", "resume", "close" }, anime.triggers);
@@ -126,7 +134,8 @@ public class StoryTests
         Assert.False(MainScStart.Instance.WorldObject.transform.Cast<Transform>().Single(t => t.name == "LastWords").gameObject.activeSelf);
         var prompt = XButtonManager.Instance.GetComponentInChildren<UnityEngine.UI.Text>();
         var talking = LanguageManager.Instance.getTalkingArray();
-        StorySet.Enter(PlaySet.Live<SignBoardCall>("Dreal").GetComponentInChildren<TalkingLauncher>());
+        var dreal = PlaySet.Live<SignBoardCall>("Dreal").GetComponentInChildren<TalkingLauncher>();
+        StorySet.Enter(dreal);
         Assert.Equal("Talk", prompt.text);
 
         foreach (string handle in new[] { "Dreal1", "Dreal2" })
@@ -137,6 +146,8 @@ public class StoryTests
             Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
             Assert.False(PauseManager.Instance.getNowPause());
         }
+        EngineLoop.Send(dreal.gameObject, "OnTriggerExit2D", player.GetComponent<Collider2D>());
+        Assert.Equal("close_x", XButtonManager.Instance.GetComponent<Animator>().currentState);
 
         StorySet.Enter(PlaySet.Live<SignBoardCall>("Stone").GetComponentInChildren<TalkingLauncher>());
         Assert.Equal(StorySet.Pages(talking["History1"]), StorySet.ReadTalk());
