@@ -330,4 +330,25 @@ public class StoryTests
         Assert.Equal(1f, hint.alpha);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void WithPiecesMissingAndManyDeathsTheEndIsTheNormalEndingWithoutTheRewards()
+    {
+        StorySet.Play(WorldObject.World.RoadToEnd, world => StorySet.Part<ClearSceneLauncher>(world.gameObject, "Goal"));
+        SaveDataManager.Instance.getGameData().deathCount = 120;
+        SaveDataManager.Instance.getWorld(WorldObject.World.Blue).getPiece(0);
+        StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
+        StorySet.ReadTalk();
+        var pictures = EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>();
+        Assert.True(pictures[0].enabled && !pictures[1].enabled);
+        Assert.Equal(StorySet.Pages(LanguageManager.Instance.getEndingArray()["ending_normal"]), StorySet.ReadTalk());
+        Assert.Empty(EngineLoop.errors);
+
+        TestGame.Restart();
+        var save = SaveDataManager.Instance;
+        Assert.Equal(SaveDataManager.GameProgress.GAME_CLEAR, save.getGameData().gameProgress);
+        Assert.True(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_NORMAL) && save.getRecordData().unlockedArchive);
+        Assert.False(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100) || save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_MISS_100));
+        Assert.False(save.getRecordData().unlockedTimeAttack || save.getRecordData().unlockedFullRun);
+    }
 }
