@@ -178,8 +178,39 @@ public static class StorySet
         return panel;
     }
 
+    /// <summary>A started game in the Blue world whose RainbowPieceManager has three places (taken: the pieces saved before).</summary>
+    public static Transform[] PieceWorld(params int[] taken)
+    {
+        Boot();
+        InterfaceManager.Instance.nowWorld = WorldObject.World.Blue;
+        foreach (int i in taken) SaveDataManager.Instance.getWorld(WorldObject.World.Blue).getPiece(i);
+        new GameObject("Pause").AddComponent<PauseManager>();
+        var world = new GameObject("World");
+        world.SetActive(false);
+        var table = new Transform[3];
+        for (int i = 0; i < 3; i++) table[i] = Part<RectTransform>(world, "Place" + i);
+        world.AddComponent<RainbowPieceManager>().Set("pieceTable", table);
+        world.SetActive(true);
+        EngineLoop.Step();
+        return table;
+    }
+
+    /// <summary>The player takes the piece at place; gives the "left" text shown.</summary>
+    public static string Take(Transform place)
+    {
+        EngineLoop.Send(place.GetChild(0).gameObject, "OnTriggerEnter2D", PlayerBody());
+        EngineLoop.Run(2);
+        return RainbowGetLayer.Instance.GetComponentsInChildren<Text>()[0].text;
+    }
+
+    public static void TakeAllPieces()
+    {
+        foreach (WorldObject.World w in Enum.GetValues(typeof(WorldObject.World)))
+            for (int i = 0; i < (RainbowPieceMaster.getWorldPiece(w)?.Length ?? 0); i++) SaveDataManager.Instance.getWorld(w).getPiece(i);
+    }
+
     /// <summary>What touches a trigger as the player.</summary>
-    public static Collider2D PlayerBody()
+    static Collider2D PlayerBody()
     {
         var go = new GameObject("Player") { layer = LayerMask.NameToLayer("Player"), tag = "Player" };
         return go.AddComponent<CircleCollider2D>();

@@ -58,23 +58,11 @@ public class StoryTests
     [Fact]
     public void AnUntakenPieceAppearsAndTakingItSavesItAndShowsThePiecesLeftUntilA()
     {
-        StorySet.Boot();
-        InterfaceManager.Instance.nowWorld = WorldObject.World.Blue;
-        SaveDataManager.Instance.getWorld(WorldObject.World.Blue).getPiece(1);
-        new GameObject("Pause").AddComponent<PauseManager>();
-        var world = new GameObject("World");
-        world.SetActive(false);
-        var table = new Transform[3];
-        for (int i = 0; i < 3; i++) table[i] = StorySet.Part<RectTransform>(world, "Place" + i);
-        world.AddComponent<RainbowPieceManager>().Set("pieceTable", table);
-        world.SetActive(true);
-        EngineLoop.Step();
+        var table = StorySet.PieceWorld(1);
         Assert.Equal(new[] { 1, 0, 1 }, System.Array.ConvertAll(table, t => t.childCount));
 
-        EngineLoop.Send(table[2].GetChild(0).gameObject, "OnTriggerEnter2D", StorySet.PlayerBody());
-        EngineLoop.Run(2);
+        Assert.Equal("13 more pieces to find.", StorySet.Take(table[2]));
         Assert.True(PauseManager.Instance.getNowPause());
-        Assert.Equal("13 more pieces to find.", RainbowGetLayer.Instance.GetComponentsInChildren<UnityEngine.UI.Text>()[0].text);
         Assert.Equal("jingle_piece_get", PlaySet.Se.cueName);
         EngineLoop.Run(180);
         TestGame.Press(KeyCode.Z);
@@ -201,8 +189,7 @@ public class StoryTests
     {
         StorySet.Play(WorldObject.World.RoadToEnd, world => StorySet.Part<ClearSceneLauncher>(world.gameObject, "Goal"));
         var save = SaveDataManager.Instance;
-        foreach (WorldObject.World w in System.Enum.GetValues(typeof(WorldObject.World)))
-            for (int i = 0; i < (RainbowPieceMaster.getWorldPiece(w)?.Length ?? 0); i++) save.getWorld(w).getPiece(i);
+        StorySet.TakeAllPieces();
         save.getGameData().deathCount = 42;
         StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
         var ending = LanguageManager.Instance.getEndingArray();
@@ -350,5 +337,22 @@ public class StoryTests
         Assert.True(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_NORMAL) && save.getRecordData().unlockedArchive);
         Assert.False(save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_100) || save.getTrophyData().isActivated(SaveDataManager.TrophyData.Trophy.CLEAR_MISS_100));
         Assert.False(save.getRecordData().unlockedTimeAttack || save.getRecordData().unlockedFullRun);
+    }
+
+    [Fact]
+    public void TheFirstPieceAddsTheHintTalkAndTheLastSaysAllAreFound()
+    {
+        var table = StorySet.PieceWorld();
+        Assert.Equal("14 more pieces to find.", StorySet.Take(table[0]));
+        EngineLoop.Run(180);
+        TestGame.Press(KeyCode.Z);
+        Assert.Equal(StorySet.Pages(LanguageManager.Instance.getHintArray()["hint_5"]), StorySet.ReadTalk());
+        EngineLoop.Step();
+        Assert.False(SceneManager.IsLoaded("PieceTakenScene") || PauseManager.Instance.getNowPause());
+
+        StorySet.TakeAllPieces();
+        SaveDataManager.Instance.getWorld(WorldObject.World.Blue).pieceTaken.Remove(2);
+        Assert.Equal("You found all 15 pieces!", StorySet.Take(table[2]));
+        Assert.Empty(EngineLoop.errors);
     }
 }
