@@ -178,6 +178,12 @@ public static class StorySet
         return panel;
     }
 
+    public static void StageClear()
+    {
+        SceneManager.LoadScene("StageClearScene", LoadSceneMode.Additive);
+        EngineLoop.Step();
+    }
+
     /// <summary>A started game in the Blue world whose RainbowPieceManager has three places (taken: the pieces saved before).</summary>
     public static Transform[] PieceWorld(params int[] taken)
     {

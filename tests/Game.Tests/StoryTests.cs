@@ -38,8 +38,7 @@ public class StoryTests
         SaveDataManager.Instance.getWorld(WorldObject.World.Blue).worldCleared = true;
         SaveDataManager.Instance.getWorld(WorldObject.World.Yellow).worldCleared = true;
         InterfaceManager.Instance.nowWorld = WorldObject.World.Yellow;
-        SceneManager.LoadScene("StageClearScene", LoadSceneMode.Additive);
-        EngineLoop.Step();
+        StorySet.StageClear();
         bool goesOn = false;
         ClearSceneManager.Instance.run(() => goesOn = true);
         var texts = ClearSceneManager.Instance.GetComponentsInChildren<UnityEngine.UI.Text>();
@@ -354,5 +353,19 @@ public class StoryTests
         SaveDataManager.Instance.getWorld(WorldObject.World.Blue).pieceTaken.Remove(2);
         Assert.Equal("You found all 15 pieces!", StorySet.Take(table[2]));
         Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void ClearingTheRedWorldShowsAndSavesARainbowPieceInsteadOfAFriend()
+    {
+        StorySet.Boot();
+        InterfaceManager.Instance.nowWorld = WorldObject.World.Red;
+        StorySet.StageClear();
+        ClearSceneManager.Instance.run(null);
+        var texts = ClearSceneManager.Instance.GetComponentsInChildren<UnityEngine.UI.Text>();
+        Assert.Equal(new[] { "You found a Rainbow Piece!" }, System.Array.ConvertAll(texts, t => t.text));
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.True(SaveDataManager.Instance.getWorld(WorldObject.World.Red).pieceTakenCheck(1));
     }
 }
