@@ -48,7 +48,7 @@ public static class StorySet
         }
     }
 
-    /// <summary>The root of the menu scene built last.</summary>
+    /// <summary>The root of the status screen built last.</summary>
     public static GameObject Scene;
 
     /// <summary>Moves the cursor of the menu down to item n and presses A.</summary>
