@@ -86,6 +86,9 @@ public static class StorySet
             var root = Root<TutorialManager>("TutorialCanvas", "anime");
             var run = Panel<TutorialAnimeDush>(root, "Run");
             foreach (string t in new[] { "upText", "downText", "jumpText", "upTextSub" }) run.Set(t, Part<Text>(run.gameObject, t));
+            var phone = Part<TutorialAnimePhone1>(run.transform.GetChild(0).gameObject, "Phone");   // the touch hints, in the box
+            phone.Set("plateLeft", Part<Image>(phone.gameObject, "Left")).Set("plateRight", Part<Image>(phone.gameObject, "Right"))
+                .Set("moveButton", Part<Image>(phone.gameObject, "Bar")).Set("guideText", new[] { Part<Text>(phone.gameObject, "Up"), Part<Text>(phone.gameObject, "Up2"), Part<Text>(phone.gameObject, "Down") });
             var colour = Panel<TutorialAnimeColor>(root, "Colour");
             colour.Set("tutoText", Part<Text>(colour.gameObject, "Text"));
             root.GetComponent<TutorialManager>().Set("objects", new TutorialAnime[] { run, Panel<TutorialAnime>(root, "Jump"), colour });

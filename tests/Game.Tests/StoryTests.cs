@@ -89,7 +89,7 @@ public class StoryTests
         Input.SetAxis("Vertical", 1);
         TestGame.Press(KeyCode.Z);
         var hints = panel.GetComponentsInChildren<UnityEngine.UI.Text>();
-        Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, System.Array.ConvertAll(hints, t => t.color));
+        Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, hints.TakeLast(4).Select(t => t.color));
 
         StorySet.Enter(PlaySet.Live<TutorialObject>("ColorChange"));
         Assert.False(box.activeSelf);
@@ -367,5 +367,30 @@ public class StoryTests
         Assert.Empty(EngineLoop.errors);
         TestGame.Restart();
         Assert.True(SaveDataManager.Instance.getWorld(WorldObject.World.Red).pieceTakenCheck(1));
+    }
+
+    [Fact]
+    public void OnAPhoneTheTutorialPlatesLightWithTheTouchesAndTheBarFollowsTheSlide()
+    {
+        StorySet.Play(WorldObject.World.Blue, world =>
+        {
+            Application.isMobilePlatform = true;
+            StorySet.Part<TutorialObject>(world.gameObject, "Run");
+        });
+        StorySet.Enter(PlaySet.Live<TutorialObject>("Run"));
+        var hints = TutorialManager.Instance.GetComponentInChildren<TutorialAnimePhone1>();
+        var plates = hints.GetComponentsInChildren<UnityEngine.UI.Image>();
+        var touch = ControllerTouchManager.Instance;
+        touch.movePanel.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+        touch.movePanel.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(0, 25) });
+        touch.jumpPanel.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+        EngineLoop.Step();
+        Assert.True(plates[0].enabled && plates[1].enabled);
+        Assert.Equal(touch.speedBar.getValue(), plates[2].transform.localPosition.y);
+        Assert.Equal(new[] { Color.yellow, Color.yellow, Color.white }, System.Array.ConvertAll(hints.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.color));
+        touch.movePanel.OnPointerUp(new UnityEngine.EventSystems.PointerEventData());
+        EngineLoop.Step();
+        Assert.False(plates[0].enabled);
+        Assert.Empty(EngineLoop.errors);
     }
 }
