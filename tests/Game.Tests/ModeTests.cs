@@ -302,7 +302,7 @@ public class ModeTests
     static string Shown(string name) => Run.ui[name].text;
 
     /// <summary>A mode in play as the title starts it: the managers, the world's pieces, TimerScene and the mode's scene.</summary>
-    static class Run
+    internal static class Run
     {
         /// <summary>The texts of the mode's scene by name (time, death, piece, rank, value0-2, chui, ranker...).</summary>
         public static readonly Dictionary<string, Text> ui = new Dictionary<string, Text>();

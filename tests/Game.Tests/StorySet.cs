@@ -48,16 +48,20 @@ public static class StorySet
         }
     }
 
-    /// <summary>The root of the status screen built last.</summary>
+    /// <summary>The root of the status or debug screen built last.</summary>
     public static GameObject Scene;
 
-    /// <summary>Moves the cursor of the menu down to item n and presses A.</summary>
-    public static void Choose(MenuManagerBase menu, int n)
+    /// <summary>Moves the cursor of the menu down to item n, tilts it sideways (side: +1 right, -1 left) and presses A.</summary>
+    public static void Choose(MenuManagerBase menu, int n, float side = 0)
     {
-        for (int i = 0; i < 8 && menu.getNowIndex() != n; i++) { Input.SetAxis("Vertical", -1); EngineLoop.Step(); Input.SetAxis("Vertical", 0); EngineLoop.Step(); }
+        for (int i = 0; i < 8 && menu.getNowIndex() != n; i++) Tilt("Vertical", -1);
+        if (side != 0) Tilt("Horizontal", side);
         TestGame.Press(KeyCode.Z);
         EngineLoop.Run(3);
     }
+
+    /// <summary>Tilts the stick on axis for a frame and lets it go.</summary>
+    public static void Tilt(string axis, float v) { Input.SetAxis(axis, v); EngineLoop.Step(); Input.SetAxis(axis, 0); EngineLoop.Step(); }
 
     /// <summary>The texts of the two talk bubbles.</summary>
     public static string[] Bubbles() => Array.ConvertAll(TalkingManagerInterface.Instance.GetComponentsInChildren<Text>(), t => t.text);
@@ -146,6 +150,22 @@ public static class StorySet
             var play = views[1].AddComponent<GameStatusPlayTime>();
             foreach (string t in new[] { "playTime", "deathCount", "pieceCount" }) play.Set(t, Part<Text>(views[1], t));
             var menu = MenuScenes.Page<GameStatusMenu>(root.transform, 2).Set("viewMenu", views).Set("crewMenu", views[0].AddComponent<GameCrewSaving>().Set("nodes", cards));
+            menu.gameObject.SetActive(true);
+            root.SetActive(true);
+        });
+        SceneManager.Register("DebugScene", () =>
+        {
+            var root = Scene = new GameObject("Debug");
+            root.SetActive(false);
+            var setsuna = root.AddComponent<InputSetsuna>();
+            var menu = MenuScenes.Page<DebugMenu>(root.transform, 6).Set("setsuna", setsuna);
+            var sound = MenuScenes.Page<DebugSoundTest>(root.transform, 3).Set("setsuna", setsuna);   // after the menu, as a page over it
+            menu.Set("sound_menu", sound.Set("textBGM", Part<Text>(sound.gameObject, "BGM")).Set("textSE", Part<Text>(sound.gameObject, "SE")));
+            foreach (string t in new[] { "checkText", "worldText", "clearText", "backText" }) menu.Set(t, Part<Text>(menu.gameObject, t));
+            Part<FPSChecker>(root, "Fps");
+            Part<DebugTimer>(root, "Timer");
+            var speed = Part<DebugValue>(root, "Speed");
+            speed.Set("text", speed.gameObject.AddComponent<Text>());
             menu.gameObject.SetActive(true);
             root.SetActive(true);
         });

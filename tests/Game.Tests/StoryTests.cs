@@ -236,6 +236,7 @@ public class StoryTests
         Assert.True(PauseManager.Instance.getNowPause());
         Assert.Equal("pausing", PlaySet.Se.cueName);
         Assert.Equal(0.35f, bgm.volume, 3);
+        Assert.Equal(4, PauseMenuManagerPC.Instance.GetComponentsInChildren<MenuManagerNode>().Length);   // no replay (story), no debug menu (release build)
 
         StorySet.Choose(PauseMenuManagerPC.Instance, 1);   // Status
         var status = StorySet.Scene.transform.GetComponentInChildren<GameStatusMenu>();
@@ -292,6 +293,67 @@ public class StoryTests
         EngineLoop.Step();
         Assert.False(SceneManager.IsLoaded("MainScene") || SceneManager.IsLoaded("MainPauseScene"));
         Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void InASpeedRunThePauseMenuRestartsTheRunFromItsStart()
+    {
+        ModeTests.Run.Start(InterfaceManager.GameMode.SpeedRun, WorldObject.World.Blue, w => ModeTests.Run.Pieces(w, 1));
+        SpeedRunManager.Instance.inputData(WorldObject.World.Blue);
+        EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400);
+        ModeTests.Run.TakePieces();
+        EngineLoop.Run(60);
+        Assert.Equal("1/1", ModeTests.Run.ui["piece"].text);
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Run(70);
+        StorySet.Choose(PauseMenuManagerPC.Instance, 3);   // Restart Run: status, home and debug are hidden in a run
+        Assert.Equal(LanguageManager.Instance.getPauseMenuArray()["to_replay"], MenuScenes.Answer(0));
+        var first = TimerManager.Instance;
+        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
+        Assert.Equal(new[] { "0/1", "0:00" }, new[] { ModeTests.Run.ui["piece"].text, ModeTests.Run.ui["timer"].text });
+        Assert.False(SceneManager.IsLoaded("MainPauseScene") || PauseManager.Instance.getNowPause());
+        Assert.Empty(EngineLoop.errors);
+    }
+
+    [Fact]
+    public void TheDebugMenuTogglesAClearFlagPlaysTheSoundTestJumpsToAWorldAndTheTalkViewerPlaysEachTalk()
+    {
+        var player = StorySet.Play(WorldObject.World.Blue, world => { });
+        Resources.Register("stages/Purple", Resources.Load("stages/Blue"));
+        Debug.isDebugBuild = true;
+        TestGame.Press(KeyCode.Escape);
+        EngineLoop.Run(70);
+        StorySet.Choose(PauseMenuManagerPC.Instance, 5);   // Debug
+        var menu = StorySet.Scene.transform.GetComponentInChildren<DebugMenu>();
+        string Shown(Component c, string name) => c.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.name == name).text;
+        Assert.Equal(new[] { "0", "Blue" }, new[] { Shown(menu, "checkText"), Shown(menu, "worldText") });
+
+        StorySet.Choose(menu, 2, 1);   // the clear flag of the next world
+        Assert.Equal("Red", Shown(menu, "clearText"));
+        StorySet.Choose(menu, 4);   // the sound test
+        var sound = StorySet.Scene.transform.GetComponentInChildren<DebugSoundTest>();
+        StorySet.Choose(sound, 0, 1);
+        Assert.Equal(("ocean", "ocean"), (Shown(sound, "BGM"), PlaySet.Bgm.cueName));
+        StorySet.Choose(sound, 1, -1);   // the SEs wrap round to the last
+        string last = System.Enum.GetNames(typeof(SoundLibrary.SE)).Last();
+        Assert.Equal((last, last), (Shown(sound, "SE"), PlaySet.Se.cueName));
+        StorySet.Choose(sound, 2);   // back
+        Assert.Equal(("60", "0"), (StorySet.Scene.transform.GetComponentInChildren<FPSChecker>().getFPS(), Shown(StorySet.Scene.transform, "Speed")));   // the fps label, the player's speed
+        StorySet.Choose(menu, 1, 1);   // to the next world
+        Assert.True(EngineLoop.RunUntil(() => InterfaceManager.Instance.nowWorld == WorldObject.World.Purple && player.State == PlayerUpdate.STATE.NORMAL, 600));
+        Assert.False(SceneManager.IsLoaded("DebugScene") || SceneManager.IsLoaded("MainPauseScene") || PauseManager.Instance.getNowPause());
+
+        var tool = new GameObject("TalkViewer");   // the talk viewer: each talk of the category typed in, in turn
+        var handle = StorySet.Part<UnityEngine.UI.Text>(tool, "Handle");
+        var viewer = tool.AddComponent<DebugTalkManager>().Set("field", StorySet.Part<UnityEngine.UI.InputField>(tool, "Field")).Set("handleText", handle);
+        EngineLoop.Step();
+        viewer.pushButton();
+        var talks = LanguageManager.Instance.getTalkingArray().ToArray();
+        Assert.Equal(talks.SelectMany(t => StorySet.Pages(t.Value)).Distinct(), StorySet.ReadTalk());
+        Assert.Equal(talks.Last().Key, handle.text);
+        Assert.Empty(EngineLoop.errors);
+        TestGame.Restart();
+        Assert.True(SaveDataManager.Instance.getWorld(WorldObject.World.Red).worldCleared);
     }
 
     [Fact]
