@@ -61,7 +61,7 @@ public static class StorySet
     }
 
     /// <summary>Tilts the stick on axis for a frame and lets it go.</summary>
-    public static void Tilt(string axis, float v) { Input.SetAxis(axis, v); EngineLoop.Step(); Input.SetAxis(axis, 0); EngineLoop.Step(); }
+    static void Tilt(string axis, float v) { Input.SetAxis(axis, v); EngineLoop.Step(); Input.SetAxis(axis, 0); EngineLoop.Step(); }
 
     /// <summary>The texts of the two talk bubbles.</summary>
     public static string[] Bubbles() => Array.ConvertAll(TalkingManagerInterface.Instance.GetComponentsInChildren<Text>(), t => t.text);
