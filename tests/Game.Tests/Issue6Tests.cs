@@ -391,8 +391,10 @@ public class HazardTests
         var wall1 = Live<PolygonTable>("Wall1");
         Assert.Equal(PlayerUpdate.UNIT_COLOR.COLOR_A, wall1.GetComponent<EnemyBase>().getUnitColor());
         Assert.InRange(wall1.BaseR, 2900, 3000);
+        Touch(Live<EnemyBase>("Thorn"));
+        Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
         var after = BootScenes.Get<GameObject>(Live<GimicHexagon>("Hexa"), "after");
-        Assert.True(EngineLoop.RunUntil(() => after.activeSelf, 1200));
+        Assert.True(EngineLoop.RunUntil(() => after.activeSelf, 1800));
         Assert.Equal("0", Live<Text>("Remain").text);
 
         Touch(Live<PolygonTable>("DoppleRide"));

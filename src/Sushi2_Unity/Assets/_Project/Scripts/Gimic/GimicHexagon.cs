@@ -91,7 +91,7 @@ public class GimicHexagon : MonoBehaviour
 				break;
 
 			case State.DEATH:
-				if (PlayerUpdate.Instance.State == PlayerUpdate.STATE.STAND) {
+				if (PlayerUpdate.Instance.State == PlayerUpdate.STATE.NORMAL) {
 					state = State.RUNNING;
 				}
 				break;
