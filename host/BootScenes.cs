@@ -219,7 +219,7 @@ public static class BootScenes
         return go;
     }
 
-    static GameObject Child(Transform parent, string name)
+    public static GameObject Child(Transform parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -263,7 +263,7 @@ public static class BootScenes
     }
 
     /// <summary>A prefab: built inactive so that no message runs, registered, then left active as prefabs are.</summary>
-    static void Prefab(string path, Action<GameObject> build)
+    public static void Prefab(string path, Action<GameObject> build)
     {
         var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
         go.SetActive(false);

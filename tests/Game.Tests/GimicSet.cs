@@ -13,10 +13,6 @@ public static class GimicSet
     /// <summary>A gimmick on a circle (e.g. On&lt;GimicCanon&gt;(Circle(...))).</summary>
     public static T On<T>(Component circle) where T : Component => circle.gameObject.AddComponent<T>();
 
-    /// <summary>Delivers OnTriggerEnter2D(the player's collider) to target, as the player touching it would.</summary>
-    public static void Touched(Component target) =>
-        EngineLoop.Send(target.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
-
     /// <summary>A trail (PlayerTrajectory with its line) under parent, as the prefabs hold.</summary>
     public static PlayerTrajectory Trail(Transform parent)
     {

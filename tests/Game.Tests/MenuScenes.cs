@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class MenuScenes
 {
-    public static CriAtomSource bgm, se;
     /// <summary>The root of the scene built last.</summary>
     public static GameObject root;
 
@@ -24,8 +23,6 @@ public static class MenuScenes
         SceneManager.Register("CreditScene", CreditScene);
         SceneManager.LoadScene("BackGroundScene", LoadSceneMode.Additive);
         EngineLoop.Step();
-        bgm = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
-        se = BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
     }
 
     /// <summary>Loads the scene as the title does and waits out its opening.</summary>
@@ -191,10 +188,7 @@ public static class MenuScenes
 
     static void CoinScene()
     {
-        GameObject coins = Inactive("Red_coin", null);
-        coins.AddComponent<CoinMapManager>().Set("sets", new GameObject[0]).Set("coinMax", 3);
-        Resources.Register("Coin/Red_coin", coins);
-        coins.SetActive(true);
+        PlaySet.Prefab("Coin/Red_coin", coins => coins.AddComponent<CoinMapManager>().Set("sets", new GameObject[0]).Set("coinMax", 3));
         root = new GameObject("Coin");
         root.AddComponent<CoinManager>().Set("remainText", Text(root.transform));
     }

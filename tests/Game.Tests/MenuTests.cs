@@ -33,7 +33,7 @@ public class MenuTests
         Assert.Equal(top.transform.GetChild(0).position, MenuScenes.CursorPosition(top));
         Tilt("Vertical", -1);
         Assert.Equal(top.transform.GetChild(1).position, MenuScenes.CursorPosition(top));
-        Assert.Equal("cursor", MenuScenes.se.cueName);
+        Assert.Equal("cursor", PlaySet.Se.cueName);
         Tilt("Vertical", 1);
         Tilt("Vertical", 1);
         Assert.Equal(5, top.getNowIndex());
@@ -83,7 +83,7 @@ public class MenuTests
         TestGame.Press(KeyCode.Escape);
         EngineLoop.Run(70);
         Assert.Contains("https://example.com/artist", log.ToString());
-        Assert.Equal("cansel", MenuScenes.se.cueName);
+        Assert.Equal("cansel", PlaySet.Se.cueName);
         Assert.False(SceneManager.IsLoaded("CreditScene"));
         Assert.Empty(EngineLoop.errors);
     }
@@ -172,7 +172,7 @@ public class MenuTests
         Tilt("Horizontal", 1);
         var sound = option.GetComponentInChildren<MenuSound>();
         Assert.Equal("71%", MenuScenes.Shown(sound)[4]);
-        Assert.Equal(0.71f, MenuScenes.bgm.volume, 3);
+        Assert.Equal(0.71f, PlaySet.Bgm.volume, 3);
         sound.choosed(3);
 
         top.choosed(1);
@@ -214,7 +214,7 @@ public class MenuTests
         SaveDataManager.Instance.getBaseData().isReview = true;
         StringWriter log = CaptureLog();
         MenuScenes.Title();
-        Assert.Equal("ocean", MenuScenes.bgm.cueName);
+        Assert.Equal("ocean", PlaySet.Bgm.cueName);
         Assert.Equal(ui["mode_unlock1"], MenuScenes.Answer(0));
         Assert.Equal(ui["please_review2"], MenuScenes.Answer(0));
         Assert.Contains("OpenURL: https://play.google.com/", log.ToString());

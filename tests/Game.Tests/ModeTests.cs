@@ -339,7 +339,7 @@ public class ModeTests
         public static void TakePieces()
         {
             foreach (var piece in MainScStart.Instance.WorldObject.GetComponentsInChildren<RainbowPiece>())
-                EngineLoop.Send(piece.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+                PlaySet.Touched(piece);
         }
 
         /// <summary>The world's area that coin sets are put in.</summary>
@@ -349,14 +349,13 @@ public class ModeTests
         /// <summary>The coin-mode prefab "Coin/&lt;w&gt;_coin": one set of n coins for the world's first area.</summary>
         public static void Coins(World w, int n)
         {
-            var prefab = new GameObject(w + "_coin");
-            prefab.SetActive(false);
-            var set = StorySet.Part<RectTransform>(prefab, "Set0").gameObject;
-            set.SetActive(false);
-            for (int i = 0; i < n; i++) StorySet.Part<CoinmodeNode>(set, "Coin" + i);
-            prefab.AddComponent<CoinMapManager>().Set("sets", new[] { set }).Set("coinMax", n);
-            Resources.Register("Coin/" + w + "_coin", prefab);
-            prefab.SetActive(true);
+            PlaySet.Prefab("Coin/" + w + "_coin", prefab =>
+            {
+                var set = StorySet.Part<RectTransform>(prefab, "Set0").gameObject;
+                set.SetActive(false);
+                for (int i = 0; i < n; i++) StorySet.Part<CoinmodeNode>(set, "Coin" + i);
+                prefab.AddComponent<CoinMapManager>().Set("sets", new[] { set }).Set("coinMax", n);
+            });
         }
 
         static void FullRunScene()

@@ -76,6 +76,10 @@ public static class PlaySet
     public static void Touch(Component other) =>
         EngineLoop.Send(PlayerUpdate.Instance.gameObject, "OnTriggerEnter2D", other.GetComponent<Collider2D>());
 
+    /// <summary>Delivers OnTriggerEnter2D(the player's collider) to target, as the player touching it would.</summary>
+    public static void Touched(Component target) =>
+        EngineLoop.Send(target.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
+
     /// <summary>The BGM and SE sources of the SoundManager (their cueName is what plays).</summary>
     public static CriAtomSource Bgm => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criBGM");
     public static CriAtomSource Se => BootScenes.Get<CriAtomSource>(SoundManager.Instance, "criSE");
@@ -158,20 +162,8 @@ public static class PlaySet
     }
 
     /// <summary>Registers a prefab at a Resources path (e.g. "prefabs/Gimic/Laser"), built inactive so that no message runs.</summary>
-    public static void Prefab(string path, Action<GameObject> build)
-    {
-        var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-        go.SetActive(false);
-        build(go);
-        Resources.Register(path, go);
-        go.SetActive(true);
-    }
+    public static void Prefab(string path, Action<GameObject> build) => BootScenes.Prefab(path, build);
 
     /// <summary>A new object under parent (e.g. PlaySet.World inside Start's build callback).</summary>
-    public static GameObject Child(Transform parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
+    public static GameObject Child(Transform parent, string name) => BootScenes.Child(parent, name);
 }

@@ -24,10 +24,6 @@ public static class StorySet
         return player;
     }
 
-    /// <summary>The player enters the trigger.</summary>
-    public static void Enter(Component trigger) =>
-        EngineLoop.Send(trigger.gameObject, "OnTriggerEnter2D", PlayerUpdate.Instance.GetComponent<Collider2D>());
-
     public static string[] Pages(string text) => text.Split(new[] { "<br>" + Environment.NewLine }, StringSplitOptions.None);
 
     /// <summary>An NPC (a sign calling the NPC prefab) in the world being built.</summary>
@@ -255,10 +251,5 @@ public static class StorySet
         return root;
     }
 
-    public static T Part<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
+    public static T Part<T>(GameObject parent, string name) where T : Component => PlaySet.Child(parent.transform, name).AddComponent<T>();
 }

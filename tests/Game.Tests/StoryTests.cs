@@ -84,14 +84,14 @@ public class StoryTests
         var panel = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeDush>();
         var box = panel.transform.GetChild(0).gameObject;
 
-        StorySet.Enter(PlaySet.Live<TutorialObject>("Run"));
+        PlaySet.Touched(PlaySet.Live<TutorialObject>("Run"));
         Assert.True(box.activeSelf);
         Input.SetAxis("Vertical", 1);
         TestGame.Press(KeyCode.Z);
         var hints = panel.GetComponentsInChildren<UnityEngine.UI.Text>();
         Assert.Equal(new[] { Color.yellow, Color.white, Color.yellow, Color.yellow }, hints.TakeLast(4).Select(t => t.color));
 
-        StorySet.Enter(PlaySet.Live<TutorialObject>("ColorChange"));
+        PlaySet.Touched(PlaySet.Live<TutorialObject>("ColorChange"));
         Assert.False(box.activeSelf);
         var colour = TutorialManager.Instance.GetComponentInChildren<TutorialAnimeColor>().GetComponentInChildren<UnityEngine.UI.Text>();
         string blue = colour.text;
@@ -101,7 +101,7 @@ public class StoryTests
         EngineLoop.Step();
         Assert.StartsWith("Now you are <color=#ff", colour.text);   // red
         Assert.NotEqual(blue, colour.text);
-        StorySet.Enter(PlaySet.Live<TutorialObject>("Exit"));
+        PlaySet.Touched(PlaySet.Live<TutorialObject>("Exit"));
         var anime = TutorialManager.Instance.GetComponentInChildren<Animator>();
         Assert.Equal(new[] { "open", "resume", "close" }, anime.triggers);
         EngineLoop.Run(62);
@@ -122,7 +122,7 @@ public class StoryTests
         var prompt = XButtonManager.Instance.GetComponentInChildren<UnityEngine.UI.Text>();
         var talking = LanguageManager.Instance.getTalkingArray();
         var dreal = PlaySet.Live<SignBoardCall>("Dreal").GetComponentInChildren<TalkingLauncher>();
-        StorySet.Enter(dreal);
+        PlaySet.Touched(dreal);
         Assert.Equal("Talk", prompt.text);
 
         foreach (string handle in new[] { "Dreal1", "Dreal2" })
@@ -136,7 +136,7 @@ public class StoryTests
         EngineLoop.Send(dreal.gameObject, "OnTriggerExit2D", player.GetComponent<Collider2D>());
         Assert.Equal("close_x", XButtonManager.Instance.GetComponent<Animator>().currentState);
 
-        StorySet.Enter(PlaySet.Live<SignBoardCall>("Stone").GetComponentInChildren<TalkingLauncher>());
+        PlaySet.Touched(PlaySet.Live<SignBoardCall>("Stone").GetComponentInChildren<TalkingLauncher>());
         Assert.Equal(StorySet.Pages(talking["History1"]), StorySet.ReadTalk());
         Assert.Empty(EngineLoop.errors);
     }
@@ -190,7 +190,7 @@ public class StoryTests
         var save = SaveDataManager.Instance;
         StorySet.TakeAllPieces();
         save.getGameData().deathCount = 42;
-        StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
+        PlaySet.Touched(PlaySet.Live<ClearSceneLauncher>("Goal"));
         var ending = LanguageManager.Instance.getEndingArray();
         Assert.Equal(StorySet.Pages(ending["last_comment"]), StorySet.ReadTalk());
         Assert.Equal("ending_portal", PlaySet.Se.cueName);
@@ -385,7 +385,7 @@ public class StoryTests
         StorySet.Play(WorldObject.World.RoadToEnd, world => StorySet.Part<ClearSceneLauncher>(world.gameObject, "Goal"));
         SaveDataManager.Instance.getGameData().deathCount = 120;
         SaveDataManager.Instance.getWorld(WorldObject.World.Blue).getPiece(0);
-        StorySet.Enter(PlaySet.Live<ClearSceneLauncher>("Goal"));
+        PlaySet.Touched(PlaySet.Live<ClearSceneLauncher>("Goal"));
         StorySet.ReadTalk();
         var pictures = EndingManager.Instance.GetComponentsInChildren<UnityEngine.UI.Image>();
         Assert.True(pictures[0].enabled && !pictures[1].enabled);
@@ -439,7 +439,7 @@ public class StoryTests
             Application.isMobilePlatform = true;
             StorySet.Part<TutorialObject>(world.gameObject, "Run");
         });
-        StorySet.Enter(PlaySet.Live<TutorialObject>("Run"));
+        PlaySet.Touched(PlaySet.Live<TutorialObject>("Run"));
         var hints = TutorialManager.Instance.GetComponentInChildren<TutorialAnimePhone1>();
         var plates = hints.GetComponentsInChildren<UnityEngine.UI.Image>();
         var touch = ControllerTouchManager.Instance;
