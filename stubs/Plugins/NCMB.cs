@@ -115,7 +115,7 @@ namespace NCMB
                 JObject store = Store.Load();
                 var rows = (store[className] as JArray)?.OfType<JObject>().ToList() ?? new List<JObject>();
                 rows = rows.Where(r => equals.All(c =>
-                    Store.Compare(r.TryGetValue(c.Key, out var v) ? Store.FromToken(v) : null, Normal(c.Key, c.Value)) == 0)).ToList();
+                    Store.Compare(r.TryGetValue(c.Key, out var v) ? Store.FromToken(v) : null, c.Value) == 0)).ToList();
                 if (orders.Count > 0)
                 {
                     IOrderedEnumerable<JObject> sorted = null;
@@ -134,16 +134,8 @@ namespace NCMB
             catch (NCMBException e) { error = e; }
             callback?.Invoke(result, error);
         }
-
-        // The built-in dates are compared as dates, whatever form the condition gives them in.
-        static object Normal(string key, object value)
-        {
-            if ((key == "createDate" || key == "updateDate") && value is string s && Store.TryDate(s, out var d)) return d;
-            return value;
-        }
     }
 
-    /// <summary>The JSON file that stands in for the service.</summary>
     static class Store
     {
         static DateTime lastStamp;
@@ -174,7 +166,7 @@ namespace NCMB
 
         internal static string NewId() { return Guid.NewGuid().ToString("N").Substring(0, 16); }
 
-        /// <summary>Now, as the service writes dates; strictly later than the previous stamp of this process.</summary>
+        /// <summary>Now in UTC round-trip form, so that stamps order as strings; strictly later than the previous stamp of this process.</summary>
         internal static string Stamp()
         {
             DateTime now = DateTime.UtcNow;
@@ -183,19 +175,8 @@ namespace NCMB
             return now.ToString("o", CultureInfo.InvariantCulture);
         }
 
-        internal static bool TryDate(string s, out DateTime d)
-        {
-            return DateTime.TryParse(s, CultureInfo.InvariantCulture,
-                DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out d)
-                && s.Length >= 19 && s[4] == '-' && s[10] == 'T';
-        }
-
-        // Values: null, bool, long, double, string, DateTime ({"__type": "Date", "iso": ...} in the file),
-        // lists and dictionaries. createDate/updateDate are kept as ISO strings and read back as dates.
         internal static JToken ToToken(object v)
         {
-            if (v is DateTime d)
-                return new JObject { ["__type"] = "Date", ["iso"] = d.ToUniversalTime().ToString("o", CultureInfo.InvariantCulture) };
             return v == null ? JValue.CreateNull() : JToken.FromObject(v);
         }
 
@@ -207,21 +188,14 @@ namespace NCMB
                 case JTokenType.Integer: return t.Value<long>();
                 case JTokenType.Float: return t.Value<double>();
                 case JTokenType.Boolean: return t.Value<bool>();
-                case JTokenType.String:
-                    string s = (string)t;
-                    string name = (t.Parent as JProperty)?.Name;
-                    if ((name == "createDate" || name == "updateDate") && TryDate(s, out var d)) return d;
-                    return s;
+                case JTokenType.String: return (string)t;
                 case JTokenType.Array: return t.Select(FromToken).ToList();
-                case JTokenType.Object:
-                    var o = (JObject)t;
-                    if ((string)o["__type"] == "Date" && TryDate((string)o["iso"] ?? "", out var date)) return date;
-                    return o.Properties().ToDictionary(p => p.Name, p => FromToken(p.Value));
+                case JTokenType.Object: return ((JObject)t).Properties().ToDictionary(p => p.Name, p => FromToken(p.Value));
                 default: return t.ToString();
             }
         }
 
-        /// <summary>Numbers as numbers, dates as dates, strings ordinally; null (or missing) comes first.</summary>
+        /// <summary>Numbers as numbers, strings (the date stamps too) ordinally; null (or missing) comes first.</summary>
         internal static int Compare(object a, object b)
         {
             if (a == null || b == null) return a == null ? (b == null ? 0 : -1) : 1;
@@ -229,7 +203,6 @@ namespace NCMB
                 return a is float || a is double || b is float || b is double
                     ? Convert.ToDouble(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDouble(b, CultureInfo.InvariantCulture))
                     : Convert.ToDecimal(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDecimal(b, CultureInfo.InvariantCulture));
-            if (a is DateTime da && b is DateTime db) return da.ToUniversalTime().CompareTo(db.ToUniversalTime());
             if (a is bool ba && b is bool bb) return ba.CompareTo(bb);
             if (a is string sa && b is string sb) return string.CompareOrdinal(sa, sb);
             int byType = string.CompareOrdinal(a.GetType().Name, b.GetType().Name);
