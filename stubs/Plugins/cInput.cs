@@ -148,7 +148,6 @@ public static class cInput
     {
         string raw = JsonConvert.SerializeObject(all);
         PlayerPrefs.SetString(PrefsKey, raw);
-        PlayerPrefs.Save();
         savedRaw = null;
     }
 

@@ -86,7 +86,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>UNITY_PERSISTENT_DATA_PATH if set (read each time), else a folder under local application data; created if missing.</summary>
+        /// <summary>UNITY_PERSISTENT_DATA_PATH if set (read each time), else a folder under local application data; created by the first write.</summary>
         public static string persistentDataPath
         {
             get
@@ -98,7 +98,6 @@ namespace UnityEngine
                     if (string.IsNullOrEmpty(local)) local = Path.GetTempPath();
                     path = Path.Combine(local, "UnityStandIn", "Assembly-CSharp");
                 }
-                Directory.CreateDirectory(path);
                 return path;
             }
         }
@@ -140,12 +139,11 @@ namespace UnityEngine
         {
             var map = Values(out var file);
             map[key] = value;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, JsonSerializer.Serialize(map));
         }
 
         /// <summary>Every Set already writes the file; kept for callers (the cInput stand-in) that call it.</summary>
-        public static void Save() { }
-
         internal static void ResetCache() { values = null; loadedFrom = null; }
     }
 
