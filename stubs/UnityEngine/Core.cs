@@ -109,13 +109,13 @@ namespace UnityEngine
             return default;
         }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T[] GetComponentsInChildren<T>() => InChildren<T>(false).ToArray();
-        internal IEnumerable<T> InChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>() => InChildren<T>().ToArray();
+        internal IEnumerable<T> InChildren<T>()
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!activeInHierarchy) yield break;
             foreach (var c in GetComponents<T>()) yield return c;
             foreach (var child in tf.children.ToArray())
-                foreach (var c in child.go.InChildren<T>(includeInactive)) yield return c;
+                foreach (var c in child.go.InChildren<T>()) yield return c;
         }
         internal IEnumerable<GameObject> Tree()
         {
@@ -134,7 +134,7 @@ namespace UnityEngine
         internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>() => go.InChildren<T>(false).FirstOrDefault();
+        public T GetComponentInChildren<T>() => go.InChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>()
         {
