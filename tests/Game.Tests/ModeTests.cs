@@ -50,10 +50,20 @@ public class ModeTests
         EngineLoop.Run(3);
         var speed = LanguageManager.Instance.getSpeedRunArray();
         Assert.Equal(speed["play_back2"] + "\n" + speed["play_back1"], MenuScenes.Shown(MenuScenes.root.transform)[0]);
-        var first = TimerManager.Instance;
-        DialogManagerInterface.Instance.chooseChooser(0);   // yes: once more
-        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
-        Assert.Equal(new[] { "0/2", "0:00" }, new[] { Shown("piece"), Shown("timer") });
+        for (int replay = 0; replay < 4; replay++)
+        {
+            var first = TimerManager.Instance;
+            DialogManagerInterface.Instance.chooseChooser(0);   // yes: once more
+            Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance != first && TimerManager.Instance.getNowTime() > 0, 900));
+            Assert.Equal(new[] { "0/2", "0:00" }, new[] { Shown("piece"), Shown("timer") });
+            PlaySet.Touch(PlaySet.Live<PolygonTable>("Portal"));
+            Assert.True(EngineLoop.RunUntil(() => Run.ui["ranker"].gameObject.activeSelf, 600));
+            TestGame.Press(KeyCode.Z);
+            EngineLoop.Run(3);
+        }
+        DialogManagerInterface.Instance.chooseChooser(1);   // no: back to the title
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.IsLoaded("TitleScene"), 200));
+        Assert.Empty(EngineLoop.errors);
 
         TestGame.Restart();
         var saved = SaveDataManager.Instance.getRecordData().getSpeedRun(World.Blue);
@@ -319,7 +329,6 @@ public class ModeTests
             // (in story mode: a run's world waits paused for READY); the story scenes and the piece over the boot's art
             var player = PlaySet.Start(w, -1, world => { StorySet.Register(); build?.Invoke(world); });
             InterfaceManager.Instance.gameMode = mode;
-            MenuManager.Instance.addMenu(null);   // the title's pages that started the run stay on the stack
             SceneManager.Register("TimerScene", () => Build<TimerManager>("readyBackSprite", Make<Animator>(), "readyText", Label("ready"), "mainTime", Label("timer")));
             SceneManager.Register("SpeedrunScene", SpeedrunScene);
             SceneManager.Register("FullRunScene", FullRunScene);

@@ -66,6 +66,7 @@ public class CoinManager : MonoBehaviour
 		TimerManager.Instance.timerStop();
 
 		//もう一回挑戦の確認会話をする
+		MenuManager.Instance.addMenu(null);
 		DialogManager.Instance.play(LanguageManager.Instance.getSpeedRunArray()["play_back1"], false,
 			delegate(int s) {
 				if(s == 0){

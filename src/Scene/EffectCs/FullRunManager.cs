@@ -118,6 +118,7 @@ public class FullRunManager : MonoBehaviour
 	/// <summary>クリア時の会話</summary>
 	private void endDialog()
 	{
+		MenuManager.Instance.addMenu(null);
 		DialogManager.Instance.play(LanguageManager.Instance.getFullRunArray()["clear_message2"], false,
 			delegate(int s) {
 				if(s == 0){

@@ -219,6 +219,7 @@ public class SpeedrunResult : MonoBehaviour
 		}
 		message += LanguageManager.Instance.getSpeedRunArray()["play_back1"];
 
+		MenuManager.Instance.addMenu(null);
 		DialogManager.Instance.play(message, false,
 			delegate(int s)
 			{
