@@ -49,8 +49,9 @@ namespace UnityEngine
                 SceneManager.RunPendingLoads();
                 foreach (var b in behaviours.ToArray())
                     if (!b.started && b.enableSent && !b.destroyed && b.go.Live) { b.started = true; Call(b, "Start", null); }
-                foreach (var b in behaviours.ToArray())
-                    if (b.started && b.enableSent && !b.destroyed && b.go.Live) Call(b, "Update", null);
+                // as in Unity, the behaviours to update are taken when the pass begins: one enabled during it waits for the next frame
+                foreach (var b in behaviours.Where(b => b.started && b.enableSent).ToArray())
+                    if (b.enableSent && !b.destroyed && b.go.Live) Call(b, "Update", null);
                 foreach (var a in animators.ToArray())
                     if (a.isEnabled && !a.destroyed && a.go.Live && a.go.activeInHierarchy) a.Advance(Time.deltaTime);
                 RunCoroutines();

@@ -26,10 +26,26 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheAxisMovesTheCursorOverTheItemsAConfirmsAndBGoesBackAPage()
+    public void FromTheTitleTheAxisMovesTheCursorAConfirmsAndBGoesBackOnePagePerPress()
     {
         MenuScenes.Boot();
-        var top = MenuScenes.Open<OptionMenuTop>("OptionScene");
+        MenuScenes.Title();
+        for (int visit = 0; visit < 2; visit++)
+        {
+            TestGame.Press(KeyCode.Z);   // Game Start
+            EngineLoop.Run(2);
+            Assert.True(MenuScenes.Page<TitleModeMenu>().running);
+            Assert.Null(MenuScenes.Page<TitleStoryMenu>());
+            TestGame.Press(KeyCode.X);
+            EngineLoop.Run(2);
+            Assert.Null(MenuScenes.Page<TitleModeMenu>());
+        }
+        Tilt("Vertical", -1);
+        Tilt("Vertical", -1);
+        TestGame.Press(KeyCode.Z);   // Options
+        EngineLoop.Run(70);
+
+        var top = MenuScenes.root.transform.GetComponentInChildren<OptionMenuTop>();
         Assert.Equal(top.transform.GetChild(0).position, MenuScenes.CursorPosition(top));
         Tilt("Vertical", -1);
         Assert.Equal(top.transform.GetChild(1).position, MenuScenes.CursorPosition(top));
@@ -39,14 +55,18 @@ public class MenuTests
         Assert.Equal(5, top.getNowIndex());
         Assert.Equal(top.transform.GetChild(5).position, MenuScenes.CursorPosition(top));
         Tilt("Vertical", -1);
-
-        TestGame.Press(KeyCode.Z);
-        EngineLoop.Run(2);
-        var sound = MenuScenes.root.transform.GetComponentInChildren<MenuSound>();
-        Assert.False(top.gameObject.activeSelf);
-        TestGame.Press(KeyCode.X);
-        Assert.False(sound.gameObject.activeSelf);
-        Assert.True(top.gameObject.activeSelf);
+        for (int visit = 0; visit < 2; visit++)
+        {
+            TestGame.Press(KeyCode.Z);   // Sound
+            EngineLoop.Run(2);
+            var sound = MenuScenes.root.transform.GetComponentInChildren<MenuSound>();
+            Assert.False(top.gameObject.activeSelf);
+            TestGame.Press(KeyCode.X);
+            EngineLoop.Run(70);
+            Assert.False(sound.gameObject.activeSelf);
+            Assert.True(top.gameObject.activeSelf && top.running);
+            Assert.True(SceneManager.IsLoaded("OptionScene"));
+        }
         Assert.Empty(EngineLoop.errors);
     }
 
