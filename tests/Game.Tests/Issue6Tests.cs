@@ -176,7 +176,7 @@ public class EnemyTests
 public class AreaTests
 {
     [Fact]
-    public void AreasAwayFromTheCameraSleepWithTheirCirclesAndTheActivatorsGimmicks()
+    public void AreasAwayFromTheCameraSleepWithTheirCirclesAndTheActivatorsGimmicksAndEnemies()
     {
         TestGame.Fresh();
         PlaySet.Start(WorldObject.World.Blue, -1, w =>
@@ -188,10 +188,11 @@ public class AreaTests
             ring.transform.SetParent(area.transform, false);
             w.GetComponent<WorldObject>().Set("areaObjects", new[] { area });
             Add<ObjectActivator>(w, "Activator").Set("switchCircle", new[] { ring })
-                .Set("gimics", new[] { Add<GimicBase>(w, "FarGimic") }).Set("enemyes", new EnemyBase[0]);
+                .Set("gimics", new[] { Add<GimicBase>(w, "FarGimic") }).Set("enemyes", new[] { Add<EnemyBase>(w, "FarEnemy") });
         });
         var area = MainScStart.Instance.WorldObject.getAreaObjects()[0];
-        var (ring, gimic) = (area.circles[0], BootScenes.Get<GimicBase[]>(Live<ObjectActivator>("Activator"), "gimics")[0]);
+        var activator = Live<ObjectActivator>("Activator");
+        var (ring, gimic, enemy) = (area.circles[0], BootScenes.Get<GimicBase[]>(activator, "gimics")[0], BootScenes.Get<EnemyBase[]>(activator, "enemyes")[0]);
         EngineLoop.Run(3);
         Assert.False(area.gameObject.activeSelf);
         Assert.False(ring.coll.enabled);
@@ -204,6 +205,7 @@ public class AreaTests
             Assert.Equal(near, area.gameObject.activeSelf);
             Assert.Equal(near, ring.coll.enabled);
             Assert.Equal(near, gimic.gameObject.activeSelf);
+            Assert.Equal(near, enemy.gameObject.activeSelf);
         }
         Assert.Empty(EngineLoop.errors);
     }

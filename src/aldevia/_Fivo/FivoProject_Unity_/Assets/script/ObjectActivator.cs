@@ -48,6 +48,10 @@ public class ObjectActivator : MonoBehaviour
             {
                 g.gameObject.SetActive(nowActive);
             }
+            foreach (var e in enemyes)
+            {
+                e.gameObject.SetActive(nowActive);
+            }
 
         }
     }
