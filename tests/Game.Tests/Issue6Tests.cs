@@ -96,9 +96,10 @@ public class BossTests
         Assert.Contains(parts, p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_A);
         var other = parts.First(p => p.getUnitColor() == PlayerUpdate.UNIT_COLOR.COLOR_B);
 
+        var star = BootScenes.Get<BossStar[]>(Live<BossRoulette>("Boss"), "starObj")[0];   // the star that the boss puts
         for (int hit = 0; hit < 2; hit++)
         {
-            var star = Live<Transform>("Boss").parent.GetComponentsInChildren<BossStar>().First(s => s.GetComponent<Collider2D>().enabled);
+            Assert.True(star.GetComponent<Collider2D>().enabled);
             Touched(star);
             EngineLoop.Run(110);
         }

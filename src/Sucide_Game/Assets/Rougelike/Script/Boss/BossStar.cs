@@ -79,9 +79,9 @@ public class BossStar : MonoBehaviour
         }
 
 
-        targetObj.bulletHit();
         coll.enabled  = false;
         image.enabled = false;
         shooting = false;
+        targetObj.bulletHit();
     }
 }
