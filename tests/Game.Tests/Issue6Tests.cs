@@ -492,7 +492,8 @@ public class MovingCircleTests
             On<MoveCircle>(Circle("Slider", new Vector2(0, 300))).Set("goalPosition", new Vector2(300, 0));
             On<CircleScaleA>(Circle("Grower", new Vector2(0, 600))).Set("startSize", 50).Set("endSize", 100);
             Add<GimicTrip>(w, "Trip").Set("poses", new[] { Vector3.zero, new Vector3(100, 0, 0) }).Set("speed", 10);
-            Add<GimicTripSpin>(w, "TripSpin").Set("poses", new[] { Vector3.zero, new Vector3(0, 0, 90) }).Set("speed", 10);
+            Add<GimicTripSpin>(w, "TripSpin").Set("poses", new[] { Vector3.zero, new Vector3(0, 0, 90) }).Set("speed", 10)
+                .transform.localPosition = new Vector3(300, -300, 0);   // away from the origin: it turns in the screen's plane only
             On<GimicTripSize>(Circle("Pulse", new Vector2(0, 900))).Set("minSize", 50).Set("maxSize", 110);
             Add<GimicSpin>(w, "Spin").Set("speed", 3f);
             On<GimicExpro>(Circle("Bloom", new Vector2(300, 600))).Set("rideTable", Circle("BloomSwitch", new Vector2(300, 300)));
@@ -516,6 +517,7 @@ public class MovingCircleTests
         EngineLoop.Step();
         Assert.InRange(goal - slider.localPosition.x, 10f, 20f);
         Assert.All(moving.Zip(before), m => Assert.NotEqual(m.Second, m.First.localPosition + m.First.localEulerAngles));
+        Assert.Equal((0f, 0f), (moving[1].eulerAngles.x, moving[1].eulerAngles.y));
         Assert.NotEqual(pulse, Live<PolygonTable>("Pulse").BaseR);
 
         foreach (var ride in new[] { "Grower", "BloomSwitch", "RunLine", "Toggle2", "TapeGo", "Tape" })

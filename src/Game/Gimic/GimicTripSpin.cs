@@ -6,7 +6,6 @@ public class GimicTripSpin : GimicTrip
 
     public override void result()
     {
-        transform.eulerAngles = poses[nowPos] + (poses[nextPos] - poses[nowPos]) / speed * cnt
-            + defaultPos;
+        transform.eulerAngles = poses[nowPos] + (poses[nextPos] - poses[nowPos]) / speed * cnt;
     }
 }
