@@ -4,7 +4,7 @@ using Vectrosity;
 using static PlaySet;
 
 /// <summary>
-/// Issue 6 set-up: the gimmick, enemy and UI objects that a world or MainScene would hold, on top of PlaySet.
+/// The gimmick, enemy and UI objects that a world or MainScene would hold, on top of PlaySet.
 /// </summary>
 public static class GimicSet
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// What the menu scenes would hold (issue 4): the real classes wired with the serialized fields they use,
+/// What the menu scenes would hold: the real classes wired with the serialized fields they use,
 /// blank objects for art. Boot() is a started game with the sound, menu and dialog managers up.
 /// </summary>
 public static class MenuScenes
@@ -173,7 +173,7 @@ public static class MenuScenes
     // ---- what a run loads after MainScene (the other modes' scenes), with only what the hand-over fills ----
 
     static void Timer(GameObject g) =>
-        g.AddComponent<TimerManager>().Set("readyBackSprite", g.AddComponent<Animator>()).Set("readyText", Text(g.transform)).Set("mainTime", Text(g.transform));
+        g.AddComponent<TimerManager>().Set("readyBackSprite", Placed(new GameObject("readyBack"), g.transform).AddComponent<Animator>()).Set("readyText", Text(g.transform)).Set("mainTime", Text(g.transform));
 
     static void SpeedrunScene()
     {

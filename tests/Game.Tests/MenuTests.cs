@@ -402,6 +402,7 @@ public class MenuTests
         Assert.True(SceneManager.IsLoaded("FullRunScene"));
         EngineLoop.Run(60);
         Assert.Equal("StageBox", BootScenes.Get<Animator>(TimerManager.Instance, "readyBackSprite").currentState);
+        Assert.True(EngineLoop.RunUntil(() => TimerManager.Instance.getNowTime() > 0, 400));
         Assert.Empty(EngineLoop.errors);
     }
 }

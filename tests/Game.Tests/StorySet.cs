@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>The story event scenes (issue 8): what each scene would hold, wired with the fields the code uses.</summary>
+/// <summary>The story event scenes: what each scene would hold, wired with the fields the code uses.</summary>
 public static class StorySet
 {
     /// <summary>A fresh game with its language data and the boot managers (sound, talk...).</summary>
