@@ -121,6 +121,7 @@ public class MenuRankingViewer : MenuManagerBase
                 rankData = list;
                 systemText.enabled = false;
 
+                nowRankIndex = 0;
                 setRankIndex(0);
 
                 if (w == WorldObject.World.RoadToEnd)

@@ -31,7 +31,7 @@ public class MenuLanguage : MenuManagerBase
 		menus = menuNodes.ToArray ();
 
 		base.init ();
-		cursor ((int)LanguageManager.Instance.getLanguage ());
+		setNowIndex ((int)LanguageManager.Instance.getLanguage ());
 	}
 
 	public override void choosed (int no)

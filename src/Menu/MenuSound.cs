@@ -20,7 +20,7 @@ public class MenuSound : MenuManagerBase {
 	public override void init () {
 		base.init ();
 		bgmSetting ((int)(SaveDataManager.Instance.getBaseData ().opBgmVolume * 100+0.5f));
-		seSetting ((int)(SaveDataManager.Instance.getBaseData ().opSEVolume * 100));
+		seSetting ((int)(SaveDataManager.Instance.getBaseData ().opSEVolume * 100+0.5f));
 	}
 
 	public override void up () {
@@ -51,7 +51,7 @@ public class MenuSound : MenuManagerBase {
 	}
 
 	void bgmSetting (int value) {
-		if(bgmSlider.value==value||value>100) {
+		if(bgmSlider.value==value||value<0||value>100) {
 			return;
 		}
 		bgmSlider.value = value;
@@ -61,7 +61,7 @@ public class MenuSound : MenuManagerBase {
 	}
 
 	void seSetting (int value) {
-		if(seSlider.value==value||value>100) {
+		if(seSlider.value==value||value<0||value>100) {
 			return;
 		}
 		seSlider.value = value;
