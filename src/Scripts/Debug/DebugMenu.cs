@@ -132,7 +132,7 @@ public class DebugMenu : MenuManagerBase {
 		case Menus.TO_CHECK_POINT:
 		case Menus.TO_OTHER_WORLD : 
 			ScreenFadeManager.Instance.startFade (Color.black, 0.5f, () => {
-				MainScStart.Instance.changeWorld ((WorldObject.World)worldCnt,0,null);
+				MainScStart.Instance.changeWorld ((WorldObject.World)worldCnt,(Menus)no == Menus.TO_CHECK_POINT ? checkID : 0,null);
 				cansel ();
 			});
 			break;

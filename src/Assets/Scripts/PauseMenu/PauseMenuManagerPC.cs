@@ -122,7 +122,7 @@ public class PauseMenuManagerPC : MenuManagerBase
 
     public override void nowDraw()
     {
-        menus[(int)Menus.RETURN_HOME].gameObject.SetActive(SaveDataManager.Instance.getWorld(WorldObject.World.Blue).worldCleared && InterfaceManager.Instance.nowWorld != WorldObject.World.Center);
+        menus[(int)Menus.RETURN_HOME].gameObject.SetActive(InterfaceManager.Instance.gameMode == InterfaceManager.GameMode.Normal && SaveDataManager.Instance.getWorld(WorldObject.World.Blue).worldCleared && InterfaceManager.Instance.nowWorld != WorldObject.World.Center);
         base.nowDraw();
     }
 
