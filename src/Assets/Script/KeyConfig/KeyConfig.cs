@@ -108,6 +108,7 @@ public class InputSetsuna : MonoBehaviour {
     void Update () {
         //縦軸と横軸の2パターンの入力を取る
         //押している間ずっと入力される
+        Direction before = nowDirection;
 
         //上
         if (KeyConfig.GetAxisRaw("Vertical") > 0.5f) {
@@ -128,6 +129,11 @@ public class InputSetsuna : MonoBehaviour {
             nowDirection = Direction.CENTER;
             
             //左右入力を押している時間もリセット
+            inputFrame = 0;
+        }
+
+        //別の方向に切り替えたら押している時間を数え直す
+        if (nowDirection != before) {
             inputFrame = 0;
         }
     }

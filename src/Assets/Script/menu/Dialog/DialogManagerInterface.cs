@@ -146,7 +146,6 @@ public class DialogManagerInterface : MonoBehaviour {
             SoundManager.Instance.play(SoundLibrary.SE.cansel);
         }
         anime.Play("close");
-        SoundManager.Instance.play(SoundLibrary.SE.cansel);
         while (anime.transform.localScale.x > 0f) {
             yield return null;
         }
