@@ -101,6 +101,8 @@ public class PlayerUpdate : LineRunner
 
     IEnumerator nowAction;
 
+    STATE resumeState;
+
     float speedBooster = 25.0f;
 
     //スピード
@@ -156,9 +158,9 @@ public class PlayerUpdate : LineRunner
             CheckPoint.saveRecter = Muki;
         }
 
-        updateColor();
-
         zank = LineParticleManager.Instance.input(transform);
+
+        updateColor();
 
         PauseManager.Instance.addSingle(inPause);
     }
@@ -684,13 +686,18 @@ public class PlayerUpdate : LineRunner
 
     void inPause(bool isPause)
     {
+        if (State == STATE.DEATH)
+        {
+            return;
+        }
         if (isPause)
         {
+            resumeState = State == STATE.STAND ? STATE.STAND : STATE.NORMAL;
             State = STATE.STOP;
         }
         else
         {
-            State = STATE.NORMAL;
+            State = resumeState;
         }
     }
 

@@ -76,6 +76,9 @@ public class PlayTests
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
         Assert.Equal("miss", PlaySet.Se.cueName);
         Assert.Equal(1, SaveDataManager.Instance.getGameData().deathCount);
+        PauseManager.Instance.changePause(true);
+        PauseManager.Instance.changePause(false);
+        Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);   // a pause leaves the respawn running
 
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 1200));
         Assert.Same(PlaySet.Live<PolygonTable>("Circle0"), player.getRideObj());
