@@ -102,6 +102,9 @@ public class BossTests
             Assert.True(star.GetComponent<Collider2D>().enabled);
             Touched(star);
             EngineLoop.Run(110);
+            if (hit > 0) continue;
+            EngineLoop.Run(160);   // the hit restarts the attack: the old one shoots no part while the new one turns
+            Assert.All(Live<BossRouletteNode>("Roulette2").getParts(), p => Assert.Equal(0f, p.R));
         }
         Assert.False(main.activeSelf);   // beaten
 

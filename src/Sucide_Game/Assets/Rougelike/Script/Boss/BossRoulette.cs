@@ -23,6 +23,8 @@ public class BossRoulette : BossBase {
 
     private AttackType attackType;
 
+    private IEnumerator attack;
+
     public override void battleStart()
     {
         base.battleStart();
@@ -62,7 +64,12 @@ public class BossRoulette : BossBase {
 
     IEnumerator fightingAction()
     {
-        StartCoroutine(attackOfRoulette(1));
+        if (attack != null)
+        {
+            StopCoroutine(attack);
+        }
+        attack = attackOfRoulette(1);
+        StartCoroutine(attack);
 
         float r = Random.Range(0, 360);
         dummy.transform.localPosition = new Vector2(Mathf.Cos(r * Mathf.Deg2Rad) * table.BaseR, Mathf.Sin(r * Mathf.Deg2Rad) * table.BaseR);
