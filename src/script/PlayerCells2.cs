@@ -241,7 +241,7 @@ public class PlayerCells2 : LineRunner
             StopCoroutine(nowRun);
         }
 
-        cellScorp.open();
+        cellScorp.close();
         rockOnObj = null;
         step = CellStep.NONE;
     }
@@ -249,6 +249,11 @@ public class PlayerCells2 : LineRunner
     void isPause(bool isPause)
     {
         this.enabled = !isPause;
+
+        if (step != CellStep.NONE)
+        {
+            if (isPause) { StopCoroutine(nowRun); } else { StartCoroutine(nowRun); }
+        }
     }
 
     void OnTriggerEnter2D(Collider2D other)

@@ -266,6 +266,11 @@ public class ShotTests
         shoot.fire();
         var shot = player.getRideObj().GetComponentInChildren<PlayerCells2>();   // the shot leaves the box for the circle
         EngineLoop.Send(shot.GetComponentInChildren<PlayerCell2Scorp>().gameObject, "OnTriggerStay2D", enemy.GetComponent<Collider2D>());
+        PauseManager.Instance.changePause(true);
+        var at = shot.transform.position;
+        EngineLoop.Run(3);
+        Assert.Equal(at, shot.transform.position);   // a pause holds the shot
+        PauseManager.Instance.changePause(false);
         var far = Vector2.Distance(shot.transform.position, enemy.transform.position);
         EngineLoop.Run(3);
         Assert.True(Vector2.Distance(shot.transform.position, enemy.transform.position) < far);
@@ -273,6 +278,8 @@ public class ShotTests
         EngineLoop.Run(10);
         Assert.False(enemy.GetComponent<Collider2D>().enabled);
         Assert.Equal(Vector3.zero, enemy.transform.localScale);
+        for (int i = 0; i < 6; i++) { shoot.charge(); shoot.fire(); }   // the same cell shoots again
+        Assert.Null(shot.rockOnObj);
 
         var cell3 = Live<PlayerCells3>("Cell3");
         player.jump(16.7f);
