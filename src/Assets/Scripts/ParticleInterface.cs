@@ -18,12 +18,13 @@ public class ParticleInterface : MonoBehaviour {
 	//アニメを再生する 初期化もするで
 	public void play() {
 		//アニメの初期化やで...やで......
+		_anime.enabled = true;
 		_anime.Play(stInfo.fullPathHash,0,0);
 		
 	}
 
 	//アニメを停止する
 	public void stop() {
-		_anime.StopPlayback();
+		_anime.enabled = false;
 	}
 }

@@ -197,7 +197,7 @@ public class PlayerTrajectory : MonoBehaviour {
 	/// <param name="pos">The local position.</param>
 	public void resetLocalPos(Vector3 pos) {
 		pos.z = transform.localPosition.z;
-		dummy.position = pos;
+		dummy.localPosition = pos;
 		for (int i = 0; i < length; i++) {
 			setPos();
 		}
@@ -288,7 +288,7 @@ public class PlayerTrajectory : MonoBehaviour {
 				ret = new Color32(124, 255, 73, 1);
 				break;
 			case 8:
-				ret = new Color32(249, 55, 73, 1);
+				ret = new Color32(249, 255, 73, 1);
 				break;
 			case 9:
 				ret = new Color32(255, 180, 73, 1);
