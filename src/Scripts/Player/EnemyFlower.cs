@@ -37,6 +37,7 @@ public class EnemyFlower : EnemyBase {
     float speed = 0.1f;
     // Use this for initialization
     void Start () {
+        base.Start();
         posRight = 0;
         posLeft = 0;
     }

@@ -60,7 +60,7 @@ public class PlayerTink : MonoBehaviour {
 		eyeImage = transform.GetComponent<Image>();
 
 		//目の開閉時間を決める
-		tinkCount = Random.Range(4, 5);
+		tinkCount = Random.Range(4f, 5f);
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class EnemyBase : MonoBehaviour
     }
 
     // Use this for initialization
-    void Start()
+    protected void Start()
     {
         if (zank)
         {

@@ -8,6 +8,7 @@ public class EnemyUrchine1 : EnemyBase
     // Use this for initialization
     void Start()
     {
+        base.Start();
         PauseManager.Instance.add(delegate (bool inPause)
         {
             if (this == null)

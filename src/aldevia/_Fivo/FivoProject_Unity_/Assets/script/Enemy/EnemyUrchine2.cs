@@ -7,6 +7,7 @@ public class EnemyUrchine2 : EnemyBase
 
 	// Use this for initialization
 	void Start () {
+        base.Start();
         PauseManager.Instance.add(delegate (bool inPause)
         {
             enabled = !inPause;
