@@ -252,7 +252,8 @@ public class PlayerCells2 : LineRunner
 
         if (step != CellStep.NONE)
         {
-            if (isPause) { StopCoroutine(nowRun); } else { StartCoroutine(nowRun); }
+            StopCoroutine(nowRun);
+            if (!isPause) { StartCoroutine(nowRun); }
         }
     }
 
