@@ -37,6 +37,8 @@ public class MissionTests
         Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
         EngineLoop.Step();
         Assert.Equal("2秒以内にゴールまでたどり着け", name.text);
+        EngineLoop.Run(300);
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);   // 5 s on the goal first
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 200));   // time ran out
         Assert.Equal(MissionBoard.State.NOT_RUN, board.state);
@@ -47,15 +49,21 @@ public class MissionTests
         EngineLoop.Run(30);
         Touched(Live<MissionTimeNode>("Goal"));
         Assert.Equal("ミッション　クリア！", name.text);
-        EngineLoop.Run(300);
+        TestGame.Press(KeyCode.Escape);
+        PauseManager.Instance.changePause(false);
+        Assert.False(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 300));   // the cleared timer stays stopped
         Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
 
-        Touched(Live<Mission8coins>("Coins8"));
-        EngineLoop.Step();
-        Assert.Equal("3枚コイン集めろ", name.text);
-        EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
-        foreach (var coin in Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
-        Assert.Equal("ミッション　クリア！", name.text);
+        for (int round = 0; round < 2; round++)   // the coins count again in a second round
+        {
+            Touched(Live<Mission8coins>("Coins8"));
+            EngineLoop.Step();
+            Assert.Equal("3枚コイン集めろ", name.text);
+            EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
+            foreach (var coin in Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
+            Assert.Equal("ミッション　クリア！", name.text);
+            EngineLoop.Run(300);
+        }
         Assert.Empty(EngineLoop.errors);
     }
 }

@@ -46,7 +46,7 @@ public class Mission8coins : MissonBase
                 }
             };
         }
-        foreach (var coin in coins) coin.callBack = getCallBack;
+        foreach (var coin in coins) { coin.callBack = getCallBack; coin.coinGot = false; }
 
         readyGo     = false;
 

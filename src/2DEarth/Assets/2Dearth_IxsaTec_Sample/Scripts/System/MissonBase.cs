@@ -42,8 +42,6 @@ public abstract class MissonBase : MonoBehaviour
         float waitTime = 5.0f;
         while (waitTime >= 0.0f)
         {
-            waitTime = 0.0f;
-
             waitTime -= Time.deltaTime;
             yield return null;
         }

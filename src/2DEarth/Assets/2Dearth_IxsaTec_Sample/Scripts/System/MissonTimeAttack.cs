@@ -79,6 +79,7 @@ public class MissonTimeAttack : MissonBase
         if (runningCr != null)
         {
             StopCoroutine(runningCr);
+            runningCr = null;
         }
     }
 
