@@ -384,6 +384,7 @@ public class HazardTests
             Prefab("prefabs/Gimic/Dopple", go => go.AddComponent<GimicDoppleInter>().Set("image", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
             Add<GimicLaser>(w, "Laser").Set("unitColor", PlayerUpdate.UNIT_COLOR.COLOR_B);
             On<GimicDopple>(Circle("Shadow", new Vector2(0, 300), 30)).Set("playerRideCircle", Circle("DoppleRide", new Vector2(0, 300)));
+            On<GimicDopple>(Circle("Mirror", new Vector2(0, 900), 60)).Set("playerRideCircle", Circle("MirrorRide", new Vector2(0, 900), 80)).Set("reverce", true);
             Enemy<EnemyBase>(w, "Thorn");
             var hexa = Add<GimicHexagon>(w, "Hexa").Set("baseTable", Circle("HexaBase", new Vector2(0, -600))).Set("remainText", Add<Text>(w, "Remain"))
                 .Set("before", Child(w, "Before")).Set("after", Child(w, "After"));
@@ -415,6 +416,10 @@ public class HazardTests
         EngineLoop.Send(shadow.gameObject, "OnTriggerEnter2D", Live<EnemyBase>("Thorn").GetComponent<Collider2D>());
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+
+        Touch(Live<PolygonTable>("MirrorRide"));
+        EngineLoop.Run(3);
+        Assert.True(Live<PolygonTable>("Mirror").GetComponentInChildren<GimicDoppleInter>().mainColl.enabled);   // it set off opposite the player
 
         Touch(Live<EnemyBase>("Laser(Clone)"));
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);

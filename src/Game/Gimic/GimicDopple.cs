@@ -174,9 +174,9 @@ public class GimicDopple : MonoBehaviour
         {
             //逆方向に它の場合は位置をそのまま上下反転
             gimicInter.transform.localPosition = gimicInter.getLinePos(player.JumpCnt > 0) * -1;
-            bufPos = player.playerBody.transform.eulerAngles;
-            bufPos.z -= -180;
-            gimicInter.transform.eulerAngles = bufPos;
+            Vector3 angle = player.playerBody.transform.eulerAngles;
+            angle.z -= -180;
+            gimicInter.transform.eulerAngles = angle;
         }
         else
         {

@@ -67,14 +67,14 @@ public class GimicReverce : GimicBase {
         if (table.RideOn && !uped) {
             uped = true;
             updateRect();
-        }else {
+        }else if (!table.RideOn) {
             uped = false;
         }
 
         if (walkRect == WalkRect.CHANGE) {
             if (unitColor != PlayerUpdate.Instance.unitColor) {
                 if (table.RideOn) {
-                    updateRect();
+                    uped = false;
                 }
                 if (PlayerUpdate.Instance.unitColor == PlayerUpdate.UNIT_COLOR.COLOR_A) {
                     setRect(WalkRect.UNCLOCK);

@@ -116,8 +116,9 @@ public class GimicHexagon : MonoBehaviour
 		}
 
 		if (Mathf.Abs(nowState.toSpin) > 0) {
-			nowState.toSpin -= nowState.spinSpeed;
-			nowState.nowRect.z -= nowState.spinSpeed;
+			float spin = Mathf.Abs(nowState.toSpin) < Mathf.Abs(nowState.spinSpeed) ? nowState.toSpin : nowState.spinSpeed;
+			nowState.toSpin -= spin;
+			nowState.nowRect.z -= spin;
 			transform.localEulerAngles = nowState.nowRect;
 			baseTable.transform.localEulerAngles = nowState.nowRect;
 		}
