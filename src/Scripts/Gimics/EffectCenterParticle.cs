@@ -20,7 +20,7 @@ public class EffectCenterParticle : MonoBehaviour {
 	void Update () {
         colorCnt += 0.05f;
         if(colorCnt >= colors.Length - 1) {
-            colorCnt -= colors.Length;
+            colorCnt -= colors.Length - 1;
         }
         bufColor = Color.Lerp(colors[(int)colorCnt], colors[(int)colorCnt + 1], colorCnt - ((int)colorCnt));
         bufColor.a = 0.5f;

@@ -73,6 +73,11 @@ public abstract class LineEarthBase : MonoBehaviour
         JumpPower     = 1.0f;
         AngleOneSide  = (360.0f / VertexMax);
 
+        if (vectorObject == null)
+        {
+            vectorObject = transform.GetComponent<VectorObject2D>();
+        }
+
         Color c = PlayerBody.getUnitColor(unitColor);
         c.a = 1.0f;
         vectorObject.vectorLine.SetColor(c);
@@ -198,7 +203,7 @@ public abstract class LineEarthBase : MonoBehaviour
         listBuf.Add(getCircum(interMax, -less));
 
         listBuf.Add(getCircum(interMax, less));
-        for (int i = (int)interMax; i >= (int)interMin; --i)
+        for (int i = (int)interMax; i > (int)interMin; --i)
         {
             listBuf.Add(getCircum(i, less));
         }

@@ -34,7 +34,7 @@ public class CirclePasser : MonoBehaviour
 
         if (col != null)
         {
-            col.radius = 100.0f;
+            col.radius = collSize;
         }
     }
 

@@ -97,6 +97,11 @@ public class MissionBoard : MonoBehaviour {
 	private IEnumerator runFall;
 
 	/// <summary>
+	/// テキストを下ろす処理のコルーチンを保管しておく
+	/// </summary>
+	private IEnumerator runDown;
+
+	/// <summary>
 	/// 位置を保存しておくx
 	/// </summary>
 	private Vector2 bufPos;
@@ -149,12 +154,17 @@ public class MissionBoard : MonoBehaviour {
 		//実行中の落下処理があった場合はキャンセル
 		if (runFall != null) {
 			StopCoroutine(runFall);
-			state = State.NOT_RUN;
+			runFall = null;
 		}
 
 		//実行中のフェードに割り込む対策で、前のコルーチンを削除
 		if (nowFade != null) {
 			StopCoroutine(nowFade);
+		}
+
+		//前のミッションのテキストを下ろす処理も止める
+		if (runDown != null) {
+			StopCoroutine(runDown);
 		}
 
 		//今回実行したデータを保管しておく
@@ -206,7 +216,8 @@ public class MissionBoard : MonoBehaviour {
 	/// テキストを下に下す処理起動
 	/// </summary>
 	public void  textDownStart() {
-		StartCoroutine(textDown());
+		runDown = textDown();
+		StartCoroutine(runDown);
 	}
 
 	/// <summary>
@@ -273,7 +284,14 @@ public class MissionBoard : MonoBehaviour {
 
 		//記録データの削除
 		state = State.NOT_RUN;
-		toFade(0);
+		if (runDown != null) {
+			StopCoroutine(runDown);
+		}
+		if (nowFade != null) {
+			StopCoroutine(nowFade);
+		}
+		nowFade = toFade(0);
+		StartCoroutine(nowFade);
 		missionBase = null;
 	}
 

@@ -171,7 +171,7 @@ public class BackGroundNode : MonoBehaviour
         }
 
         if (addtiveMaterial)
-            rend.material.SetColor("_Color", new Color(1, 1, 1, v));
+            rend.material.SetColor("_TintColor", new Color(1, 1, 1, v));
         else
             rend.material.color = new Color(1, 1, 1, v);
     }
