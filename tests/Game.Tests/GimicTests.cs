@@ -37,6 +37,8 @@ public class MissionTests
         Assert.Equal(PlayerUpdate.STATE.STOP, player.State);
         EngineLoop.Step();
         Assert.Equal("2秒以内にゴールまでたどり着け", name.text);
+        EngineLoop.Run(300);
+        Assert.Equal(PlayerUpdate.STATE.STOP, player.State);   // 5 s on the goal first
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 200));   // time ran out
         Assert.Equal(MissionBoard.State.NOT_RUN, board.state);
@@ -47,15 +49,21 @@ public class MissionTests
         EngineLoop.Run(30);
         Touched(Live<MissionTimeNode>("Goal"));
         Assert.Equal("ミッション　クリア！", name.text);
-        EngineLoop.Run(300);
+        TestGame.Press(KeyCode.Escape);
+        PauseManager.Instance.changePause(false);
+        Assert.False(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.DEATH, 300));   // the cleared timer stays stopped
         Assert.Equal(PlayerUpdate.STATE.NORMAL, player.State);
 
-        Touched(Live<Mission8coins>("Coins8"));
-        EngineLoop.Step();
-        Assert.Equal("3枚コイン集めろ", name.text);
-        EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
-        foreach (var coin in Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
-        Assert.Equal("ミッション　クリア！", name.text);
+        for (int round = 0; round < 2; round++)   // the coins count again in a second round
+        {
+            Touched(Live<Mission8coins>("Coins8"));
+            EngineLoop.Step();
+            Assert.Equal("3枚コイン集めろ", name.text);
+            EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600);
+            foreach (var coin in Live<Transform>("Coins").GetComponentsInChildren<Mission8coinsNode>()) Touched(coin);
+            Assert.Equal("ミッション　クリア！", name.text);
+            EngineLoop.Run(300);
+        }
         Assert.Empty(EngineLoop.errors);
     }
 }
@@ -386,6 +394,7 @@ public class HazardTests
             Prefab("prefabs/Gimic/Dopple", go => go.AddComponent<GimicDoppleInter>().Set("image", go.AddComponent<Image>()).Set("coll", go.AddComponent<CircleCollider2D>()));
             Add<GimicLaser>(w, "Laser").Set("unitColor", PlayerUpdate.UNIT_COLOR.COLOR_B);
             On<GimicDopple>(Circle("Shadow", new Vector2(0, 300), 30)).Set("playerRideCircle", Circle("DoppleRide", new Vector2(0, 300)));
+            On<GimicDopple>(Circle("Mirror", new Vector2(0, 900), 60)).Set("playerRideCircle", Circle("MirrorRide", new Vector2(0, 900), 80)).Set("reverce", true);
             Enemy<EnemyBase>(w, "Thorn");
             var hexa = Add<GimicHexagon>(w, "Hexa").Set("baseTable", Circle("HexaBase", new Vector2(0, -600))).Set("remainText", Add<Text>(w, "Remain"))
                 .Set("before", Child(w, "Before")).Set("after", Child(w, "After"));
@@ -417,6 +426,10 @@ public class HazardTests
         EngineLoop.Send(shadow.gameObject, "OnTriggerEnter2D", Live<EnemyBase>("Thorn").GetComponent<Collider2D>());
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
         Assert.True(EngineLoop.RunUntil(() => player.State == PlayerUpdate.STATE.NORMAL, 600));
+
+        Touch(Live<PolygonTable>("MirrorRide"));
+        EngineLoop.Run(3);
+        Assert.True(Live<PolygonTable>("Mirror").GetComponentInChildren<GimicDoppleInter>().mainColl.enabled);   // it set off opposite the player
 
         Touch(Live<EnemyBase>("Laser(Clone)"));
         Assert.Equal(PlayerUpdate.STATE.DEATH, player.State);
