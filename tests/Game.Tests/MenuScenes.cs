@@ -50,7 +50,7 @@ public static class MenuScenes
         SceneManager.Register("FullRunScene", () => (root = new GameObject("FullRun")).AddComponent<FullRunManager>());
         Title();
         SaveDataManager.RecordData records = SaveDataManager.Instance.getRecordData();
-        records.unlockedTimeAttack = records.unlockedFullRun = true;
+        records.unlockedTimeAttack = records.unlockedCoinRun = records.unlockedFullRun = true;
         Page<TitlePageMain>().choosed(0);
         Page<TitleModeMenu>().choosed(mode);
         EngineLoop.Run(2);

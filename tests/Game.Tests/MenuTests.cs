@@ -303,6 +303,9 @@ public class MenuTests
         Assert.Equal(ui["title_mode_aleat2"], MenuScenes.Answer(0));
         mode.choosed(3);
         Assert.Equal(ui["title_mode_aleat3"], MenuScenes.Answer(0));
+        SaveDataManager.Instance.getRecordData().unlockedTimeAttack = true;
+        mode.choosed(2);
+        Assert.Equal(ui["title_mode_aleat1"], MenuScenes.Answer(0));
         mode.choosed(0);
         Assert.NotNull(MenuScenes.Page<TitleStoryMenu>());
 

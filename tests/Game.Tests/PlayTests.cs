@@ -252,6 +252,10 @@ public class PlayTests
         TestGame.Fresh();
         PlaySet.Start();
         bool dark = false, back = false;
+        ScreenFadeManager.Instance.startFade(Color.black, 0.5f, null);
+        Assert.True(ScreenFadeManager.Instance.endFade(0.1f, () => back = true));   // while FadeScene still loads
+        Assert.True(EngineLoop.RunUntil(() => back && !SceneManager.IsLoaded("FadeScene"), 60));
+        back = false;
         ScreenFadeManager.Instance.startFade(Color.white, 0.5f, () => dark = true);
         Assert.True(EngineLoop.RunUntil(() => dark, 60));
         var image = ScreenFadeInterface.Instance.mainImage;

@@ -18,6 +18,7 @@ public class SaveDataTests
         Assert.False(string.IsNullOrEmpty(written));
         Assert.DoesNotContain("game_data", written);
         Assert.Contains("game_data", EncryptSave.Decrypt(written));
+        Assert.Equal('}', EncryptSave.Decrypt(written)[^1]);
 
         save.getGameData().deathCount = 7;
         save.getGameData().lastWorld = WorldObject.World.Red.ToString();

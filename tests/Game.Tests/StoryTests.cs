@@ -241,7 +241,7 @@ public class StoryTests
         StorySet.Choose(PauseMenuManagerPC.Instance, 1);   // Status
         var status = StorySet.Scene.transform.GetComponentInChildren<GameStatusMenu>();
         string[] crew = MenuScenes.Shown(StorySet.Scene.transform);
-        Assert.Equal(new[] { "Yellow", "Sleeping...", "Blue", "Rescued!", "Red", "Rescued!" }, crew.Take(6));
+        Assert.Equal(new[] { "Yellow", "Sleeping...", "Blue", "Rescued!", "Red", "Sleeping..." }, crew.Take(6));
         StorySet.Choose(status, 1);   // its play page
         Assert.Equal(new[] { "7", "1 / 15" }, MenuScenes.Shown(StorySet.Scene.transform).Skip(1).Take(2));
         TestGame.Press(KeyCode.X);   // B

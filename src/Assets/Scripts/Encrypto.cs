@@ -13,7 +13,7 @@ public class EncryptSave {
 
     public static string Encrypt(string text)
     {
-        var rijndael = new RijndaelManaged
+        using var rijndael = new RijndaelManaged
         {
             BlockSize = 128,
             KeySize = 128,
@@ -23,9 +23,9 @@ public class EncryptSave {
             Mode = CipherMode.CBC,                            //暗号利用モード
         };
 
-        var encryptor = rijndael.CreateEncryptor(); //暗号取得に必要なキー等を取得
-        var encryptStream = new MemoryStream();     //メモリストリームを作成して引数.textを暗号化
-        var cryptoStream = new CryptoStream(encryptStream, encryptor, CryptoStreamMode.Write);
+        using var encryptor = rijndael.CreateEncryptor(); //暗号取得に必要なキー等を取得
+        using var encryptStream = new MemoryStream();     //メモリストリームを作成して引数.textを暗号化
+        using var cryptoStream = new CryptoStream(encryptStream, encryptor, CryptoStreamMode.Write);
         var data = System.Text.Encoding.UTF8.GetBytes(text);
         cryptoStream.Write(data, 0, data.Length);
         cryptoStream.FlushFinalBlock();
@@ -38,7 +38,7 @@ public class EncryptSave {
     //復号化
     public static string Decrypt(string cryptText)
     {
-        var rijndael = new RijndaelManaged
+        using var rijndael = new RijndaelManaged
         {
             BlockSize = 128,
             KeySize = 128,
@@ -49,19 +49,19 @@ public class EncryptSave {
         };
 
         //復号に必要なキー等を取得
-        var decryptor = rijndael.CreateDecryptor();
+        using var decryptor = rijndael.CreateDecryptor();
 
         //暗号化した文字列をbyteへと変換し、取得宣言したbyte型配列のサイズを確保する。
         var cryptBytes = Convert.FromBase64String(cryptText);
         var bytes = new byte[cryptBytes.Length];
 
         //復号化
-        var cryptStream = new MemoryStream(cryptBytes);
-        var decryptStream = new CryptoStream(cryptStream, decryptor, CryptoStreamMode.Read);
+        using var cryptStream = new MemoryStream(cryptBytes);
+        using var decryptStream = new CryptoStream(cryptStream, decryptor, CryptoStreamMode.Read);
         int readTotal = 0, readNow;
         while ((readNow = decryptStream.Read(bytes, readTotal, bytes.Length - readTotal)) > 0) readTotal += readNow;
 
         //復号化したbyte配列をstring型配列に戻してUTF8変換した上でreturn
-        return System.Text.Encoding.UTF8.GetString(bytes);
+        return System.Text.Encoding.UTF8.GetString(bytes, 0, readTotal);
     }
 }

@@ -65,6 +65,10 @@ public class ScreenFadeManager : MonoBehaviour {
 
 	System.Collections.IEnumerator EndFade(float intervalEnd) {
 
+		while (ScreenFadeInterface.Instance == null) {	//フェードシーンの読み込み中に呼ばれたら用意されるまで待つ
+			yield return null;
+		}
+
 		Image back = ScreenFadeInterface.Instance.mainImage;
 
 		//明転

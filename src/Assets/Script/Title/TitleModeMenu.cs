@@ -59,7 +59,7 @@ public class TitleModeMenu : MenuManagerBase
                 break;
             case Page.COIN_RUN:
                 {
-                    if (!SaveDataManager.Instance.getRecordData().unlockedTimeAttack)
+                    if (!SaveDataManager.Instance.getRecordData().unlockedCoinRun)
                     {
                         dialogAleat(LanguageManager.Instance.getUIArray()["title_mode_aleat1"]);
                     }
