@@ -50,7 +50,7 @@ public class RankingManager : MonoBehaviour
                     {
                         if(error == null)
                         {
-                            if(save.getBaseData().getObjectID(w) == null)
+                            if(save.getBaseData().getObjectID(w) != sender.ObjectId)
                             {
                                 save.getBaseData().setObjectID(w, sender.ObjectId.ToString());
                                 save.save();

@@ -252,6 +252,9 @@ public class ModeTests
             Assert.True(ok);
             Assert.Equal(expect, Board());
         }
+        File.Delete(Path.Combine(Application.persistentDataPath, "ncmb.json"));   // the record is gone from the server
+        for (int i = 0; i < 2; i++) ranking.sendData(World.Red, s => { });
+        Assert.Equal("B=4500", Board());
     }
 
     [Fact]

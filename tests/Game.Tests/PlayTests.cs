@@ -383,5 +383,8 @@ public class PlayTests
         Assert.False(list["Kept"].nowActive());
         Assert.True(list["Used"].nowActive());
         Assert.True(list["Menu"].nowActive());
+        list["Used"].init();   // it uses no other scene
+        EngineLoop.Run(3);
+        Assert.True(SceneManager.IsLoaded("Used") && list["Used"].nowActive());
     }
 }
