@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RomsRas : MonoBehaviour {
+public class ShowAfterYellowCleared : MonoBehaviour {
 
 	void Start () {
 		if (!SaveDataManager.Instance.getWorld (WorldObject.World.Yellow).worldCleared) {
