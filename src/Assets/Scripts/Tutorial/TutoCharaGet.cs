@@ -44,7 +44,7 @@ public class TutoCharaGet : MonoBehaviour
 
         /// キャラクター作成
         GameObject pref = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.FindingChara);
-            GameObject inst = (GameObject)Instantiate(pref);
+            GameObject inst = Instantiate(pref);
             inst.transform.SetParent(transform,false);
             inst.transform.localPosition = Vector2.zero;
         table = transform.GetComponent<PolygonTable>();
@@ -82,7 +82,7 @@ public class TutoCharaGet : MonoBehaviour
 	IEnumerator run()
 	{
 		/// カメラを固定
-		GameCamera.Instance.setFixCamera((Vector2)table.transform.position);
+		GameCamera.Instance.setFixCamera(table.transform.position);
 		/// ちょっと待つ
 		float cnt = 1;
 		Vector2 playerPos = PlayerUpdate.Instance.transform.position;
