@@ -75,8 +75,8 @@ public class TutorialGuideIcon : MonoBehaviour
             return;
         }
         if(image == null) image = transform.GetComponent<Image>();
-        image.sprite = System.Array.Find<Sprite>(sprites,Sprite => {
-            return Sprite.name.Equals(name);
+        image.sprite = System.Array.Find<Sprite>(sprites,sprite => {
+            return sprite.name.Equals(name);
         });
     }
 }
