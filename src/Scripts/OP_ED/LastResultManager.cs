@@ -61,7 +61,7 @@ public class LastResultManager : MonoBehaviour {
 
         tapeAnime = false;
         StartCoroutine(tapeAnimation(LanguageManager.Instance.getEndingArray()["result2"], 
-            string.Format("{0}/{1}", RainbowPieceMaster.getNowPiece(), 15), textTime, () => {
+            string.Format("{0}/{1}", RainbowPieceMaster.getNowPiece(), RainbowPieceMaster.PIECE_MAX), textTime, () => {
             tapeAnime = true;
         }));
 
