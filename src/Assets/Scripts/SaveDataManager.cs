@@ -261,8 +261,7 @@ public class SaveDataManager {
 				worldData.Add(w, d);
 				return d;
 			}
-			SaveDataManager.WorldData r = worldData[w];
-			return r;
+			return worldData[w];
 		}
 
 		public PlayerUpdate.UNIT_COLOR getUnitColor(PlayerUpdate.UNIT_COLOR c) {

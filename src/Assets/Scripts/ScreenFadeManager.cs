@@ -73,7 +73,6 @@ public class ScreenFadeManager : MonoBehaviour {
 
 		//明転
 		float time = 0;
-		time = 0;
 
 		while (time <= intervalEnd) {
 			c.a = Mathf.Lerp(1f, 0, time / intervalEnd);

@@ -69,8 +69,7 @@ public class EndingManager : MonoBehaviour {
         spriteImages[0].enabled = !trueEnding;
         spriteImages[1].enabled = trueEnding;
 
-        float cnt = 0;
-        cnt = 2;
+        float cnt = 2;
         while(cnt > 0) {
             GameCamera.Instance.cameraQuake(0.1f,0.1f);
             cnt -= Time.deltaTime;

@@ -38,7 +38,7 @@ public class StageStatusManager : MonoBehaviour
         {
             Destroy(go);
         }
-        heartList.Clear(); ;
+        heartList.Clear();
         if (isGet != null)
         {
             for (int i = 0; i < isGet.Length; i++)
