@@ -71,9 +71,9 @@ public class MenuKeyConfing : MenuManagerBase
     {
         yield return null;
 
-        KeyCode keyCode = (KeyCode)300;
+        KeyCode keyCode = KeyCode.Numlock;
 
-        while ((int)keyCode == 300)
+        while (keyCode == KeyCode.Numlock)
         {
             if (Input.anyKeyDown)
             {

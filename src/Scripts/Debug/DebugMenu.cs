@@ -51,7 +51,7 @@ public class DebugMenu : MenuManagerBase {
 	public override void up ()
 	{
 		base.up ();
-		if (getNowIndex () == 0) {
+		if (getNowIndex () == (int)Menus.TO_CHECK_POINT) {
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				checkID++;
 				if (checkID >= 30) {
@@ -67,7 +67,7 @@ public class DebugMenu : MenuManagerBase {
 				}
 				setCheck (checkID);
 			}
-		} else if (getNowIndex () == 1) {
+		} else if (getNowIndex () == (int)Menus.TO_OTHER_WORLD) {
 			
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				worldCnt++;
@@ -84,7 +84,7 @@ public class DebugMenu : MenuManagerBase {
 				}
 				setWorld ((WorldObject.World)worldCnt);
 			}
-		} else if (getNowIndex () == 3) {
+		} else if (getNowIndex () == (int)Menus.TO_BACKGROUND) {
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				backCnt++;
 				if (backCnt >= System.Enum.GetNames (typeof(BackGroundManager.TYPE)).Length) {
@@ -102,7 +102,7 @@ public class DebugMenu : MenuManagerBase {
 				backText.text = ((BackGroundManager.TYPE)backCnt).ToString ();
 				BackGroundManager.Instance.changeBack ((BackGroundManager.TYPE)backCnt);
 			}
-		} else if (getNowIndex () == 2) {
+		} else if (getNowIndex () == (int)Menus.TO_CLEAR) {
 
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				clearCnt++;

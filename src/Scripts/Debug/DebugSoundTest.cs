@@ -32,7 +32,7 @@ public class DebugSoundTest : MenuManagerBase {
 	public override void up ()
 	{
 		base.up ();
-		if (getNowIndex () == 0) {
+		if (getNowIndex () == (int)Menus.BGM) {
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				bgmSeek++;
 				if (bgmSeek >= System.Enum.GetNames (typeof(SoundLibrary.BGM)).Length) {
@@ -48,7 +48,7 @@ public class DebugSoundTest : MenuManagerBase {
 				}
 				textBGM.text = ((SoundLibrary.BGM)bgmSeek).ToString ();
 			}
-		} else if (getNowIndex () == 1) {
+		} else if (getNowIndex () == (int)Menus.SE) {
 			
 			if (setsuna.getKey (InputSetsuna.Direction.RIGHT)) {
 				seSeek++;

@@ -40,7 +40,7 @@ public class FirstLoadManager : MonoBehaviour {
         yield return null;
 
         //使用するプレイヤーの色決め
-        int colorNo = UnityEngine.Random.Range(3, 9);
+        int colorNo = UnityEngine.Random.Range((int)PlayerUpdate.UNIT_COLOR.RED, (int)PlayerUpdate.UNIT_COLOR.BLACK);
         PlayerUpdate.UNIT_COLOR color = (PlayerUpdate.UNIT_COLOR)colorNo;
         //Vektorの線の色指定
         vectorLine.vectorLine.SetColor(PlayerBody.getUnitColor(color));

@@ -61,7 +61,7 @@ public class TitleCoinMenu : MenuManagerBase
             if (!inputed)
             {
                 inputed = true;
-                cursor(7);
+                cursor((int)Page.Return);
             }
         }
         else

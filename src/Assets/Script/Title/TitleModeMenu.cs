@@ -25,9 +25,9 @@ public class TitleModeMenu : MenuManagerBase
     {
         base.nowDraw();
 
-        menus[1].setText(SaveDataManager.Instance.getRecordData().unlockedTimeAttack ? LanguageManager.Instance.getUIArray()["title_story_3"] : "?????");
-        menus[2].setText(SaveDataManager.Instance.getRecordData().unlockedCoinRun ? LanguageManager.Instance.getUIArray()["title_story_4"] : "?????");
-        menus[3].setText(SaveDataManager.Instance.getRecordData().unlockedFullRun ? LanguageManager.Instance.getUIArray()["title_story_5"] : "?????");
+        menus[(int)Page.SPEED_RUN].setText(SaveDataManager.Instance.getRecordData().unlockedTimeAttack ? LanguageManager.Instance.getUIArray()["title_story_3"] : "?????");
+        menus[(int)Page.COIN_RUN].setText(SaveDataManager.Instance.getRecordData().unlockedCoinRun ? LanguageManager.Instance.getUIArray()["title_story_4"] : "?????");
+        menus[(int)Page.FULL_RUN].setText(SaveDataManager.Instance.getRecordData().unlockedFullRun ? LanguageManager.Instance.getUIArray()["title_story_5"] : "?????");
     }
 
     /// <summary>

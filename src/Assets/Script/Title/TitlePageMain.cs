@@ -109,9 +109,9 @@ public class TitlePageMain : MenuManagerBase
 
     public override void cansel()
     {
-        if (getNowIndex() != 5)
+        if (getNowIndex() != (int)Page.EXIT)
         {
-            cursor(5);
+            cursor((int)Page.EXIT);
         }
         else
         {

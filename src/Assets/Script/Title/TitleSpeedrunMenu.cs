@@ -60,13 +60,13 @@ public class TitleSpeedrunMenu : MenuManagerBase
             if (!inputed)
             {
                 inputed = true;
-                if(getNowIndex() == 7)
+                if(getNowIndex() == (int)Page.Ranking)
                 {
                     cursor(0);
                 }
-                else if(getNowIndex() == 8)
+                else if(getNowIndex() == (int)Page.Return)
                 {
-                    cursor(7);
+                    cursor((int)Page.Ranking);
                 }
             }
         }
@@ -75,16 +75,16 @@ public class TitleSpeedrunMenu : MenuManagerBase
             if (!inputed)
             {
                 inputed = true;
-                if (getNowIndex() == 7)
+                if (getNowIndex() == (int)Page.Ranking)
                 {
-                    cursor(8);
+                    cursor((int)Page.Return);
                 }
-                else if(getNowIndex() == 8)
+                else if(getNowIndex() == (int)Page.Return)
                 {
                 }
                 else
                 {
-                    cursor(7);
+                    cursor((int)Page.Ranking);
                 }
                 
             }

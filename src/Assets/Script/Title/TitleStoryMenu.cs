@@ -29,7 +29,7 @@ public class TitleStoryMenu : MenuManagerBase
 
         clearCheck();
 
-        firstSetPage(firstGame ? 1 : 0);
+        firstSetPage(firstGame ? (int)Page.NEW_GAME : (int)Page.CONTINUE);
     }
 
     //ゲームスタート可能かをみる
@@ -38,7 +38,7 @@ public class TitleStoryMenu : MenuManagerBase
         firstGame = SaveDataManager.Instance.getGameData().gameProgress < SaveDataManager.GameProgress.PROLOGUE;//ゲームの進行状況を確認
         if (firstGame)//初めてならNEW GAMEを通さずゲームスタート
         {
-            menus[0].gameObject.SetActive(false);//CONTINUEを消す
+            menus[(int)Page.CONTINUE].gameObject.SetActive(false);//CONTINUEを消す
         }
     }
 

@@ -16,7 +16,7 @@ public class GameStatusPlayTime : MonoBehaviour
     {
         save = SaveDataManager.Instance.getGameData();
         deathCount.text = SaveDataManager.Instance.getGameData().deathCount.ToString();
-        pieceCount.text = $"{RainbowPieceMaster.getNowPiece()} / 15";
+        pieceCount.text = $"{RainbowPieceMaster.getNowPiece()} / {RainbowPieceMaster.PIECE_MAX}";
     }
 	
 	// Update is called once per frame
