@@ -39,7 +39,6 @@ public class MenuRankingViewer : MenuManagerBase
             GameObject b = Instantiate(rankBaseObj);
             b.SetActive(true);
             b.transform.SetParent(rankBaseObj.transform.parent, false);
-            MenuManagerNode node = b.transform.GetComponent<MenuManagerNode>();
             rankBaseList.Add(b.transform.GetComponent<MenuRankingViewNode>());
         }
 

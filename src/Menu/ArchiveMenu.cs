@@ -128,7 +128,7 @@ public class ArchiveMenu : MonoBehaviour {
 
 	void debugClear () {
 		if (KeyConfig.GetButton ("A") && KeyConfig.GetButton ("START")) {
-			SaveDataManager.Instance.getTrophyData ().unlock ((SaveDataManager.TrophyData.Trophy)System.Enum.ToObject(typeof(SaveDataManager.TrophyData.Trophy), nowIndex));
+			SaveDataManager.Instance.getTrophyData ().unlock ((SaveDataManager.TrophyData.Trophy)nowIndex);
 			SaveDataManager.Instance.save ();
 		}
 	}

@@ -7,7 +7,7 @@ public class ArchiveMenuNode : MonoBehaviour {
 	public string description{get;set;}
 
 	public void setTitle (int ID) {
-		if(!SaveDataManager.Instance.getTrophyData ().isActivated ((SaveDataManager.TrophyData.Trophy)System.Enum.ToObject(typeof(SaveDataManager.TrophyData.Trophy), ID))) {
+		if(!SaveDataManager.Instance.getTrophyData ().isActivated ((SaveDataManager.TrophyData.Trophy)ID)) {
 			titleText.text="?????";
 			titleText.color=new Color (1,1,1,.5f);
 		} else {

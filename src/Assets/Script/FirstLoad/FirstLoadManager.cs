@@ -48,8 +48,7 @@ public class FirstLoadManager : MonoBehaviour {
         playerImage.color = PlayerBody.getUnitColor(color);
 
         //真っ暗から戻るやつ
-        float cnt = 0f;
-        cnt = 1.0f;
+        float cnt = 1.0f;
         while (cnt > 0f) {
             cnt -= 0.02f;
             yield return null;
