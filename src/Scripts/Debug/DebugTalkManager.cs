@@ -14,7 +14,7 @@ public class DebugTalkManager : MonoBehaviour {
 
 	UnityEngine.Events.UnityAction call;
 
-	IEnumerator rat;
+	IEnumerator talkRoutine;
 
 	void Start()
 	{
@@ -26,12 +26,12 @@ public class DebugTalkManager : MonoBehaviour {
 	/// </summary>
 	public void pushButton()
 	{
-		if (rat != null) {
-			StopCoroutine (rat);
+		if (talkRoutine != null) {
+			StopCoroutine (talkRoutine);
 		}
 
-		rat=running ();
-		StartCoroutine (rat);
+		talkRoutine=running ();
+		StartCoroutine (talkRoutine);
 	}
 
 	IEnumerator running()
