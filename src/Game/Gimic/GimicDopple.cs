@@ -47,7 +47,7 @@ public class GimicDopple : MonoBehaviour
 
         //誘導オブジェクトの生成、値をセット
         GameObject temp = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Dopple);
-        GameObject obj = (GameObject)Instantiate(temp);
+        GameObject obj = Instantiate(temp);
         gimicInter = obj.transform.GetComponent<GimicDoppleInter>();
         gimicInter.transform.SetParent(transform, false);
         gimicInter.transform.localPosition = Vector2.zero;

@@ -30,7 +30,7 @@ public class GimicLaser : MonoBehaviour
 
         //子オブジェクトの生成
         GameObject tempLaser = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Laser);
-        GameObject laser = (GameObject)Instantiate(tempLaser);
+        GameObject laser = Instantiate(tempLaser);
         laser.transform.SetParent(transform, false);
         laser.transform.localPosition = Vector2.zero;
 

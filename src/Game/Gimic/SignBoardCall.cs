@@ -25,7 +25,7 @@ public class SignBoardCall : MonoBehaviour
 
         //NPCを生成
         GameObject temp = PrefabCacheManager.Instance.getNPC(npc);
-        GameObject obj = (GameObject)Instantiate(temp);
+        GameObject obj = Instantiate(temp);
         obj.transform.SetParent(transform, false);
         obj.transform.localPosition = Vector3.zero;
         TalkingLauncher talk = obj.transform.GetComponent<TalkingLauncher>();

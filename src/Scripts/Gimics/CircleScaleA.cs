@@ -33,7 +33,7 @@ public class CircleScaleA : MonoBehaviour {
 			return;
 		}
 
-		inter = (float)(endSize - circle.BaseR) / 10;
+		inter = (endSize - circle.BaseR) / 10;
 		if(inter >= 3) {
 			inter = 3;
 		} else if(inter <= -3) {

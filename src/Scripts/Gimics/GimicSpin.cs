@@ -47,7 +47,7 @@ public class GimicSpin : GimicBase {
     public override void update() {
         base.update();
 
-        angle.z += (float)speed;        //机を回す
+        angle.z += speed;        //机を回す
         if (angle.z >= 360) {
             angle.z -= 360;
         } else if(angle.z <= 0) {

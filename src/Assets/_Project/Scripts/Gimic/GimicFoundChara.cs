@@ -40,7 +40,7 @@ public class GimicFoundChara : MonoBehaviour {
         }
 
         GameObject obj = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.FoundChara);
-        GameObject p = Instantiate(obj) as GameObject;
+        GameObject p = Instantiate(obj);
         thisObject = p.transform;
         thisObject.SetParent(transform, false);
         thisObject.localPosition = Vector2.zero;

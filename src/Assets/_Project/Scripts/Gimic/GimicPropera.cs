@@ -36,7 +36,7 @@ public class GimicPropera : MonoBehaviour {
         GameObject obj = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Propera);
         GameObject objDyson = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.ProperaDyson);
 
-        var bufObj = Instantiate(obj) as GameObject;
+        var bufObj = Instantiate(obj);
         bufObj.transform.SetParent(transform, false);
         bufObj.transform.localPosition = Vector2.zero;
         thisObj = bufObj.transform.GetChild(0);
@@ -51,7 +51,7 @@ public class GimicPropera : MonoBehaviour {
         setPower(defaultPower);
 
         if (useWall) {
-            var dyson = Instantiate(objDyson) as GameObject;
+            var dyson = Instantiate(objDyson);
             wallObj = dyson.transform.GetComponent<Image>();
             wallObj.transform.SetParent(transform, false);
             wallObj.GetComponent<Image>().fillAmount = wallLength;

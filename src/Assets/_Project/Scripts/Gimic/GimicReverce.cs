@@ -30,7 +30,7 @@ public class GimicReverce : GimicBase {
 
         
         GameObject obj = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Reverse);
-        GameObject instance = Instantiate(obj) as GameObject;
+        GameObject instance = Instantiate(obj);
         instance.transform.SetParent(transform, false);
         arrowImage = instance.transform.GetComponent<Image>();
         arrowImage.enabled = !invisible;

@@ -14,7 +14,7 @@ public class GimicSpinSwitch : MonoBehaviour
     void Awake()
     {
         var bufObj = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Reverse2);
-        var obj = Instantiate(bufObj) as GameObject;
+        var obj = Instantiate(bufObj);
         obj.transform.SetParent(transform, false);
         arrowImage = obj.transform.GetComponent<Image>();
 

@@ -23,7 +23,7 @@ public class GimicCanon : MonoBehaviour
         var g = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.Canon);
         cellObject = PrefabCacheManager.Instance.getGimic(PrefabCacheManager.Gimic.CanonCell);
 
-        var inst = GameObject.Instantiate(g) as GameObject;
+        var inst = GameObject.Instantiate(g);
         mainObject = inst.transform;
 
         mainObject.SetParent(transform, false);
@@ -69,7 +69,7 @@ public class GimicCanon : MonoBehaviour
     void fire()
     {
         // 砲弾発射
-        var g = GameObject.Instantiate(cellObject) as GameObject;
+        var g = GameObject.Instantiate(cellObject);
         g.transform.SetParent(transform,false);
         g.transform.localPosition = Vector2.zero;
         var p = g.transform.GetComponent<PlayerCells>();
