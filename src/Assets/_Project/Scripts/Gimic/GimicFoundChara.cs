@@ -30,11 +30,11 @@ public class GimicFoundChara : MonoBehaviour {
         transform.eulerAngles = Vector3.zero;
         SaveDataManager.GameData save = SaveDataManager.Instance.getGameData();
 
-        PlayerUpdate.UNIT_COLOR UnitColor = unitColor;
+        PlayerUpdate.UNIT_COLOR worldColor = unitColor;
         if (unitColor == PlayerUpdate.UNIT_COLOR.RED) {
-            UnitColor = PlayerUpdate.UNIT_COLOR.BLUE;
+            worldColor = PlayerUpdate.UNIT_COLOR.BLUE;
         }
-        if (!SaveDataManager.Instance.getWorld(WorldObject.color2World(UnitColor)).worldCleared) {
+        if (!SaveDataManager.Instance.getWorld(WorldObject.color2World(worldColor)).worldCleared) {
             running = false;
             return;
         }
