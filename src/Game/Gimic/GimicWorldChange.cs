@@ -153,7 +153,6 @@ public class GimicWorldChange : MonoBehaviour
         // 音量を下げる
         SoundManager.Instance.setVolume(0.0f, 1.0f);
         //背景色の更新
-        Color c = this.m_color;
 
         float cnt = 1.0f;
         while (cnt > 0)

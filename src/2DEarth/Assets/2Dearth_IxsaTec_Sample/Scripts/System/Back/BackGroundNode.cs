@@ -135,7 +135,6 @@ public class BackGroundNode : MonoBehaviour
         float to = start ? alp : 0.0f;
 
         float cnt = 0.0f;
-        float sp = 0.02f * speed;
 
         backImage.material = BackGroundManager.Instance.getFadeMaterial();
 
