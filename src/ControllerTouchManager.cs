@@ -52,16 +52,16 @@ public class ControllerTouchManager : MonoBehaviour {
 
             if(per > 0)
             {
-                if (Mathf.Abs(per) >= 25)
+                if (Mathf.Abs(per) >= BAR_HEIGHT)
                 {
-                    contPanel.y = pos.y - 25;
+                    contPanel.y = pos.y - BAR_HEIGHT;
                 }
             }
             else if(per < 0)
             {
-                if (Mathf.Abs(per) >= 25)
+                if (Mathf.Abs(per) >= BAR_HEIGHT)
                 {
-                    contPanel.y = pos.y + 25;
+                    contPanel.y = pos.y + BAR_HEIGHT;
                 }
             }
             contPanel.x = pos.x;

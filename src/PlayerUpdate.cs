@@ -256,7 +256,7 @@ public class PlayerUpdate : LineRunner
 
     public void jump(float power)
     {
-        if(JumpCnt >= 2)
+        if(JumpCnt >= JUMP_MAX)
         {
             return;
         }

@@ -79,13 +79,13 @@ public class RainbowGetLayer : MonoBehaviour
 
         int count = RainbowPieceMaster.getNowPiece();
 
-        if (count >= 15)
+        if (count >= RainbowPieceMaster.PIECE_MAX)
         {
             remainText.text = LanguageManager.Instance.getFoundPieceArray()["m3"];
         }
         else
         {
-            remainText.text = string.Format(LanguageManager.Instance.getFoundPieceArray()["m2"], (15 - count));
+            remainText.text = string.Format(LanguageManager.Instance.getFoundPieceArray()["m2"], (RainbowPieceMaster.PIECE_MAX - count));
         }
 
         endCall = call;
