@@ -23,7 +23,7 @@ public class ShootManager : MonoBehaviour {
 
         for(var i = 0; i < 6; ++i)
         {
-            var in_cell = (PlayerCells2)Instantiate(cellBase2);
+            var in_cell = Instantiate(cellBase2);
 
             in_cell.transform.SetParent(cellBox.transform, false);
             in_cell.gameObject.SetActive(true);

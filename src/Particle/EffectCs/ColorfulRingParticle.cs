@@ -20,7 +20,7 @@ public class ColorfulRingParticle : MonoBehaviour
 
 	public void setColor(Color c)
 	{
-		ringColor = new Color32[]{ (Color32)c, Color32.Lerp((Color32)c, (Color32)Color.gray, 0.5f)};
+		ringColor = new Color32[]{ c, Color32.Lerp(c, Color.gray, 0.5f)};
 	}
 
 	void Update () 

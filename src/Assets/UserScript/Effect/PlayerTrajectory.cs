@@ -143,7 +143,7 @@ public class PlayerTrajectory : MonoBehaviour {
 			}
 
 			//透明度設定
-			bufColor.a = (byte) ((defaultColor).a - (defaultColor.a) * ((float) i / (float) length));
+			bufColor.a = (byte) (defaultColor.a - defaultColor.a * ((float) i / length));
 
 			vectorObject.vectorLine.SetColor(bufColor, i);
 		}

@@ -27,7 +27,7 @@ public class BossBase : MonoBehaviour
         starObj = new BossStar[2];
         for (int i = 0; i < starObj.Length; ++i)
         {
-            GameObject tmpObj = Instantiate(starMasterObj.gameObject) as GameObject;
+            GameObject tmpObj = Instantiate(starMasterObj.gameObject);
             starObj[i] = tmpObj.GetComponent<BossStar>();
             starObj[i].transform.SetParent(transform.parent, false);
             starObj[i].targetObj = this;

@@ -306,6 +306,6 @@ public class BossRoulette : BossBase {
             rect += 360.0f;
         }
 
-        return (int)(rect / (360.0f / (float)roulettes[0].getParts().Length));
+        return (int)(rect / (360.0f / roulettes[0].getParts().Length));
     }
 }

@@ -85,8 +85,7 @@ public class EnemyBase : MonoBehaviour
 
     protected Color getColor(PlayerUpdate.UNIT_COLOR c)
     {
-        var col = c == PlayerUpdate.UNIT_COLOR.BLACK ? defaultBlack: PlayerBody.getUnitColor(c);
-        return col;
+        return c == PlayerUpdate.UNIT_COLOR.BLACK ? defaultBlack: PlayerBody.getUnitColor(c);
     }
 
 
