@@ -67,7 +67,7 @@ public class PlayerBody : MonoBehaviour {
 	/// <summary>
 	/// スプライトを変更するタイム
 	/// </summary>
-	private float ttt;
+	private float spriteNo;
 
 	/// <summary>
 	/// リング移動時の右回転カウンタ
@@ -120,13 +120,13 @@ public class PlayerBody : MonoBehaviour {
 
 		//立ち絵の切り替え
 		if (KeyConfig.GetAxis("Vertical") < -0.5f) {
-			ttt = 1;
+			spriteNo = 1;
 		}
 		else {
-			ttt = 0;
+			spriteNo = 0;
 		}
 
-		mainImage.sprite = sprite[(int) ttt];
+		mainImage.sprite = sprite[(int) spriteNo];
 		mainImage.SetNativeSize();
 
 		//リング移動時のスピン
