@@ -96,7 +96,7 @@ public class LineRunner : MonoBehaviour
             }
             else
             {
-                circlePos.x = (lineID + (1.0f - (fMoveInter / rideLineInter))); ;
+                circlePos.x = (lineID + (1.0f - (fMoveInter / rideLineInter)));
             }
 
             return;
