@@ -67,7 +67,7 @@ public class PlayerBody : MonoBehaviour {
 	/// <summary>
 	/// スプライトを変更するタイム
 	/// </summary>
-	private float spriteNo;
+	private int spriteNo;
 
 	/// <summary>
 	/// リング移動時の右回転カウンタ
@@ -126,7 +126,7 @@ public class PlayerBody : MonoBehaviour {
 			spriteNo = 0;
 		}
 
-		mainImage.sprite = sprite[(int) spriteNo];
+		mainImage.sprite = sprite[spriteNo];
 		mainImage.SetNativeSize();
 
 		//リング移動時のスピン
